@@ -1,0 +1,319 @@
+using DBSystem;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// One level node on the map: shows its name, stars and the path to the next level, and keeps one
+/// selection at a time across all nodes.
+/// </summary>
+public class UI_MapItem : MonoBehaviour
+{
+    private static GameObject setEffect;
+    private static GameObject bs;
+    public int SceneID;
+    public DBC_SCENE_CONFIG SceneCfg;
+
+    public UILabel labelName;
+    public UISprite starIcon;
+    public UISprite selectBg;
+
+    private GameObject pathGo;
+    /// <summary>
+    /// 开放关卡 包括未通过
+    /// </summary>
+    public bool isOpen;
+    private bool nextLevelOpen;
+
+    /// <summary>
+    /// The lookup is static and shared by every node: scene IDs must be unique, and a duplicate
+    /// keeps the first node.
+    /// </summary>
+    private static Dictionary<int, UI_MapItem> AllLevels = new Dictionary<int, UI_MapItem>();
+    /// <summary>
+    /// -1 means no node has been selected yet.
+    /// </summary>
+    private static int lastSelectId = -1;
+
+    private void Awake()
+    {
+        // SceneCfg must be loaded before InitPath and Init, which read it; a missing config logs
+        // an error, and Init would then fail on a null config.
+        PreLoadConfig();//放到awake开头
+        InitPath();
+        Init();
+        // Every level-finish event re-runs Init, so locks, stars and the auto-selection refresh
+        // after a level is played.
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, EventHandler);
+    }
+
+    private void EventHandler(GAME_EVENT_ID gameEventId, List<string> vParam)
+    {
+        Init();
+    }
+
+    private void UncheckLastOne()
+    {
+        if (lastSelectId != -1)
+        {
+            // Unselects the previous node before this node's ID is recorded as the selection.
+            AllLevels[lastSelectId].UnSelected();
+        }
+        lastSelectId = SceneID;
+    }
+    void PreLoadConfig()
+    {
+        var DB = CDataBaseSystem.Instance.GetDataBase((int)DataBaseType.DB_SCENE_CONFIG);
+        SceneCfg = DB.Search_Index_EQU<DBC_SCENE_CONFIG>(SceneID);
+        if (SceneCfg == null)
+        {
+            LogManager.LogError("找不到场景配置表，ID：" + SceneID);
+        }
+        if (!AllLevels.ContainsKey(SceneID))
+        {
+            AllLevels.Add(SceneID, this);
+        }
+        else
+        {
+            LogManager.LogWarning(gameObject.name + "输入了重复的场景ID：" + SceneID);
+        }
+    }
+
+    private void InitHudInfo()
+    {
+        labelName.text = Localization.instance.Get(SceneCfg.name);
+        labelName.color = new Color(0.45f, 0.45f, 0.45f);
+        if (GameInfoManager.Instance.IsLevelHaveRecord(SceneCfg.id))
+        {
+            int i = GameInfoManager.Instance.GetLevelStar(SceneCfg.id);
+            starIcon.spriteName = Utility.GetSpriteName4Star(i);
+            starIcon.gameObject.SetActive(true);
+        }
+        else
+        {
+            starIcon.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// 地图格子被选中
+    /// </summary>
+    public void Selected()
+    {
+        if (!isOpen)
+        {
+            UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_047"));//关卡未开放！
+            return;
+        }
+
+        // A second tap on the selected node opens its level info instead of selecting it again.
+        if (lastSelectId == SceneID)
+        {
+            UI_Level.Instance.ShowLevelInfo();
+            return;
+        }
+
+        UI_Level.Instance.levelName.text = Localization.instance.Get(SceneCfg.name);
+        UncheckLastOne();
+        labelName.color = new Color(0.45f, 0.15f, 0.09f);
+        ToggleSetEffect(true);
+        if (levelIsBoss(SceneCfg.id))
+        {
+            IsBossSelect(true);
+        }
+        UI_Level.Instance.SelectedScene(SceneCfg);
+        UIManager.pos = gameObject.transform.localPosition;
+        // Shifts the map so the selected node lands at (100, 50). For example, a node at (400,
+        // 300) moves the map to (-300, -250).
+        Vector3 v = new Vector3(100, 50, 0);
+        if (UI_Map.Inst.currentMap != null)
+        {
+            UI_Map.Inst.currentMap.transform.localPosition = v - gameObject.transform.localPosition;
+        }
+    }
+
+    /// <summary>
+    /// 地图格子被取消选中
+    /// </summary>
+    public void UnSelected()
+    {
+        IsBossSelect(false);
+        labelName.color = new Color(0.45f, 0.45f, 0.45f);
+        ToggleSetEffect(false);
+        IsBossSelect(false);
+        UI_Level.Instance.UnSelectedScene();
+    }
+
+    private void InitPath()
+    {
+        Transform[] transArray = gameObject.GetComponentsInChildren<Transform>();
+        foreach (var item in transArray)
+        {
+            if (item.name == "PathToPre")
+            {
+                pathGo = item.gameObject;
+                pathGo.SetActive(false);
+                break;
+            }
+        }
+    }
+
+
+    private void UpdateNextPath()
+    {
+        if (SceneCfg != null && pathGo != null)
+        {
+            // The path line toward the next level shows only once that level, ID + 1, is enabled.
+            nextLevelOpen = GameInfoManager.Instance.GetLevelEnable(SceneCfg.id + 1);//下一关是否打开
+            pathGo.SetActive(nextLevelOpen);
+        }
+    }
+
+    /// <summary>
+    /// 初始化关卡，判断是否要显示
+    /// 如果才玩完的一关之后的关卡，不显示
+    /// 显示的话，之前的通关也显示
+    /// </summary>
+    private void Init()
+    {
+        isOpen = GameInfoManager.Instance.GetLevelEnable(SceneCfg.id);
+        //开放设置为true，关卡可以被显示
+        if (isOpen)
+        {
+            InitHudInfo();
+            //这关通过了，下一关没通过 显示当前关的信息
+            if (lastSelectId == -1 || !GameInfoManager.Instance.GetLevelEnable(SceneCfg.id + 1))
+            {
+                if (Utility.IsFinishGuide(GuideType.ShowLevelInfo))
+                {
+                    Selected();
+                }
+            }
+        }
+        else
+        {
+            labelName.text = "???";
+        }
+        // Locked nodes are hidden, so the "???" label is not seen.
+        gameObject.SetActive(isOpen);
+        UpdateNextPath();
+    }
+
+    private void ToggleSetEffect(bool isShow)
+    {
+        // The selection effect is one shared object that is moved under whichever node is
+        // selected; it is never hidden, only reparented.
+        if (setEffect == null)
+        {
+            setEffect = UIManager.Instance.GetMapSetEffect();
+            setEffect.SetActive(true);
+        }
+
+        if (isShow)
+        {
+            setEffect.transform.parent = gameObject.transform;
+            setEffect.transform.localPosition = new Vector3(3, -56, 0);
+            setEffect.transform.localScale = Vector3.one;
+        }
+    }
+    private void IsBossSelect(bool isShow)
+    {
+        if (bs == null)
+        {
+            bs = UIManager.Instance.GetMapbs();
+            bs.SetActive(false);
+        }
+
+        if (isShow)
+        {
+            bs.SetActive(true);
+            bs.transform.parent = gameObject.transform;
+            bs.transform.localPosition = Vector3.zero;
+            // Depth 5 keeps the boss marker drawn above the node sprites.
+            bs.GetComponent<UISprite>().depth = 5;
+        }
+        else
+        {
+            bs.SetActive(false);
+        }
+    }
+    
+    /// <summary>
+    /// Boss levels are listed by scene ID here and must match the scene config.
+    /// </summary>
+    private bool levelIsBoss(int id)
+    {
+        bool a = false;
+        switch (id)
+        {
+            case 3:
+                a = true;
+                break;
+            case 5:
+                a = true;
+                break;
+            case 7:
+                a = true;
+                break;
+            case 11:
+                a = true;
+                break;
+            case 13:
+                a = true;
+                break;
+            case 16:
+                a = true;
+                break;
+            case 19:
+                a = true;
+                break;
+            case 20:
+                a = true;
+                break;
+            case 24:
+                a = true;
+                break;
+            case 29:
+                a = true;
+                break;
+            case 34:
+                a = true;
+                break;
+            case 35:
+                a = true;
+                break;
+            case 37:
+                a = true;
+                break;
+            case 39:
+                a = true;
+                break;
+            case 40:
+                a = true;
+                break;
+            case 44:
+                a = true;
+                break;
+            case 45:
+                a = true;
+                break;
+            case 48:
+                a = true;
+                break;
+            case 52:
+                a = true;
+                break;
+            case 56:
+                a = true;
+                break;
+            case 58:
+                a = true;
+                break;
+            case 60:
+                a = true;
+                break;
+            default:
+                break;
+        }
+        return a;
+    }
+}
