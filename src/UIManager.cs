@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Ninevastudios.UM_GA;
 
 
 public class UIManager : MonoBehaviour {

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Makes effect, particle and model objects and finds audio clips by name.
+/// </summary>
+public class GameGoManager
+{
+    public static readonly GameGoManager Instance = new GameGoManager();
+    private GameGoManager()
+    {
+    }
+
+    public GameObject InstantGo(string path)
+    {
+        return null;
+    }
+
+    public GameObject GetParticleByName(string name)
+    {
+        return null;
+    }
+
+    public GameObject GetParticleByName(string name, Vector3 pos)
+    {
+        return null;
+    }
+
+    public GameObject GenerateEffect(string name, Transform parent, Vector3 localPos, float lifeTime)
+    {
+        return null;
+    }
+
+    public AudioClip GetAudioByName(string name)
+    {
+        return null;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A coin worth goldNum, picked up by the hero.
+/// </summary>
+public class Gold : MonoBehaviour
+{
+    public int goldNum;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// The rank screen that UIManager.ShowRankUI opens.
+/// </summary>
+public class UI_Rank : MonoBehaviour
+{
+    public static UI_Rank Instance;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+}
