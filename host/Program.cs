@@ -51,7 +51,7 @@ public class Session
         });
     }
 
-    /// <summary>Runs one typed command and returns what it printed.</summary>
+    /// <summary>Runs one typed command and returns what it printed, the engine's log included.</summary>
     public string Run(string line)
     {
         return Capture(delegate { Execute(line.Trim()); });
@@ -62,8 +62,10 @@ public class Session
     private static string Capture(Action action)
     {
         TextWriter old = Console.Out;
+        TextWriter oldError = Console.Error;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
+        Console.SetError(output);
         try
         {
             action();
@@ -75,6 +77,7 @@ public class Session
         finally
         {
             Console.SetOut(old);
+            Console.SetError(oldError);
         }
         return output.ToString();
     }
@@ -105,13 +108,34 @@ public class Session
             case "wait":
                 Step((int)Math.Ceiling(float.Parse(words[1]) / FrameTime));
                 break;
+            case "place":
+                Place(words[1]);
+                break;
             case "quit":
                 Quit = true;
                 break;
             default:
-                Console.WriteLine("unknown command: " + words[0] + " (screen, click, send, key, step, wait, quit)");
+                Console.WriteLine("unknown command: " + words[0] + " (screen, click, send, key, step, wait, place, quit)");
                 break;
         }
+    }
+
+    /// <summary>
+    /// Puts a view into the scene as a root object under its own name, as a written scene would
+    /// hold it: a path under Resources, or a .prefab file's path without the extension.
+    /// </summary>
+    private void Place(string path)
+    {
+        if (File.Exists(path + ".prefab"))
+            path = Path.GetFullPath(path);
+        UnityEngine.Object template = Resources.Load(path);
+        if (template == null)
+        {
+            Console.WriteLine("no view " + path);
+            return;
+        }
+        UnityEngine.Object.Instantiate(template).name = template.name;
+        Engine.Step(FrameTime);
     }
 
     private void Step(int frames)

@@ -94,3 +94,32 @@ public class Localization : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// Sets its label's text from the localization key when enabled and again whenever the language
+/// changes.
+/// </summary>
+public class UILocalize : MonoBehaviour
+{
+    public string key;
+    string mLanguage;
+
+    void OnEnable()
+    {
+        mLanguage = null;
+        Update();
+    }
+
+    void Update()
+    {
+        if (mLanguage != Localization.language)
+        {
+            mLanguage = Localization.language;
+            UILabel label = GetComponent<UILabel>();
+            if (label != null)
+            {
+                label.text = Localization.instance.Get(key);
+            }
+        }
+    }
+}

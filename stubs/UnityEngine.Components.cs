@@ -314,36 +314,26 @@ namespace UnityEngine
     /// <summary>The Android side of the ad SDK: prints each call and answers with no ad.</summary>
     public class AndroidJavaObject
     {
-        protected readonly string javaName;
+        readonly string javaName;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            javaName = className;
-            Console.WriteLine("[Ad] new AndroidJavaObject " + className + Args(args));
-        }
-
-        internal AndroidJavaObject(string name, bool quiet) { javaName = name; }
-        protected static string Args(object[] args) { return "(" + string.Join(", ", args ?? new object[0]) + ")"; }
+        internal AndroidJavaObject(string name) { javaName = name; }
 
         public void Call(string methodName, params object[] args)
         {
-            Console.WriteLine("[Ad] AndroidJavaObject.Call " + methodName + Args(args));
+            Console.WriteLine("[Ad] AndroidJavaObject.Call " + methodName + "(" + string.Join(", ", args ?? new object[0]) + ")");
         }
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             Console.WriteLine("[Ad] " + javaName + ".GetStatic " + fieldName);
             if (typeof(FieldType) == typeof(AndroidJavaObject))
-                return (FieldType)(object)new AndroidJavaObject(fieldName, true);
+                return (FieldType)(object)new AndroidJavaObject(fieldName);
             return default(FieldType);
         }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, true)
-        {
-            Console.WriteLine("[Ad] AndroidJavaClass " + className);
-        }
+        public AndroidJavaClass(string className) : base(className) { Console.WriteLine("[Ad] AndroidJavaClass " + className); }
     }
 }

@@ -197,7 +197,7 @@ namespace UnityEngine
                 child.mGameObject.Collect(list, includeInactive);
         }
 
-        /// <summary>Calls the method (public or not, 0 or 1 parameter) on every MonoBehaviour of this object.</summary>
+        /// <summary>Calls the method (public or not, 0 or 1 parameter) on every MonoBehaviour of this object if it is active.</summary>
         public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
         public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
 

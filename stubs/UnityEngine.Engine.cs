@@ -104,7 +104,7 @@ namespace UnityEngine
         internal static void Send(GameObject go, string name, object value, bool hasValue)
         {
             bool received = false;
-            foreach (Component c in go.components.ToArray())
+            foreach (Component c in go.activeInHier ? go.components.ToArray() : new Component[0])
             {
                 MonoBehaviour b = c as MonoBehaviour;
                 if ((object)b == null || b.destroyed)

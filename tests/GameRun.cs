@@ -50,6 +50,7 @@ public class GameRun
         }
         Output = printed;
         Assert.DoesNotContain("error:", printed);
+        Assert.DoesNotContain("[Error]", printed);
         return printed;
     }
 
