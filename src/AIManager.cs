@@ -56,6 +56,19 @@ public class AIManager
         }
     }
 
+    /// <summary>
+    /// Drops the current command whether or not it allows a break (death, leaving the level).
+    /// </summary>
+    public void Clear()
+    {
+        CommandBase cmd = currentCmd;
+        currentCmd = null;
+        if (cmd != null)
+        {
+            cmd.Release();
+        }
+    }
+
     public bool IsFree()
     {
         return currentCmd == null;

@@ -1,10 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Bullet time: TimeEnergy is spent to slow the game down while IsPlaying.
+/// Bullet time: the heroes' hits fill TimeEnergy (up to MaxEnergy, a full bar); Play slows the
+/// game down while the energy lasts, spending it in real time.
 /// </summary>
 public class BulletTimeSystem
 {
+    public const float MaxEnergy = 15f;
+    const float SlowTimeScale = 0.3f;
+    const float EnergyPerSecond = 3f;       // a full bar lasts 5 real seconds
+
     public bool IsPlaying = false;
     public float TimeEnergy = 0f;
 
@@ -13,11 +18,63 @@ public class BulletTimeSystem
     {
     }
 
-    public void Play()
+    /// <summary>
+    /// Fills the bar while bullet time is not playing.
+    /// </summary>
+    public void AddEnergy(float energy)
     {
+        if (!IsPlaying)
+        {
+            TimeEnergy = Mathf.Min(MaxEnergy, TimeEnergy + energy);
+        }
     }
 
+    /// <summary>
+    /// Only while the level runs and there is energy.
+    /// </summary>
+    public void Play()
+    {
+        if (IsPlaying || TimeEnergy <= 0f || !GameInfoManager.Instance.IsGameRuning())
+            return;
+
+        IsPlaying = true;
+        Time.timeScale = SlowTimeScale;
+    }
+
+    /// <summary>
+    /// Spends the energy each frame of the running game; stops when it is gone.
+    /// </summary>
+    public void Tick()
+    {
+        if (!IsPlaying || Utility.SkipTick())
+            return;
+
+        TimeEnergy -= EnergyPerSecond * TimeSystem.Instance.GetDeltaTime(true);
+        if (TimeEnergy <= 0f)
+        {
+            TimeEnergy = 0f;
+            Stop();
+        }
+    }
+
+    /// <summary>
+    /// Back to normal speed; a pause in force stays, and ends at normal speed.
+    /// </summary>
     public void Stop()
     {
+        if (!IsPlaying)
+            return;
+
+        IsPlaying = false;
+        bool paused = GameInfoManager.Instance.IsPause();
+        if (paused)
+        {
+            GameInfoManager.Instance.ResumeGame();
+        }
+        Time.timeScale = 1f;
+        if (paused)
+        {
+            GameInfoManager.Instance.PauseGame();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// The shared base of heroes and monsters: HP and MP, level, commands and buffs.
@@ -17,6 +18,11 @@ public class Character : MonoBehaviour
     public AIManager aiManager;
     public BuffManager buffManager;
 
+    /// <summary>
+    /// Game time at which each skill (by id) may be cast again.
+    /// </summary>
+    Dictionary<int, float> skillReadyTimes = new Dictionary<int, float>();
+
     protected virtual void Awake()
     {
         if (MyAnimator == null)
@@ -30,6 +36,9 @@ public class Character : MonoBehaviour
 
     protected virtual void Update()
     {
+        if (Utility.SkipTick())
+            return;
+
         aiManager.Tick();
         buffManager.Tick();
     }
@@ -65,9 +74,13 @@ public class Character : MonoBehaviour
         return MoveSpeed;
     }
 
+    /// <summary>
+    /// The height of the character's collider (buff particles sit on top of it).
+    /// </summary>
     public virtual float GetHeight()
     {
-        return 0f;
+        Collider col = collider;
+        return col != null ? col.bounds.size.y : 0f;
     }
 
     public virtual Vector3 getRealPosition()
@@ -75,15 +88,102 @@ public class Character : MonoBehaviour
         return transform.position;
     }
 
+    /// <summary>
+    /// Walks towards targetPos through the NavMeshAgent at the move speed its buffs allow, stopping
+    /// stopDistance short of it.
+    /// </summary>
     public virtual void RePath(Vector3 targetPos, float stopDistance)
     {
+        NavMeshAgent agent = GetComponent<NavMeshAgent>();
+        if (agent == null)
+            return;
+
+        agent.speed = buffManager.GetMoveSpeed();
+        agent.stoppingDistance = stopDistance;
+        agent.SetDestination(targetPos);
+        if (MyAnimator != null)
+            MyAnimator.SetBool("Run", true);
     }
 
     public virtual void StopMove()
     {
+        NavMeshAgent agent = GetComponent<NavMeshAgent>();
+        if (agent != null)
+            agent.Stop();
+        if (MyAnimator != null)
+            MyAnimator.SetBool("Run", false);
     }
 
+    /// <summary>
+    /// Puts the animation speed back to normal after a buff changed it.
+    /// </summary>
     public virtual void ApplyAttackSpeed()
     {
+        if (MyAnimator != null)
+            MyAnimator.speed = 1f;
+    }
+
+    /// <summary>
+    /// Turns the character (about the vertical axis) to look at pos.
+    /// </summary>
+    public void FaceTo(Vector3 pos)
+    {
+        Vector3 dir = pos - transform.position;
+        dir.y = 0f;
+        if (dir.sqrMagnitude > 0.0001f)
+            transform.rotation = Quaternion.LookRotation(dir);
+    }
+
+    public void PlayAnimation(string aniName)
+    {
+        if (MyAnimator != null && !string.IsNullOrEmpty(aniName))
+            MyAnimator.CrossFade(aniName, 0.1f, 0, 0f);
+    }
+
+    public bool IsSkillReady(DBC_SKILL_CFG skill)
+    {
+        float readyTime;
+        return !skillReadyTimes.TryGetValue(skill.id, out readyTime) || TimeSystem.Instance.GetTimeNow() >= readyTime;
+    }
+
+    public void StartCoolDown(DBC_SKILL_CFG skill)
+    {
+        skillReadyTimes[skill.id] = TimeSystem.Instance.GetTimeNow() + skill.coolDown;
+    }
+
+    /// <summary>
+    /// Attack power of one hit, before the skill's damage factor and the target's defence.
+    /// </summary>
+    public virtual float GetAttackPower()
+    {
+        return 0f;
+    }
+
+    /// <summary>
+    /// Defence against a hit of the given kind (magic or physical).
+    /// </summary>
+    public virtual float GetDefence(bool magic)
+    {
+        return 0f;
+    }
+
+    /// <summary>
+    /// Whether this character fights on the heroes' side (heroes, their puppets and betrayers).
+    /// </summary>
+    public virtual bool IsPlayerSide()
+    {
+        return true;
+    }
+
+    /// <summary>
+    /// A hit of a skill: the damage is reduced by the defence (100 defence halves it) and taken.
+    /// </summary>
+    public virtual void OnHit(float damage, Character attacker, bool magic)
+    {
+        if (IsDead())
+            return;
+
+        float defence = GetDefence(magic);
+        ReduceHp(damage * 100f / (100f + Mathf.Max(0f, defence)));
     }
 }

@@ -32,6 +32,10 @@ public class DBC_SKILL_CFG
     public float hitTime;
     public float duration;
     public float coolDown;
+    public float mp;                // MP the caster spends
+    public int magic;               // 1: against MagicDefence, else PhysicsDefence
+    public float moveDistance;      // the caster moves this far forward during the skill
+    public int buffId;              // buff put on each target hit, 0 for none
 }
 
 /// <summary>
@@ -43,6 +47,15 @@ public class DBC_MONSTER_CFG
     public string prefabPath;
     public int PhysicsDefence;
     public int MagicDefence;
+    public float hp;
+    public float attack;
+    public int skill;               // DBC_SKILL_CFG id of its attack
+    public int callId;              // monster id it calls as puppets at half HP (a boss), -1 for none
+
+    public DBC_MONSTER_CFG Clone()
+    {
+        return (DBC_MONSTER_CFG)MemberwiseClone();
+    }
 }
 
 /// <summary>
@@ -71,6 +84,7 @@ public class DBC_EQUIP
 public class DBC_DROP_ITEMS
 {
     public int id;
+    public int sceneId;             // DBC_SCENE_CONFIG id of the level that drops it
     public int itemIndex;           // DBC_EQUIP id
     public int itemQuality;         // EquipQuality
 }
@@ -84,6 +98,8 @@ namespace DataCenter
     public class DBC_SCENE_MONSTERS_CFG
     {
         public int id;
+        public int sceneId;         // the level (scene id) the group belongs to
+        public int wave;            // waves come in ascending order
         public int num;
         public string monsterPos;
         public int level;

@@ -15,9 +15,12 @@ public class GameGoManager
         return null;
     }
 
+    /// <summary>
+    /// An instance of the particle at Resources/Particles/name.
+    /// </summary>
     public GameObject GetParticleByName(string name)
     {
-        return null;
+        return Utility.createGameObject("Particles/" + name);
     }
 
     public GameObject GetParticleByName(string name, Vector3 pos)

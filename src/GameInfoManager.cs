@@ -320,14 +320,17 @@ public class GameInfoManager
     #endregion
 
     #region 药瓶
+    /// <summary>
+    /// 0 before a game is started or loaded (the bag is preloaded at start-up).
+    /// </summary>
     public int GetBloodBottleNum()
     {
-        return Infos.BloodBottle;
+        return Infos != null ? Infos.BloodBottle : 0;
     }
 
     public int GetManaBottleNum()
     {
-        return Infos.ManaBottle;
+        return Infos != null ? Infos.ManaBottle : 0;
     }
 
     /// <summary>

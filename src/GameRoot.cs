@@ -12,6 +12,7 @@ public class GameRoot : MonoBehaviour
         DBSystem.CDataBaseSystem.Instance.Init();
         Localization.instance.Get(string.Empty);
         MonsterGenerator.Instance.Initial();
+        RatingSystem.Instance.Initial();
         StoreBridge.Instance.Initial();
     }
 

@@ -1,7 +1,10 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
-/// Loads engine scenes by name and keeps the level being loaded.
+/// Loads engine scenes by name and keeps the level being loaded. GE_LOAD_SCENE ([0] scene id)
+/// starts a level: the loading screen, the level's scene (named by its config), the current hero
+/// at the start point, GE_START_GAME and the first wave.
 /// </summary>
 public class LoadScene
 {
@@ -11,6 +14,42 @@ public class LoadScene
     public static readonly LoadScene Instance = new LoadScene();
     private LoadScene()
     {
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_LOAD_SCENE, HandlerEvents);
+    }
+
+    public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam)
+    {
+        if (gameEventId == GAME_EVENT_ID.GE_LOAD_SCENE)
+        {
+            LoadLevel(System.Convert.ToInt32(vParam[0]));
+        }
+    }
+
+    void LoadLevel(int sceneId)
+    {
+        DBC_SCENE_CONFIG cfg = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseType.DB_SCENE_CONFIG).Search_Index_EQU<DBC_SCENE_CONFIG>(sceneId);
+        if (cfg == null)
+        {
+            LogManager.LogError("No scene config: " + sceneId);
+            return;
+        }
+        levelIndex = sceneId;
+        currentSceneCfg = cfg;
+
+        UIManager.ShowLoading();
+        LevelManager.Instance.ClearLevelCfg();
+        PlayerManager.Instance.ClearCurrentPlayer();
+        BulletTimeSystem.Instance.Stop();
+        BulletTimeSystem.Instance.TimeEnergy = 0f;
+        LoadSceneByName(cfg.name, StartLevel);
+    }
+
+    void StartLevel()
+    {
+        LevelManager.Instance.LoadLevelCfg(levelIndex);
+        PlayerManager.Instance.SpawnCurrentPlayer(Vector3.zero);
+        CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_GAME);
+        LevelManager.Instance.FlashNextWave();
     }
 
     public void LoadSceneByName(string sceneName)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Holds the current hero and answers questions about the four heroes from the save data
@@ -11,6 +12,12 @@ public class PlayerManager
 
     public DBC_SKILL_CFG wiRoll1;
     public DBC_SKILL_CFG wiRoll2;
+
+    private const string PlayerPrefabPath = "Model/Player/";
+    private static readonly string[] prefabNames = { "Warrior", "Wizard", "Summoner", "Boxer" };
+
+    // The heroes brought into the level so far; the current one is active, the others hidden.
+    private Dictionary<PlayerType, Player> levelPlayers = new Dictionary<PlayerType, Player>();
 
     public static readonly PlayerManager Instance = new PlayerManager();
     private PlayerManager()
@@ -75,24 +82,169 @@ public class PlayerManager
         return null;
     }
 
+    /// <summary>
+    /// The hero of that type in the level, or null when it has not come in yet.
+    /// </summary>
+    public Player GetPlayer(PlayerType type)
+    {
+        Player player;
+        levelPlayers.TryGetValue(type, out player);
+        return player;
+    }
+
+    /// <summary>
+    /// Brings the current hero (the warrior when that one is locked) into the level at pos.
+    /// </summary>
+    public void SpawnCurrentPlayer(Vector3 pos)
+    {
+        if (!CheckEnableRoleType((int)CurrentPlayerType))
+        {
+            CurrentPlayerType = PlayerType.WARRIOR;
+        }
+        CurrentPlayer = GetOrCreatePlayer(CurrentPlayerType, pos, Quaternion.identity);
+    }
+
+    Player GetOrCreatePlayer(PlayerType type, Vector3 pos, Quaternion rot)
+    {
+        Player player = GetPlayer(type);
+        if (player == null)
+        {
+            Object prefab = Resources.Load(PlayerPrefabPath + prefabNames[(int)type]);
+            GameObject go = Object.Instantiate(prefab, pos, rot) as GameObject;
+            go.name = prefabNames[(int)type];
+            player = go.GetComponent<Player>();
+            player.RoleType = type;
+            player.InitAttribute(GetPlayerAttr((int)type));
+            levelPlayers[type] = player;
+        }
+        else
+        {
+            player.transform.position = pos;
+            player.transform.rotation = rot;
+            player.gameObject.SetActive(true);
+        }
+        return player;
+    }
+
+    /// <summary>
+    /// The next enabled hero that still lives takes over in the current one's place, with its
+    /// buffs: GE_CHANGE_PLAYER, and the monsters hear of it. Nothing when there is none.
+    /// </summary>
     public void PollPlayer()
     {
+        Player origPlayer = CurrentPlayer;
+        if (origPlayer == null)
+            return;
+
+        for (int i = 1; i < 4; i++)
+        {
+            PlayerType type = (PlayerType)(((int)CurrentPlayerType + i) % 4);
+            Player other = GetPlayer(type);
+            if (!CheckEnableRoleType((int)type) || (other != null && other.IsDead()))
+                continue;
+
+            origPlayer.Walk(Vector3.zero);
+            origPlayer.aiManager.Clear();
+            origPlayer.StopMove();
+            Player newPlayer = GetOrCreatePlayer(type, origPlayer.transform.position, origPlayer.transform.rotation);
+            origPlayer.gameObject.SetActive(false);
+
+            BuffManager buffs = origPlayer.buffManager;
+            origPlayer.buffManager = newPlayer.buffManager;
+            origPlayer.buffManager.Me = origPlayer;
+            newPlayer.buffManager = buffs;
+            buffs.Me = newPlayer;
+
+            CurrentPlayer = newPlayer;
+            CurrentPlayerType = type;
+            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_CHANGE_PLAYER);
+            MonsterGenerator.Instance.NotifyChangePlayer(origPlayer, newPlayer);
+            newPlayer.PushBloodWarning();
+            return;
+        }
     }
 
+    /// <summary>
+    /// When the current hero falls the next living one takes over; when none is left the level
+    /// is lost (GE_GAME_OVER).
+    /// </summary>
+    public void OnPlayerDead(Player player)
+    {
+        if (player != CurrentPlayer)
+            return;
+
+        PollPlayer();
+        if (CurrentPlayer == player)
+        {
+            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_GAME_OVER);
+        }
+    }
+
+    /// <summary>
+    /// Takes the level's heroes away. Their commands are released with the game running, so one
+    /// that slowed time (the parry fight) puts it back for good.
+    /// </summary>
     public void ClearCurrentPlayer()
     {
+        bool paused = GameInfoManager.Instance.IsPause();
+        if (paused)
+        {
+            GameInfoManager.Instance.ResumeGame();
+        }
+        foreach (Player player in levelPlayers.Values)
+        {
+            if (player != null)
+            {
+                player.aiManager.Clear();
+                player.buffManager.Clear();
+                Object.Destroy(player.gameObject);
+            }
+        }
+        levelPlayers.Clear();
+        CurrentPlayer = null;
+        if (paused)
+        {
+            GameInfoManager.Instance.PauseGame();
+        }
     }
 
+    /// <summary>
+    /// The fallen hero gets up with full hp and mp and the level's clock goes on.
+    /// </summary>
     public void ReLive()
     {
+        if (CurrentPlayer == null)
+            return;
+
+        CurrentPlayer.CurrentHP = CurrentPlayer.MaxHp;
+        CurrentPlayer.CurrentMP = CurrentPlayer.MaxMp;
+        RatingSystem.Instance.ContinueTime();
     }
 
+    /// <summary>
+    /// After a won level, while a hero is still locked, the recruit guide is asked for.
+    /// </summary>
     public void UpdateUnLockHero()
     {
+        GameBaseInfo infos = GameInfoManager.Instance.Infos;
+        if (infos != null && !infos.AllHeroUnlock())
+            Utility.NeedGuide(GuideType.RecruitHero);
     }
 
+    /// <summary>
+    /// The current hero's BrokenBody attribute (from its equipment) is the chance in percent that
+    /// a hit takes off a limb; halved against a monster of a higher level than the hero.
+    /// </summary>
     public bool IsRandomWeaponBrokenBody(int monsterLevel)
     {
-        return false;
+        if (CurrentPlayer == null || CurrentPlayer.Attr == null)
+            return false;
+
+        float chance = CurrentPlayer.Attr.BrokenBody / 100f;
+        if (monsterLevel > CurrentPlayer.Level)
+        {
+            chance *= 0.5f;
+        }
+        return chance > 0f && Utility.Probability(chance);
     }
 }

@@ -1,0 +1,137 @@
+using Xunit;
+
+public class Issue5_ShopTests
+{
+    private const string Paid = "-> paid";
+    private const string NotPaid = "-> not paid";
+
+    /// <summary>A new game (1000 gold) with the shop open on its item tab.</summary>
+    private static GameRun OpenShop(string prefs = null)
+    {
+        GameRun game = new GameRun(prefs);
+        game.Type("click BtnNewGame", "wait 2", "click BtnShop", "wait 1");
+        return game;
+    }
+
+    private static string Gold(GameRun game)
+    {
+        foreach (string line in game.Screen().Split('\n'))
+        {
+            if (line.Trim().StartsWith("Gold \""))
+                return line.Trim();
+        }
+        return null;
+    }
+
+    [Fact]
+    public void OpenShopShowsTheGiftPacksWithTheirPrices()
+    {
+        GameRun game = OpenShop();
+        string screen = game.Screen();
+        Assert.Contains("TabItem \"Items\"", screen);
+        Assert.Contains("0.ItemNewPlayerGift\n", screen.Replace("\r", ""));
+        Assert.Contains("6.ItemStoneGift3", screen);
+        Assert.Contains("Price \"30\"", screen);
+        Assert.DoesNotContain("0.Equip001", screen);
+    }
+
+    [Fact]
+    public void SwitchTabShowsTheEquipmentWithTheirPrices()
+    {
+        GameRun game = OpenShop();
+        game.Type("click TabEquip");
+        string screen = game.Screen();
+        Assert.Contains("11.Equip012", screen);
+        Assert.Contains("Price \"1500\"", screen);
+        Assert.DoesNotContain("0.ItemNewPlayerGift", screen);
+        game.Type("click TabItem");
+        Assert.DoesNotContain("0.Equip001", game.Screen());
+    }
+
+    [Fact]
+    public void ChoosingAnEquipmentShowsItsPreview()
+    {
+        GameRun game = OpenShop();
+        game.Type("click TabEquip", "click 0.Equip001");
+        string screen = game.Screen();
+        Assert.Contains("Title \"Shop\"", screen);
+        Assert.Contains("Content \"Blue weapon.\"", screen);
+    }
+
+    [Fact]
+    public void BuyingEquipmentWithEnoughGoldTakesThePriceAndKeepsTheItem()
+    {
+        string prefs = System.IO.Path.GetTempFileName();
+        GameRun game = OpenShop(prefs);
+        Assert.Equal("Gold \"1000\"", Gold(game));
+        string printed = game.Type("click TabEquip", "click 0.Equip001", "click BtnBuy");
+        Assert.Contains("[Umeng] GA.Buy OrdinaryWeapon 1 0", printed);
+        Assert.DoesNotContain("[Store]", printed);
+        Assert.Equal("Gold \"500\"", Gold(game));
+
+        // The item and the lower gold are saved: a restarted game loads them into the bag.
+        GameRun again = new GameRun(prefs);
+        again.Type("click BtnLoadGame", "wait 2", "click BtnBag", "wait 1");
+        string screen = again.Screen();
+        Assert.Contains("Gold \"500\"", screen);
+        Assert.Contains("Blue Weapon", screen);
+    }
+
+    [Fact]
+    public void TooLittleGoldAsksToBuyGoldAndTheStoreAnswersUnpaid()
+    {
+        GameRun game = OpenShop();
+        game.Type("click TabEquip", "click 11.Equip012", "click BtnBuy");
+        string screen = game.Screen();
+        Assert.Contains("Content \"Not enough gold to buy it. Get gold?\"", screen);
+        Assert.Equal("Gold \"1000\"", Gold(game));
+
+        string printed = game.Type("click Type1/BtnEnter");
+        Assert.Contains("[Store] StoreController.BuyMarketItem cn.pritavio.thesaints2.shop_moneygift1 " + NotPaid, printed);
+        Assert.Equal("Gold \"1000\"", Gold(game));
+    }
+
+    [Fact]
+    public void AskingForAGiftPackUnpaidChangesNothing()
+    {
+        GameRun game = OpenShop();
+        string printed = game.Type("click 0.ItemNewPlayerGift", "click BtnBuy");
+        Assert.Contains("[Store] StoreController.BuyMarketItem cn.pritavio.thesaints2.shop_newgift " + NotPaid, printed);
+        Assert.DoesNotContain("[Umeng]", printed);
+        Assert.Equal("Gold \"1000\"", Gold(game));
+        Assert.Contains("0.ItemNewPlayerGift", game.Screen());
+    }
+
+    [Fact]
+    public void PaidGiftPacksGrantGoldAndStones()
+    {
+        GameRun game = OpenShop();
+        game.SetStatic("Soomla.StoreController", "PaymentAnswer", (System.Func<string, bool>)(code => true));
+
+        string printed = game.Type("click 0.ItemNewPlayerGift", "click BtnBuy");
+        Assert.Contains("shop_newgift " + Paid, printed);
+        Assert.Equal("Gold \"6000\"", Gold(game));
+        Assert.DoesNotContain("0.ItemNewPlayerGift", game.Screen());
+
+        game.Type("click 1.ItemMoneyGift1", "click BtnBuy");
+        Assert.Equal("Gold \"16000\"", Gold(game));
+        game.Type("click 2.ItemMoneyGift2", "click BtnBuy");
+        Assert.Equal("Gold \"46000\"", Gold(game));
+        game.Type("click 3.ItemMoneyGift3", "click BtnBuy");
+        Assert.Equal("Gold \"146000\"", Gold(game));
+        game.Type("click 4.ItemStoneGift1", "click BtnBuy", "click 5.ItemStoneGift2", "click BtnBuy",
+            "click 6.ItemStoneGift3", "click BtnBuy");
+        Assert.Contains("Content \"You got 20 level-3 rubies and 20 sapphires!\"", game.Screen());
+
+        // Stones: new game 2 each, new-player gift +5 to tier 1, small pack +5 to tier 1,
+        // pack +10 to tier 3, big pack +20 to tier 5 (rubies 0-4, sapphires 5-9).
+        game.Type("click BtnBag", "wait 1");
+        string screen = game.Screen();
+        Assert.Contains("Attack1 \"12\"", screen);
+        Assert.Contains("Attack3 \"10\"", screen);
+        Assert.Contains("Attack5 \"20\"", screen);
+        Assert.Contains("Hp1 \"12\"", screen);
+        Assert.Contains("Hp3 \"10\"", screen);
+        Assert.Contains("Hp5 \"20\"", screen);
+    }
+}
