@@ -41,10 +41,12 @@ public class Session
             uiCamera.AddComponent<UICamera>();
             GameObject anchor = new GameObject("Anchor");
             anchor.transform.parent = uiCamera.transform;
+            uiRoot.AddComponent<DontDestroy>();
             UIManager manager = uiRoot.AddComponent<UIManager>();
             manager.allUIRoot = anchor;
 
             GameObject ad = new GameObject("InitializeAd");
+            ad.AddComponent<DontDestroy>();
             ad.AddComponent<InitializeAd>();
 
             Engine.Step(FrameTime);
@@ -237,7 +239,11 @@ public class Session
             line.Append(" \"").Append(label.text).Append('"');
         UISprite sprite = go.GetComponent<UISprite>();
         if (sprite != null)
+        {
             line.Append(" [").Append(sprite.spriteName).Append(']');
+            if (sprite.color != Color.white)
+                line.Append(" color=").Append(sprite.color);
+        }
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++)
         {

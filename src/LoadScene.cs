@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Loads engine scenes by name and keeps the level being loaded. GE_LOAD_SCENE ([0] scene id)
-/// starts a level: the loading screen, the level's scene (named by its config), the current hero
-/// at the start point, GE_START_GAME and the first wave.
+/// starts a level: the loading screen, the level's scene (named by its config), then, once it is
+/// loaded, the current hero at the start point, GE_START_GAME and the first wave.
 /// </summary>
 public class LoadScene
 {
@@ -58,14 +58,31 @@ public class LoadScene
     }
 
     /// <summary>
-    /// Loads the scene, then calls onFinish (if any).
+    /// Loads the scene, then calls onFinish (if any) in the next frame, once the scene has been
+    /// swapped at the end of this one.
     /// </summary>
     public void LoadSceneByName(string sceneName, System.Action onFinish)
     {
         Application.LoadLevel(sceneName);
         if (onFinish != null)
         {
-            onFinish();
+            GameObject go = new GameObject("SceneLoadWaiter");
+            Object.DontDestroyOnLoad(go);
+            go.AddComponent<SceneLoadWaiter>().onFinish = onFinish;
         }
+    }
+}
+
+/// <summary>
+/// Calls onFinish in its first frame, then goes away.
+/// </summary>
+public class SceneLoadWaiter : MonoBehaviour
+{
+    public System.Action onFinish;
+
+    void Update()
+    {
+        Destroy(gameObject);
+        onFinish();
     }
 }

@@ -22,6 +22,7 @@ public class Monster : Character
     const int CallPuppetSkillId = 2;        // a boss's call at half HP
     const float CallTime = 0.5f;
     const int CallNum = 3;
+    const string BetrayEffect = "Betray";
 
     public int MonsterId;
     public DBC_MONSTER_CFG MonsterConfig;
@@ -81,11 +82,20 @@ public class Monster : Character
         return !dead && IsEnemy() && BelongType == M_BelongType.Normal && MonsterConfig.callId < 0;
     }
 
+    /// <summary>
+    /// Fights for the heroes from now on, marked by the betrayal effect.
+    /// </summary>
     public void Betray()
     {
         BelongType = M_BelongType.Betrayed;
         AttackTarget = AttackTargetType.MONSTER;
         aiManager.Clear();
+        GameObject effect = GameGoManager.Instance.GetParticleByName(BetrayEffect);
+        if (effect != null)
+        {
+            effect.transform.parent = transform;
+            effect.transform.localPosition = new Vector3(0f, GetHeight(), 0f);
+        }
     }
 
     public void TurnPuppet()

@@ -19,6 +19,8 @@ namespace UnityEngine
         /// One frame: Time advances, pending Start()s run, then FixedUpdate, Update, (navigation),
         /// LateUpdate on every active and enabled MonoBehaviour; then the objects Destroy()ed are removed.
         /// </summary>
+        internal static bool levelLoading;
+
         public static void Step(float deltaTime)
         {
             Time.Advance(deltaTime);
@@ -36,6 +38,15 @@ namespace UnityEngine
             RunAll("Update");
             NavMeshAgent.MoveAll(Time.deltaTime);
             RunAll("LateUpdate");
+            if (levelLoading)
+            {
+                levelLoading = false;
+                foreach (GameObject root in Roots.ToArray())
+                {
+                    if (!root.keepOnLoad)
+                        Object.Destroy(root);
+                }
+            }
             FlushDestroyed();
             behaviours.RemoveAll(b => b.destroyed);
             Input.EndFrame();

@@ -433,15 +433,11 @@ namespace UnityEngine
         public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
         public static void Quit() { Console.WriteLine("[Application] Quit"); }
 
-        /// <summary>No engine scenes: every root not kept by DontDestroyOnLoad is destroyed at the end of the frame; nothing is added.</summary>
+        /// <summary>No engine scenes: at the end of the frame every root not kept by DontDestroyOnLoad is destroyed; nothing is added.</summary>
         public static void LoadLevel(string name)
         {
             loadedLevelName = name;
-            foreach (GameObject root in Engine.Roots.ToArray())
-            {
-                if (!root.keepOnLoad)
-                    Object.Destroy(root);
-            }
+            Engine.levelLoading = true;
         }
     }
 

@@ -34,7 +34,7 @@ public class GameRun
 
     public GameRun(string prefs = null)
     {
-        Prefs = prefs ?? Path.GetTempFileName();
+        Prefs = prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
         Assembly host = context.LoadFromAssemblyName(new AssemblyName("Host"));
         session = Activator.CreateInstance(host.GetType("Session"), Prefs);
         Output = (string)session.GetType().GetMethod("Start").Invoke(session, null);

@@ -119,7 +119,7 @@ public class Issue13_RecruitTests
     public void LeavingTheTabAndComingBackKeepsTheChosenHero()
     {
         GameRun game = OpenRecruit();
-        string screen = game.Type("send Employ(Clone) SetHero BOXER", "click BtnLevel", "wait 1", "click BtnRecruit", "wait 2", "screen");
+        string screen = game.Type("send Employ(Clone) SetHero BOXER", "click BtnLevel", "wait 2", "click BtnRecruit", "wait 2", "screen");
         Assert.Contains("Tip \"Recruit the boxer?\"", Under(screen, "BtnBuy"));
     }
 }

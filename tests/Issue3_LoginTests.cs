@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -144,12 +145,24 @@ public class Issue3_LoginTests
     }
 
     [Fact]
-    public void CancelClosesTheBoxWithoutQuitting()
+    public void CancelResumesAPausedGame()
     {
         GameRun game = Fresh();
-        string printed = game.Type("key Escape", "click Type1/BtnCancel", "screen");
+        game.Type("click BtnNewGame", "wait 2", "click Level1", "wait 1", "click BtnStart", "wait 3");
+        string hp = Hp(game.Screen());
+        Assert.Contains("Save and quit the game?", game.Type("key Escape", "wait 6", "screen"));
+        Assert.Equal(hp, Hp(game.Output));
+        string printed = game.Type("click Type1/BtnCancel", "wait 6", "screen");
         Assert.DoesNotContain("[Application] Quit", printed);
         Assert.DoesNotContain("Save and quit", printed);
-        Assert.Contains("Label \"New Game\"", printed);
+        Assert.NotEqual(hp, Hp(printed));
+    }
+
+    /// <summary>The current hero's hit points on the in-game screen.</summary>
+    private static string Hp(string screen)
+    {
+        Match m = Regex.Match(screen, "Hp \"HP \\d+/\\d+\"");
+        Assert.True(m.Success, screen);
+        return m.Value;
     }
 }

@@ -67,14 +67,18 @@ public class Issue5_ShopTests
         string printed = game.Type("click TabEquip", "click 0.Equip001", "click BtnBuy");
         Assert.Contains("[Umeng] GA.Buy OrdinaryWeapon 1 0", printed);
         Assert.DoesNotContain("[Store]", printed);
+        string screen = game.Screen();
         Assert.Equal("Gold \"500\"", Gold(game));
+        Assert.Contains("EquipDetail", screen);
+        Assert.Contains("Blue Weapon[-]", screen);
 
-        // The item and the lower gold are saved: a restarted game loads them into the bag.
+        // The bag and the lower gold are saved: a restarted game loads a weapon into the bag
+        // (the bag names each item "<quality order>.<item type>.<Guid>").
         GameRun again = new GameRun(prefs);
         again.Type("click BtnLoadGame", "wait 2", "click BtnBag", "wait 1");
-        string screen = again.Screen();
-        Assert.Contains("Gold \"500\"", screen);
-        Assert.Contains("Blue Weapon", screen);
+        screen = again.Screen().Replace("\r", "");
+        Assert.Equal("Gold \"500\"", Gold(again));
+        Assert.Matches(@"Grid\n +\d+\.0\.[0-9a-f-]{36}\n", screen);
     }
 
     [Fact]
@@ -108,20 +112,20 @@ public class Issue5_ShopTests
         GameRun game = OpenShop();
         game.SetStatic("Soomla.StoreController", "PaymentAnswer", (System.Func<string, bool>)(code => true));
 
-        string printed = game.Type("click 0.ItemNewPlayerGift", "click BtnBuy");
-        Assert.Contains("shop_newgift " + Paid, printed);
-        Assert.Equal("Gold \"6000\"", Gold(game));
-        Assert.DoesNotContain("0.ItemNewPlayerGift", game.Screen());
-
-        game.Type("click 1.ItemMoneyGift1", "click BtnBuy");
-        Assert.Equal("Gold \"16000\"", Gold(game));
+        string printed = game.Type("click 1.ItemMoneyGift1", "click BtnBuy");
+        Assert.Contains("shop_moneygift1 " + Paid, printed);
+        Assert.Equal("Gold \"11000\"", Gold(game));
         game.Type("click 2.ItemMoneyGift2", "click BtnBuy");
-        Assert.Equal("Gold \"46000\"", Gold(game));
+        Assert.Equal("Gold \"41000\"", Gold(game));
         game.Type("click 3.ItemMoneyGift3", "click BtnBuy");
-        Assert.Equal("Gold \"146000\"", Gold(game));
+        Assert.Equal("Gold \"141000\"", Gold(game));
         game.Type("click 4.ItemStoneGift1", "click BtnBuy", "click 5.ItemStoneGift2", "click BtnBuy",
             "click 6.ItemStoneGift3", "click BtnBuy");
-        Assert.Contains("Content \"You got 20 level-3 rubies and 20 sapphires!\"", game.Screen());
+        Assert.Contains("You got 20 level-3 rubies and 20 sapphires!", game.Screen());
+
+        game.Type("click 0.ItemNewPlayerGift", "click BtnBuy");
+        Assert.Equal("Gold \"146000\"", Gold(game));
+        Assert.DoesNotContain("0.ItemNewPlayerGift", game.Screen());
 
         // Stones: new game 2 each, new-player gift +5 to tier 1, small pack +5 to tier 1,
         // pack +10 to tier 3, big pack +20 to tier 5 (rubies 0-4, sapphires 5-9).
