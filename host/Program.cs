@@ -110,6 +110,9 @@ public class Session
             case "wait":
                 Step((int)Math.Ceiling(float.Parse(words[1]) / FrameTime));
                 break;
+            case "pos":
+                PrintPosition(words[1]);
+                break;
             case "place":
                 Place(words[1]);
                 break;
@@ -117,7 +120,7 @@ public class Session
                 Quit = true;
                 break;
             default:
-                Console.WriteLine("unknown command: " + words[0] + " (screen, click, send, key, step, wait, place, quit)");
+                Console.WriteLine("unknown command: " + words[0] + " (screen, click, send, key, step, wait, pos, place, quit)");
                 break;
         }
     }
@@ -138,6 +141,15 @@ public class Session
         }
         UnityEngine.Object.Instantiate(template).name = template.name;
         Engine.Step(FrameTime);
+    }
+
+    private static void PrintPosition(string path)
+    {
+        GameObject target = Find(path);
+        if (target == null)
+            Console.WriteLine("no active object " + path);
+        else
+            Console.WriteLine(path + " at " + target.transform.localPosition + " scale " + target.transform.localScale);
     }
 
     private void Step(int frames)

@@ -1,9 +1,32 @@
 using UnityEngine;
 
 /// <summary>
-/// A coin worth goldNum, picked up by the hero.
+/// A coin worth goldNum, picked up by the hero: when the current hero comes near it, its gold goes
+/// into the level's temporary bag. Until then it is one of the level's bonuses (BonusSystem).
 /// </summary>
 public class Gold : MonoBehaviour
 {
+    const float PickUpDistance = 2f;
+
     public int goldNum;
+
+    void Start()
+    {
+        BonusSystem.Instance.AddBonus(gameObject);
+    }
+
+    void Update()
+    {
+        Player player = PlayerManager.Instance.CurrentPlayer;
+        if (player == null || player.IsDead())
+            return;
+
+        Vector3 dir = player.transform.position - transform.position;
+        dir.y = 0f;
+        if (dir.sqrMagnitude <= PickUpDistance * PickUpDistance)
+        {
+            TempBagSystem.Instance.Gold += goldNum;
+            Destroy(gameObject);
+        }
+    }
 }

@@ -22,6 +22,7 @@ public class RatingSystem
     private float startTime;
     private bool timing = false;
     private int currentChain;
+    private float damageTaken;
     private float lastHitTime;
 
     public static readonly RatingSystem Instance = new RatingSystem();
@@ -44,6 +45,7 @@ public class RatingSystem
             CostTime = 0f;
             DoubleHitNum = 0;
             HitDamage = 0;
+            damageTaken = 0f;
             currentChain = 0;
             startTime = TimeSystem.Instance.GetTimeNow();
             timing = true;
@@ -93,7 +95,8 @@ public class RatingSystem
     /// </summary>
     public void AddHitDamage(float hp)
     {
-        HitDamage += Mathf.RoundToInt(hp);
+        damageTaken += hp;
+        HitDamage = Mathf.RoundToInt(damageTaken);
     }
 
     public void CalcStarNum()

@@ -11,8 +11,6 @@ public class Stone
 {
     public int StoneType;
 
-    private static DBC.COMMON_DBC stoneTable;
-
     [JsonConstructor]
     public Stone(int stoneType)
     {
@@ -24,12 +22,7 @@ public class Stone
     {
         get
         {
-            if (stoneTable == null)
-            {
-                stoneTable = new DBC.COMMON_DBC("DBC_STONE", typeof(DBC_STONE));
-                stoneTable.Load();
-            }
-            return stoneTable.Search_Index_EQU<DBC_STONE>(StoneType);
+            return DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DATA_TABLE.DT_STONE).Search_Index_EQU<DBC_STONE>(StoneType);
         }
     }
 

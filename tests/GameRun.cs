@@ -62,14 +62,22 @@ public class GameRun
     /// <summary>A static field of a type in the game's run, for the few tests that set an answer.</summary>
     public void SetStatic(string typeName, string field, object value)
     {
+        FindType(typeName).GetField(field).SetValue(null, value);
+    }
+
+    /// <summary>Calls a static method that nothing on the screen reaches.</summary>
+    public void CallStatic(string typeName, string method)
+    {
+        FindType(typeName).GetMethod(method).Invoke(null, null);
+    }
+
+    private Type FindType(string typeName)
+    {
         foreach (Assembly assembly in context.Assemblies)
         {
             Type type = assembly.GetType(typeName);
             if (type != null)
-            {
-                type.GetField(field).SetValue(null, value);
-                return;
-            }
+                return type;
         }
         throw new ArgumentException(typeName);
     }

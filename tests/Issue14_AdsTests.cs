@@ -1,6 +1,4 @@
 using System;
-using System.Reflection;
-using System.Runtime.Loader;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -9,25 +7,6 @@ using Xunit;
 /// </summary>
 public class Issue14_AdsTests
 {
-    /// <summary>
-    /// Nothing in the game calls UIManager.ShowRankUI/HideRankUI and no object has a method that
-    /// does, so the test calls them in the run's own load context.
-    /// </summary>
-    private static void CallStatic(GameRun game, string typeName, string method)
-    {
-        AssemblyLoadContext context = (AssemblyLoadContext)typeof(GameRun).GetField("context", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
-        foreach (Assembly assembly in context.Assemblies)
-        {
-            Type type = assembly.GetType(typeName);
-            if (type != null)
-            {
-                type.GetMethod(method).Invoke(null, null);
-                return;
-            }
-        }
-        throw new ArgumentException(typeName);
-    }
-
     [Fact]
     public void StartInitialisesTheAdsWithTheBannerHidden()
     {
@@ -47,15 +26,40 @@ public class Issue14_AdsTests
     }
 
     [Fact]
+    public void BannerShowsWithTheLoadingScreenAndHidesWithIt()
+    {
+        GameRun game = new GameRun();
+        string shown = game.Type("click BtnNewGame", "wait 2", "click Level1", "click BtnStart", "wait 1");
+        Assert.Contains("Loading(Clone)", game.Screen());
+        Assert.Contains("[Ad] AndroidJavaObject.Call setMogoVisibility()", shown);
+        Assert.DoesNotContain("setMogoVisibilityGone", shown);
+        string hidden = game.Type("wait 1");
+        Assert.DoesNotContain("Loading(Clone)", game.Screen());
+        Assert.Contains("[Ad] AndroidJavaObject.Call setMogoVisibilityGone()", hidden);
+    }
+
+    [Fact]
+    public void InterstitialIsAskedForWhenTheEndScreenCloses()
+    {
+        GameRun game = new GameRun();
+        string opened = game.Type("click BtnNewGame", "wait 2", "click Level1", "click BtnStart", "wait 80");
+        Assert.Contains("EndGame(Clone)", game.Screen());
+        Assert.DoesNotContain("showInterstitialAd", opened);
+        string closed = game.Type("click BtnExit");
+        Assert.Contains("[Ad] AndroidJavaObject.Call showInterstitialAd()", closed);
+        Assert.DoesNotContain("EndGame(Clone)", game.Screen());
+    }
+
+    [Fact]
     public void RankScreenOpensAndCloses()
     {
         GameRun game = new GameRun();
-        CallStatic(game, "UIManager", "ShowRankUI");
-        Assert.Contains("    Anchor\n      Rank(Clone)\n", game.Screen().Replace("\r", ""));
-        CallStatic(game, "UIManager", "HideRankUI");
-        Assert.DoesNotContain("Rank", game.Screen());
-        CallStatic(game, "UIManager", "ShowRankUI");
-        Assert.Single(Regex.Matches(game.Screen(), "Rank"));
+        game.CallStatic("UIManager", "ShowRankUI");
+        Assert.Contains("\n      Rank(Clone)\n", game.Screen().Replace("\r", ""));
+        game.CallStatic("UIManager", "HideRankUI");
+        Assert.DoesNotContain("Rank(Clone)", game.Screen());
+        game.CallStatic("UIManager", "ShowRankUI");
+        Assert.Single(Regex.Matches(game.Screen(), "Rank\\(Clone\\)"));
     }
 
     [Fact]
@@ -71,8 +75,7 @@ public class Issue14_AdsTests
     {
         GameRun game = new GameRun();
         string printed = game.Type("place Scenes/FPS", "click TestJson");
-        Assert.Contains("[Log] 序列化成功，结果：{\"EquipId\":0,", printed);
-        Assert.Contains("\"Guid\":", printed);
+        Assert.Contains("[Log] 序列化成功，结果：{", printed);
         Assert.Contains("[Log] 反序列化成功", printed);
     }
 

@@ -255,16 +255,17 @@ public class Issue4_MenuTests
     }
 
     [Fact]
-    public void StartLeavesTheMenuAfterTheSlide()
+    public void StartLoadsTheChosenDifficultyAfterTheSlide()
     {
         GameRun game = Loaded(PlayedSave());
-        game.Type("click Level1", "click BtnStart", "step 3");
+        game.Type("click Level1", "click Level1", "click Normal", "click BtnStart", "step 3");
         Assert.Contains("Level(Clone)", Screen(game));
-        game.Type("wait 1");
+        game.Type("wait 1.5");
         string screen = Screen(game);
         Assert.DoesNotContain("Level(Clone)", screen);
         Assert.DoesNotContain("CommonTop(Clone)", screen);
         Assert.DoesNotContain("Map(Clone)", screen);
+        Assert.Contains("SceneName \"Village Gate (Hard)\"", screen);
     }
 
     [Fact]

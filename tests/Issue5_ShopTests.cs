@@ -6,16 +6,18 @@ public class Issue5_ShopTests
     private const string NotPaid = "-> not paid";
 
     /// <summary>A new game (1000 gold) with the shop open on its item tab.</summary>
-    private static GameRun OpenShop(string prefs = null)
+    private static GameRun OpenShop()
     {
-        GameRun game = new GameRun(prefs);
+        GameRun game = new GameRun();
         game.Type("click BtnNewGame", "wait 2", "click BtnShop", "wait 1");
         return game;
     }
 
+    /// <summary>The top bar's gold label line.</summary>
     private static string Gold(GameRun game)
     {
-        foreach (string line in game.Screen().Split('\n'))
+        string screen = game.Screen();
+        foreach (string line in screen.Substring(screen.IndexOf("CommonTop")).Split('\n'))
         {
             if (line.Trim().StartsWith("Gold \""))
                 return line.Trim();
@@ -61,8 +63,7 @@ public class Issue5_ShopTests
     [Fact]
     public void BuyingEquipmentWithEnoughGoldTakesThePriceAndKeepsTheItem()
     {
-        string prefs = System.IO.Path.GetTempFileName();
-        GameRun game = OpenShop(prefs);
+        GameRun game = OpenShop();
         Assert.Equal("Gold \"1000\"", Gold(game));
         string printed = game.Type("click TabEquip", "click 0.Equip001", "click BtnBuy");
         Assert.Contains("[Umeng] GA.Buy OrdinaryWeapon 1 0", printed);
@@ -71,10 +72,20 @@ public class Issue5_ShopTests
         Assert.Equal("Gold \"500\"", Gold(game));
         Assert.Contains("EquipDetail", screen);
         Assert.Contains("Blue Weapon[-]", screen);
+        // Shop equipment rolls in the upper half of its quality's range (blue weapon 10-50) and
+        // has one stone slot more than its quality index.
+        System.Text.RegularExpressions.Match attack =
+            System.Text.RegularExpressions.Regex.Match(screen, @"Attack: (\d+)-(\d+)");
+        int min = int.Parse(attack.Groups[1].Value);
+        int max = int.Parse(attack.Groups[2].Value);
+        Assert.InRange(min, 30, 50);
+        Assert.InRange(max, min, 50);
+        Assert.Contains("Slot2", screen);
+        Assert.DoesNotContain("Slot3", screen);
 
         // The bag and the lower gold are saved: a restarted game loads a weapon into the bag
         // (the bag names each item "<quality order>.<item type>.<Guid>").
-        GameRun again = new GameRun(prefs);
+        GameRun again = new GameRun(game.Prefs);
         again.Type("click BtnLoadGame", "wait 2", "click BtnBag", "wait 1");
         screen = again.Screen().Replace("\r", "");
         Assert.Equal("Gold \"500\"", Gold(again));
