@@ -110,6 +110,9 @@ public class Session
             case "wait":
                 Step((int)Math.Ceiling(float.Parse(words[1]) / FrameTime));
                 break;
+            case "touch":
+                Touch(words[1], words.Length > 2 ? words[2] : null);
+                break;
             case "pos":
                 PrintPosition(words[1]);
                 break;
@@ -120,7 +123,7 @@ public class Session
                 Quit = true;
                 break;
             default:
-                Console.WriteLine("unknown command: " + words[0] + " (screen, click, send, key, step, wait, pos, place, quit)");
+                Console.WriteLine("unknown command: " + words[0] + " (screen, click, send, key, touch, step, wait, pos, place, quit)");
                 break;
         }
     }
@@ -140,6 +143,28 @@ public class Session
             return;
         }
         UnityEngine.Object.Instantiate(template).name = template.name;
+        Engine.Step(FrameTime);
+    }
+
+    /// <summary>
+    /// A tap on the 3D object at path: rays from the screen hit it while the finger is down for a
+    /// frame, and the UI object at uiPath, if given, hears the tap as OnClick.
+    /// </summary>
+    private void Touch(string path, string uiPath)
+    {
+        GameObject target = Find(path);
+        if (target == null)
+        {
+            Console.WriteLine("no active object " + path);
+            return;
+        }
+        Physics.touched = target.transform;
+        Input.SetMouse(Vector3.zero, true);
+        Engine.Step(FrameTime);
+        if (uiPath != null)
+            Send(uiPath, "OnClick", null);
+        Input.SetMouse(Vector3.zero, false);
+        Physics.touched = null;
         Engine.Step(FrameTime);
     }
 

@@ -103,11 +103,19 @@ namespace UnityEngine
             return false;
         }
 
-        /// <summary>Hits nothing.</summary>
+        /// <summary>The object under the finger, set by whoever stands in for the touch screen.</summary>
+        public static Transform touched;
+
+        /// <summary>A ray from the screen hits the touched object, if any, and nothing else.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
             hitInfo = new RaycastHit();
-            return false;
+            if (touched == null)
+                return false;
+            hitInfo.transform = touched;
+            hitInfo.point = touched.position;
+            hitInfo.collider = touched.GetComponent<Collider>();
+            return true;
         }
     }
 

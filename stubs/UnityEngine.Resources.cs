@@ -118,7 +118,12 @@ namespace UnityEngine
                 if (level == 0)
                     root = go;
                 else
+                {
                     go.transform.parent = stack[level - 1].transform;
+                    go.transform.localPosition = Vector3.zero;
+                    go.transform.localRotation = Quaternion.identity;
+                    go.transform.localScale = Vector3.one;
+                }
                 stack.Add(go);
                 for (int t = 1; t < tokens.Count; t++)
                 {

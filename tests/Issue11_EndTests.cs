@@ -117,14 +117,15 @@ public class Issue11_EndTests
         Assert.Contains("Gold \"" + (1000 + gold) + "\"", screen);
         Assert.Matches("Level1\n +Name \"Village Gate\"\n +Star \\[Star2\\]", screen);
         Assert.Contains("Level2", screen);
+        screen = game.Type("click Level2", "click Level1", "wait 2", "screen").Replace("\r", "");
+        Assert.Matches("Detail \"Time: 00:1\\d\nCombo: \\d+\nHits taken: \\d+\n[-0-9: ]+\"\n +Star \\[LevelStar2\\]", screen);
         Assert.Contains("Level21", game.Type("click BtnNormal", "wait 1.1", "screen"));
 
         GameRun again = new GameRun(game.Prefs);
-        screen = again.Type("click BtnLoadGame", "wait 2", "click Level1", "wait 1", "screen");
+        screen = again.Type("click BtnLoadGame", "wait 2", "click BtnBag", "wait 1", "screen");
         Assert.Contains("Gold \"" + (1000 + gold) + "\"", screen);
-        Assert.Matches("Detail \"Time: 00:1\\d", screen);
-        screen = again.Type("click BtnBag", "wait 1", "screen").Replace("\r", "");
-        Assert.Matches(@"Grid\n +\d+\.\d\.[0-9a-f-]{36}\n +.*\n(.*\n)* +\d+\.\d\.[0-9a-f-]{36}\n", screen);
+        Assert.Contains("Name \"[FFFFFF]White Weapon[-]\"", screen);
+        Assert.Contains("Name \"[00FF7F]Blue Armour[-]\"", screen);
     }
 
     [Fact]
@@ -200,6 +201,6 @@ public class Issue11_EndTests
         Assert.Equal(1, Stars(again.Type("wait 8", "screen")));
         string screen = again.Type("click BtnFinish", "wait 1", "screen").Replace("\r", "");
         Assert.Matches("Level1\n +Name \"Village Gate\"\n +Star \\[Star2\\]", screen);
-        Assert.Matches("Detail \"Time: 00:1\\d", again.Type("click Level1", "wait 1", "screen"));
+        Assert.Matches("Detail \"Time: 00:1\\d", again.Type("click Level2", "click Level1", "wait 2", "screen"));
     }
 }
