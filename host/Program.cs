@@ -218,6 +218,11 @@ public class Session
             if (info == null || info.GetParameters().Length != 1)
                 continue;
             Type type = info.GetParameters()[0].ParameterType;
+            if (arg.StartsWith("@"))
+            {
+                GameObject other = Find(arg.Substring(1));
+                return type == typeof(GameObject) || other == null ? other : (object)other.GetComponent(type);
+            }
             string[] parts = arg.Split(',');
             if (type == typeof(Vector2))
                 return new Vector2(float.Parse(parts[0]), float.Parse(parts[1]));
