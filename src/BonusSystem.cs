@@ -58,6 +58,7 @@ public class BonusSystem
     /// </summary>
     public void AddBonus(GameObject go)
     {
+        bonusGos.RemoveAll(bonus => bonus == null);
         bonusGos.Add(go);
     }
 

@@ -5,14 +5,23 @@ using UnityEngine;
 /// </summary>
 public class GameGoManager
 {
+    const string ParticlePath = "Particles/";
+    const string SoundPath = "Sound/";
+
     public static readonly GameGoManager Instance = new GameGoManager();
     private GameGoManager()
     {
     }
 
+    /// <summary>
+    /// An instance of the object at this Resources path, or null when there is none.
+    /// </summary>
     public GameObject InstantGo(string path)
     {
-        return null;
+        Object prefab = Resources.Load(path);
+        if (prefab == null)
+            return null;
+        return Object.Instantiate(prefab) as GameObject;
     }
 
     /// <summary>
@@ -20,21 +29,36 @@ public class GameGoManager
     /// </summary>
     public GameObject GetParticleByName(string name)
     {
-        return Utility.createGameObject("Particles/" + name);
+        return Utility.createGameObject(ParticlePath + name);
     }
 
+    /// <summary>
+    /// An instance of the particle placed at pos (world).
+    /// </summary>
     public GameObject GetParticleByName(string name, Vector3 pos)
     {
-        return null;
+        GameObject go = GetParticleByName(name);
+        go.transform.position = pos;
+        return go;
     }
 
+    /// <summary>
+    /// The particle as a child of parent at localPos, removed after lifeTime seconds of game time.
+    /// </summary>
     public GameObject GenerateEffect(string name, Transform parent, Vector3 localPos, float lifeTime)
     {
-        return null;
+        GameObject go = GetParticleByName(name);
+        go.transform.parent = parent;
+        go.transform.localPosition = localPos;
+        Utility.addComponent<LifeTime>(go).MaxLifeTime = lifeTime;
+        return go;
     }
 
+    /// <summary>
+    /// The clip at Resources/Sound/name, or null.
+    /// </summary>
     public AudioClip GetAudioByName(string name)
     {
-        return null;
+        return Utility.GetAudioClip(SoundPath + name);
     }
 }

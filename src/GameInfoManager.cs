@@ -141,9 +141,16 @@ public class GameInfoManager
         SetAllGuides(false);
     }
 
+    /// <summary>
+    /// Every step finished and hidden, including one that a step just skipped has raised in turn.
+    /// </summary>
     public void FinishAllGuide()
     {
         SetAllGuides(true);
+        foreach (GuideType type in System.Enum.GetValues(typeof(GuideType)))
+        {
+            Utility.FinishGuide(type);
+        }
     }
 
     void SetAllGuides(bool finished)

@@ -26,6 +26,7 @@ public class Gold : MonoBehaviour
         if (dir.sqrMagnitude <= PickUpDistance * PickUpDistance)
         {
             TempBagSystem.Instance.Gold += goldNum;
+            CombatEffects.Instance.ShowHudText(string.Format(Utility.I18NText("Hud_Gold"), goldNum), Color.yellow);
             Destroy(gameObject);
         }
     }

@@ -138,8 +138,16 @@ public class Monster : Character
         }
     }
 
+    /// <summary>
+    /// Plays the clip at that Resources path on the monster's own AudioSource, when sound is on.
+    /// </summary>
     public void PlayAudioByName(string audioName)
     {
+        if (!AudioManager.IsEnableSound())
+            return;
+        AudioSource source = Utility.addComponent<AudioSource>(gameObject);
+        source.clip = Utility.GetAudioClip(audioName);
+        source.Play();
     }
 
     public override float GetAttackPower()
@@ -157,11 +165,14 @@ public class Monster : Character
         if (dead)
             return;
 
+        float hpBefore = CurrentHP;
         base.OnHit(damage, attacker, magic);
         if (attacker is Player)
         {
-            RatingSystem.Instance.AddHit();
+            UIManager.ShowDoubleHit();
+            UI_DoubleHit.Instance.ChangeHitNum(RatingSystem.Instance.AddHit());
         }
+        CombatEffects.Instance.OnMonsterHit(this, attacker, hpBefore - CurrentHP);
         if (!IsDead())
         {
             aiManager.AddNewCmd(new CommandState(this));
@@ -207,6 +218,7 @@ public class Monster : Character
         buffManager.Clear();
         StopMove();
         PlayAnimation("Die");
+        CombatEffects.Instance.OnMonsterDie(this);
         if (BelongType != M_BelongType.Puppet)
         {
             CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_MONSTER_DEAD, MonsterId);
@@ -329,6 +341,7 @@ public class Monster : Character
     /// </summary>
     public void Destroy()
     {
+        CombatEffects.Instance.OnMonsterRemoved(this);
         Object.Destroy(gameObject);
     }
 }

@@ -52,6 +52,7 @@ public class UI_Guide : MonoBehaviour
         {
             tA.enabled = false;
         }
+        if (!alreadyShow) HideWhenFinish();
     }
 
     public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam)

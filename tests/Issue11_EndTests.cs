@@ -31,11 +31,19 @@ public class Issue11_EndTests
         return int.Parse(m.Groups[1].Value);
     }
 
-    /// <summary>A new game (or the loaded one) in level 1.</summary>
+    /// <summary>A new game whose guides were skipped (or the loaded one) in level 1.</summary>
     private static GameRun StartLevel1(string prefs = null)
     {
         GameRun game = new GameRun(prefs);
-        game.Type(prefs == null ? "click BtnNewGame" : "click BtnLoadGame", "wait 2", "click Level1", "wait 1", "click BtnStart", "wait 3");
+        if (prefs == null)
+        {
+            game.Type("click BtnNewGame", "wait 2", "click BtnSkipAll", "click BtnEnter");
+        }
+        else
+        {
+            game.Type("click BtnLoadGame", "wait 2");
+        }
+        game.Type("click Level1", "click Level1", "click BtnStart", "wait 3");
         return game;
     }
 

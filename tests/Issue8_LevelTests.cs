@@ -11,21 +11,22 @@ internal static class Level
     private static readonly string Landed = Path.Combine(AppContext.BaseDirectory, "Scenes", "Landed");
 
     /// <summary>
-    /// A new game on level 1's in-game screen; with allHeroes the three locked heroes are bought
-    /// first (the store answering paid).
+    /// A new game whose guides were skipped, on level 1's in-game screen; with allHeroes the three
+    /// locked heroes are bought first (the store answering paid).
     /// </summary>
     public static GameRun Start(bool allHeroes = false)
     {
         GameRun game = new GameRun();
         if (allHeroes)
         {
-            game.Type("place " + Landed, "click BtnNewGame", "wait 2", "click BtnRecruit", "wait 2");
+            game.Type("place " + Landed);
+        }
+        game.Type("click BtnNewGame", "wait 2", "click BtnSkipAll", "click BtnEnter");
+        if (allHeroes)
+        {
+            game.Type("click BtnRecruit", "wait 2");
             game.SetStatic("Soomla.StoreController", "PaymentAnswer", (Func<string, bool>)(code => true));
             game.Type("click BtnBuy", "send Employ(Clone) SetHero WIZARD", "click BtnBuy", "send Employ(Clone) SetHero BOXER", "click BtnBuy", "click BtnLevel", "wait 2");
-        }
-        else
-        {
-            game.Type("click BtnNewGame", "wait 2");
         }
         game.Type("click Level1", "click Level1", "click BtnStart", "wait 2");
         return game;

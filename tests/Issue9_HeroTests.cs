@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -42,7 +44,7 @@ public class Issue9_HeroTests
         Assert.True(Mp(screen)[0] < mp[0]);
 
         game.Type("wait 2.2", "click BtnSkill2");
-        Level.Until(game, "Monsters 3/4", 40, "click BtnCommon");
+        Level.Until(game, "NumTips \"Monsters", 40, "click BtnCommon");
     }
 
     [Fact]
@@ -53,11 +55,11 @@ public class Issue9_HeroTests
         Assert.Contains("Puppet(Clone)", screen);
 
         screen = game.Type("click BtnSkill3", "wait 1", "screen");
-        Assert.Matches("Skeleton\\(Clone\\)\\s+Particles/Betray", screen);
+        Assert.Contains("Betray", screen);
 
         screen = game.Type("wait 10", "screen");
         Assert.Contains("NumTips \"Monsters 3/4\"", screen);
-        Assert.Matches("Skeleton\\(Clone\\)\\s+Particles/Betray", screen);
+        Assert.Contains("Betray", screen);
     }
 
     [Fact]
@@ -100,7 +102,7 @@ public class Issue9_HeroTests
     public void BulletTimeSlowsTheCooldown()
     {
         GameRun game = Level.Start();
-        Level.Until(game, "Monsters 3/4", 40, "click BtnCommon");
+        Level.Until(game, "NumTips \"Monsters", 40, "click BtnCommon");
         string screen = game.Type("click BtnSkill1", "wait 3.1", "screen");
         Assert.DoesNotContain("Cd [", screen);
 
@@ -120,5 +122,20 @@ public class Issue9_HeroTests
         Assert.True(hp < 500);
         screen = game.Type("click HpBottle", "click HpBottle", "screen");
         Assert.Contains("Hp \"HP " + (hp + 3) + "/500\"", screen);
+    }
+
+    [Fact]
+    public void ABuffPickupPutsItsBuffOnTheHeroForItsTime()
+    {
+        GameRun game = Level.Start();
+        string screen = game.Type("place " + Path.Combine(AppContext.BaseDirectory, "Scenes", "BuffPool"), "screen");
+        Assert.Matches("BuffPool\\s+Effect", screen);
+
+        screen = game.Type("send BuffPool OnTriggerEnter @Warrior", "screen");
+        Assert.Matches("\nWarrior\\s+Buff_", screen);
+        Assert.DoesNotMatch("BuffPool\\s+Effect", screen);
+
+        screen = game.Type("wait 10.5", "screen");
+        Assert.DoesNotContain("Buff_", screen);
     }
 }

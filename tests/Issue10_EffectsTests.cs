@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// Issue 10: combat effects and the scripts that scene objects carry, typed through the host. The
+/// level's scene objects (camera, body baker, ground, barrel, camera trigger, hero marker, sign)
+/// come from the fragment Scenes/Level, placed while the loading screen shows. The warrior wears a
+/// weapon whose BrokenBody roll always succeeds, written into a New Game save.
+/// </summary>
+public class Issue10_EffectsTests
+{
+    private static readonly string LevelScene = Path.Combine(AppContext.BaseDirectory, "Scenes", "Level");
+
+    /// <summary>A New Game save with levels 1 to 5 open, the guides done and the warrior's weapon.</summary>
+    private static string Save(int attack, int brokenBody)
+    {
+        GameRun first = new GameRun();
+        first.Type("click BtnNewGame", "wait 2");
+        Dictionary<string, string> prefs = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(first.Prefs));
+        JsonObject info = JsonNode.Parse(prefs["GameBaseInfo"].Substring(1)).AsObject();
+        for (int level = 2; level <= 5; level++)
+        {
+            info["levelsEnable"][level] = 1;
+        }
+        JsonArray guides = info["Guides"].AsArray();
+        for (int i = 0; i < guides.Count; i++)
+        {
+            guides[i] = true;
+        }
+        info["W_Attribute"]["Weapon"] = JsonNode.Parse("{\"Guid\":\"w\",\"EquipId\":0,\"IType\":0,\"IsEquiped\":true,\"EquipedRoleType\":0,\"EnableRoleType\":0,\"AttackMin\":"
+            + attack + ",\"AttackMax\":" + attack + ",\"BrokenBody\":" + brokenBody + "}");
+        prefs["GameBaseInfo"] = "s" + info.ToJsonString();
+        File.WriteAllText(first.Prefs, JsonSerializer.Serialize(prefs));
+        return first.Prefs;
+    }
+
+    /// <summary>The loaded save in that level, its scene placed before the monsters come.</summary>
+    private static GameRun StartLevel(int level, int attack = 0, int brokenBody = 100)
+    {
+        GameRun game = new GameRun(Save(attack, brokenBody));
+        game.Type("click BtnLoadGame", "wait 2", "click Level" + level, "wait 1", "click BtnStart");
+        for (int i = 0; i < 60 && !game.Screen().Contains("Loading(Clone)"); i++)
+        {
+            game.Type("step");
+        }
+        game.Type("place " + LevelScene, "wait 2");
+        return game;
+    }
+
+    private static float[] Pos(GameRun game, string path)
+    {
+        Match m = Regex.Match(game.Type("pos " + path), "at \\((-?[\\d.]+), (-?[\\d.]+), (-?[\\d.]+)\\)");
+        Assert.True(m.Success, game.Output);
+        return new[] { float.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value) };
+    }
+
+    private static int Count(string screen, string text)
+    {
+        return Regex.Matches(screen, Regex.Escape(text)).Count;
+    }
+
+    /// <summary>The spider's HP on its bar (the only monster with 2160 HP).</summary>
+    private static int SpiderHp(string screen)
+    {
+        Match m = Regex.Match(screen, "Num \"(\\d+)/2160\"");
+        Assert.True(m.Success, screen);
+        return int.Parse(m.Groups[1].Value);
+    }
+
+    [Fact]
+    public void BelowSeventyPercentTheWeaponTakesArmsAndTheKillingBlowTheHeadInBulletTime()
+    {
+        GameRun game = StartLevel(1);
+        string screen = game.Screen();
+        for (int i = 0; i < 40 && !screen.Contains("Skeleton_01(Clone)") && !screen.Contains("Skeleton_02(Clone)"); i++)
+        {
+            screen = game.Type("click BtnCommon", "wait 0.3", "screen");
+        }
+        Assert.Matches("MonsterHp\\(Clone\\)\\s+Bar \\[monster_hp\\]\\s+Num \"[1-3]\\d/60\"", screen);
+        Assert.Contains("DamageNum(Clone) \"-", screen);
+        Assert.Matches("Blood[LR]Arm\\(Clone\\)", screen);
+        Assert.Equal(6, Count(screen, "    Skeleton_0") + Count(screen, "\nSkeleton_0"));
+
+        for (int i = 0; i < 40 && !screen.Contains("Skeleton_03(Clone)"); i++)
+        {
+            screen = game.Type("click BtnCommon", "wait 0.1", "screen");
+        }
+        Assert.Contains("BloodNeck(Clone)", screen);
+        Assert.Equal(2.8f, Pos(game, "LevelCamera")[1], 1);
+
+        screen = game.Type("wait 4", "screen");
+        Assert.Equal(7.1f, Pos(game, "LevelCamera")[1], 1);
+        Assert.DoesNotContain("Skeleton_03(Clone)", screen);
+    }
+
+    [Fact]
+    public void MoreThanFiveMonstersBakeOneBodyASecond()
+    {
+        GameRun game = StartLevel(4);
+        string screen = game.Screen();
+        Assert.Equal(6, Count(screen, "Skeleton(Clone)\n") + Count(screen, "Orc(Clone)\n"));
+        int baked = Count(screen, "(Clone)-mesh\n");
+        Assert.InRange(baked, 1, 3);
+
+        screen = game.Type("wait 1.05", "screen");
+        Assert.Equal(baked + 1, Count(screen, "(Clone)-mesh\n"));
+        Assert.Matches("(Skeleton|Orc)\\(Clone\\)-mesh\n  (Skeleton|Orc)\\(Clone\\)-mesh-mesh", screen);
+    }
+
+    [Fact(Skip = "needs the host to send OnCollisionEnter @PATH as a Collision with that object's Collider")]
+    public void APieceHittingTheGroundLeavesABloodDecalThatVanishes()
+    {
+        GameRun game = StartLevel(1);
+        string screen = game.Screen();
+        for (int i = 0; i < 40 && !screen.Contains("Skeleton_01(Clone)") && !screen.Contains("Skeleton_02(Clone)"); i++)
+        {
+            screen = game.Type("click BtnCommon", "wait 0.3", "screen");
+        }
+        string piece = screen.Contains("Skeleton_01(Clone)") ? "Skeleton_01(Clone)" : "Skeleton_02(Clone)";
+        screen = game.Type("send " + piece + " OnCollisionEnter @Ground", "screen");
+        Assert.Contains("\nBlood(Clone)", screen);
+        Assert.DoesNotContain("\nBlood(Clone)", game.Type("wait 10.5", "screen"));
+    }
+
+    [Fact]
+    public void TheHerosTouchBreaksTheBarrelIntoPiecesThatVanishAndDropsACoinAndAnOrb()
+    {
+        GameRun game = StartLevel(1);
+        string screen = game.Type("send Barrel OnTriggerEnter @Warrior", "screen");
+        Assert.Contains("\nJinbi001(Clone)", screen);
+        Assert.Matches("\n(xueqiu|lanqiu)\\(Clone\\)", screen);
+        Assert.Contains("    Piece1\n    Piece2\n", screen);
+        Assert.Equal(new[] { 0f, 0f, -4f }, Pos(game, "Jinbi001(Clone)"));
+
+        screen = game.Type("wait 15", "screen");
+        Assert.DoesNotContain("Piece1", screen);
+        Assert.DoesNotContain("Piece2", screen);
+    }
+
+    [Fact]
+    public void WalkingOverTheDropsAddsGoldAndHpOrMp()
+    {
+        GameRun game = StartLevel(1);
+        string screen = game.Type("click BtnSkill1", "wait 3", "send Barrel OnTriggerEnter @Warrior", "screen");
+        bool red = screen.Contains("xueqiu(Clone)");
+        Match before = Regex.Match(screen, red ? "Hp \"HP (\\d+)/500\"" : "Mp \"MP (\\d+)/100\"");
+        Assert.True(int.Parse(before.Groups[1].Value) < (red ? 400 : 80), screen);
+
+        screen = game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 0,-100", "wait 1", "send TouchPad OnPress False", "screen");
+        Assert.Matches("HUDText entry \"\\+[5-9] Gold\"", screen);
+        Assert.DoesNotContain("Jinbi001(Clone)", screen);
+        Assert.DoesNotContain(red ? "xueqiu(Clone)" : "lanqiu(Clone)", screen);
+        Match after = Regex.Match(screen, red ? "Hp \"HP (\\d+)/500\"" : "Mp \"MP (\\d+)/100\"");
+        Assert.Contains(red ? "HUDText entry \"+100 HP\"" : "HUDText entry \"+20 MP\"", screen);
+        Assert.True(int.Parse(after.Groups[1].Value) >= int.Parse(before.Groups[1].Value) + (red ? 80 : 20), screen);
+    }
+
+    [Fact]
+    public void TheDoubleHitCounterCountsTheHerosHitsAndFadesAway()
+    {
+        GameRun game = StartLevel(1, 0, 0);
+        string screen = game.Screen();
+        for (int i = 0; i < 20 && !Regex.IsMatch(screen, "DoubleHit\\(Clone\\)\\s+Bg \\[double_hit_bg\\][^\n]*\\s+Num \"2\""); i++)
+        {
+            screen = game.Type("click BtnCommon", "wait 0.3", "screen");
+        }
+        Assert.Contains("Hits \"Hits\"", screen);
+
+        screen = game.Type("wait 2.5", "screen");
+        Assert.Matches("Bg \\[double_hit_bg\\] color=RGBA\\(1.000, 1.000, 1.000, 0.[3-5]\\d\\d\\)", screen);
+        Assert.DoesNotContain("DoubleHit(Clone)", game.Type("wait 2.6", "screen"));
+
+        for (int i = 0; i < 20 && !screen.Contains("DoubleHit(Clone)"); i++)
+        {
+            screen = game.Type("click BtnCommon", "wait 0.3", "screen");
+        }
+        Assert.Contains("Num \"1\"", screen);
+    }
+
+    [Fact]
+    public void TheSpiderHealsWhileItsPuppetsLiveAndStopsWhenTheyFall()
+    {
+        GameRun game = StartLevel(5, 300);
+        bool called = false;
+        for (int i = 0; i < 40 && !called; i++)
+        {
+            called = game.Type("click BtnCommon", "wait 0.4").Contains("NewMonster:Model/Monster/Spiderling");
+        }
+        Assert.True(called);
+        string screen = game.Type("wait 0.5", "screen");
+        int hp = SpiderHp(screen);
+        Assert.True(hp < 1080, screen);
+        Assert.Contains("Spiderling(Clone)", screen);
+
+        screen = game.Type("wait 2", "screen");
+        Assert.InRange(SpiderHp(screen), hp + 60, hp + 180);
+
+        for (int i = 0; i < 20 && screen.Contains("Spiderling(Clone)"); i++)
+        {
+            screen = game.Type("click BtnCommon", "wait 1.2", "screen");
+        }
+        hp = SpiderHp(screen);
+        Assert.Equal(hp, SpiderHp(game.Type("wait 2", "screen")));
+    }
+
+    [Fact]
+    public void TheCameraTriggerTurnsTheCameraThatFollowsTheHero()
+    {
+        GameRun game = StartLevel(1);
+        Assert.Equal(new[] { 0f, 7.1f, -7.1f }, Pos(game, "LevelCamera"));
+
+        game.Type("send CameraTrigger OnTriggerEnter @Warrior", "wait 0.3");
+        Assert.Equal(new[] { -7.1f, 7.1f, 0f }, Pos(game, "LevelCamera"));
+
+        game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 100,0", "wait 1", "send TouchPad OnPress False");
+        float[] hero = Pos(game, "Warrior");
+        Assert.True(hero[0] > 1f);
+        Assert.Equal(hero[0] - 7.1f, Pos(game, "LevelCamera")[0], 1);
+    }
+
+    [Fact]
+    public void TheMarkerFollowsTheHeroAtopItsCollider()
+    {
+        GameRun game = StartLevel(1);
+        game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 100,0", "wait 1", "send TouchPad OnPress False");
+        float[] hero = Pos(game, "Warrior");
+        Assert.True(hero[0] > 1f);
+        Assert.Equal(new[] { hero[0], hero[1] + 1f, hero[2] }, Pos(game, "HeroMarker"));
+    }
+}
