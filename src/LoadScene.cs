@@ -58,8 +58,8 @@ public class LoadScene
     }
 
     /// <summary>
-    /// Loads the scene, then calls onFinish (if any) in the next frame, once the scene has been
-    /// swapped at the end of this one.
+    /// Loads the scene, then calls onFinish (if any) once it has been loaded: the scene is
+    /// swapped at the end of the frame, which takes away a marker left in the old one.
     /// </summary>
     public void LoadSceneByName(string sceneName, System.Action onFinish)
     {
@@ -68,20 +68,26 @@ public class LoadScene
         {
             GameObject go = new GameObject("SceneLoadWaiter");
             Object.DontDestroyOnLoad(go);
-            go.AddComponent<SceneLoadWaiter>().onFinish = onFinish;
+            SceneLoadWaiter waiter = go.AddComponent<SceneLoadWaiter>();
+            waiter.oldSceneMarker = new GameObject("OldSceneMarker");
+            waiter.onFinish = onFinish;
         }
     }
 }
 
 /// <summary>
-/// Calls onFinish in its first frame, then goes away.
+/// Calls onFinish in the first frame after oldSceneMarker is gone, then goes away.
 /// </summary>
 public class SceneLoadWaiter : MonoBehaviour
 {
+    public GameObject oldSceneMarker;
     public System.Action onFinish;
 
     void Update()
     {
+        if (oldSceneMarker != null)
+            return;
+
         Destroy(gameObject);
         onFinish();
     }

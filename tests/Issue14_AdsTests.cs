@@ -42,7 +42,7 @@ public class Issue14_AdsTests
     public void InterstitialIsAskedForWhenTheEndScreenCloses()
     {
         GameRun game = new GameRun();
-        string opened = game.Type("click BtnNewGame", "wait 2", "click Level1", "click BtnStart", "wait 80");
+        string opened = game.Type("click BtnNewGame", "wait 2", "click BtnSkipAll", "click BtnEnter", "click Level1", "click BtnStart", "wait 80");
         Assert.Contains("EndGame(Clone)", game.Screen());
         Assert.DoesNotContain("showInterstitialAd", opened);
         string closed = game.Type("click BtnExit");

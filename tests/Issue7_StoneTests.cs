@@ -102,7 +102,7 @@ public class Issue7_StoneTests
             "click SetStone(Clone)/BtnAddStone", "click SetRoot/Slot1", "click SetStone(Clone)/Stones/A3", "click SetStone(Clone)/BtnAddStone");
         string screen = game.Screen();
         Assert.Contains("HUDText entry \"Select a slot and a stone first.\"\n          HUDText entry \"Remove the old stone first.\"\n"
-            + "          HUDText entry \"No free slot.\"", screen);
+            + "          HUDText entry \"No stone of that kind left.\"", screen);
         Assert.DoesNotContain("Type1", screen);
         Assert.Contains("Gold \"1000\"", screen);
     }

@@ -144,6 +144,7 @@ public class Issue8_LevelTests
         Assert.DoesNotContain("Joystick", screen);
         Assert.Contains("Hp \"HP 500/500\"", screen);
         Assert.Equal(2, Level.Count(screen, "Skeleton(Clone)"));
+        Assert.Matches("Warrior at \\(4\\d\\.\\d, 0\\.0, 0\\.0\\)", game.Type("pos Warrior"));
     }
 
     [Fact]

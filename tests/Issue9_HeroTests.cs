@@ -138,4 +138,12 @@ public class Issue9_HeroTests
         screen = game.Type("wait 10.5", "screen");
         Assert.DoesNotContain("Buff_", screen);
     }
+
+    [Fact]
+    public void AQuickFlickRollsTheHeroThatWay()
+    {
+        GameRun game = Level.Start();
+        string printed = game.Type("send TouchPad OnPress True", "send TouchPad OnDrag 0,-100", "send TouchPad OnPress False", "wait 1", "pos Warrior");
+        Assert.Matches("Warrior at \\(-?0\\.0, 0\\.0, -4\\.\\d\\)", printed);
+    }
 }
