@@ -174,7 +174,7 @@ public class Session
         if (target == null)
             Console.WriteLine("no active object " + path);
         else
-            Console.WriteLine(path + " at " + target.transform.localPosition + " scale " + target.transform.localScale);
+            Console.WriteLine(path + " at " + target.transform.localPosition + " scale " + target.transform.localScale + " forward " + target.transform.forward);
     }
 
     private void Step(int frames)
@@ -221,6 +221,15 @@ public class Session
             if (arg.StartsWith("@"))
             {
                 GameObject other = Find(arg.Substring(1));
+                if (type == typeof(Collision) && other != null)
+                {
+                    Collision collision = new Collision();
+                    ContactPoint contact = new ContactPoint();
+                    contact.point = target.transform.position;
+                    contact.otherCollider = other.GetComponent<Collider>();
+                    collision.contacts = new ContactPoint[] { contact };
+                    return collision;
+                }
                 return type == typeof(GameObject) || other == null ? other : (object)other.GetComponent(type);
             }
             string[] parts = arg.Split(',');

@@ -5,4 +5,12 @@ using UnityEngine;
 /// </summary>
 public class PlayParticleNormalSpeed : MonoBehaviour
 {
+    void Update()
+    {
+        float speed = Time.timeScale > 0 ? 1f / Time.timeScale : 1f;
+        foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>())
+        {
+            particle.playbackSpeed = speed;
+        }
+    }
 }

@@ -222,7 +222,10 @@ namespace UnityEngine
         public bool updateWhenOffscreen;
     }
 
-    public class ParticleSystem : Component { }
+    public class ParticleSystem : Component
+    {
+        public float playbackSpeed = 1f;
+    }
 
     public class AudioClip : Object { }
 

@@ -38,6 +38,7 @@ namespace UnityEngine
             RunAll("Update");
             NavMeshAgent.MoveAll(Time.deltaTime);
             RunAll("LateUpdate");
+            RunRendered();
             if (levelLoading)
             {
                 levelLoading = false;
@@ -50,6 +51,20 @@ namespace UnityEngine
             FlushDestroyed();
             behaviours.RemoveAll(b => b.destroyed);
             Input.EndFrame();
+        }
+
+        /// <summary>While a camera looks, each behaviour on an object with a renderer hears OnWillRenderObject.</summary>
+        static void RunRendered()
+        {
+            if (Camera.main == null)
+                return;
+            int n = behaviours.Count;
+            for (int i = 0; i < n; i++)
+            {
+                MonoBehaviour b = behaviours[i];
+                if (b.started && Live(b) && FindMethod(b.GetType(), "OnWillRenderObject", 0) != null && b.GetComponent<Renderer>() != null)
+                    Call(b, "OnWillRenderObject");
+            }
         }
 
         static bool Live(MonoBehaviour b) { return !b.destroyed && b.mEnabled && b.mGameObject.activeInHier; }

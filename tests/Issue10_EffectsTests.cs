@@ -126,7 +126,7 @@ public class Issue10_EffectsTests
         Assert.Matches("(Skeleton|Orc)\\(Clone\\)-mesh\n  (Skeleton|Orc)\\(Clone\\)-mesh-mesh", screen);
     }
 
-    [Fact(Skip = "needs the host to send OnCollisionEnter @PATH as a Collision with that object's Collider")]
+    [Fact]
     public void APieceHittingTheGroundLeavesABloodDecalThatVanishes()
     {
         GameRun game = StartLevel(1);
@@ -230,7 +230,7 @@ public class Issue10_EffectsTests
         Assert.Equal(hero[0] - 7.1f, Pos(game, "LevelCamera")[0], 1);
     }
 
-    [Fact(Skip = "needs the engine to call OnWillRenderObject on rendered objects and pos to print the forward axis")]
+    [Fact]
     public void TheSignFacesAwayFromTheCameraAsItTurns()
     {
         GameRun game = StartLevel(1);
