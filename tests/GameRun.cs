@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -57,6 +58,14 @@ public class GameRun
     public string Screen()
     {
         return Type("screen");
+    }
+
+    /// <summary>The position the host prints for the object at path.</summary>
+    public float[] Pos(string path)
+    {
+        Match m = Regex.Match(Type("pos " + path), "at \\((-?[\\d.]+), (-?[\\d.]+), (-?[\\d.]+)\\)");
+        Assert.True(m.Success, Output);
+        return new[] { float.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value) };
     }
 
     /// <summary>A static field of a type in the game's run, for the few tests that set an answer.</summary>

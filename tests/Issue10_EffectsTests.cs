@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Saves;
 
 /// <summary>
 /// Issue 10: combat effects and the scripts that scene objects carry, typed through the host. The
@@ -14,54 +12,37 @@ using Xunit;
 /// </summary>
 public class Issue10_EffectsTests
 {
-    private static readonly string LevelScene = Path.Combine(AppContext.BaseDirectory, "Scenes", "Level");
-
-    /// <summary>A New Game save with levels 1 to 5 open, the guides done and the warrior's weapon.</summary>
-    private static string Save(int attack, int brokenBody)
-    {
-        GameRun first = new GameRun();
-        first.Type("click BtnNewGame", "wait 2");
-        Dictionary<string, string> prefs = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(first.Prefs));
-        JsonObject info = JsonNode.Parse(prefs["GameBaseInfo"].Substring(1)).AsObject();
-        for (int level = 2; level <= 5; level++)
-        {
-            info["levelsEnable"][level] = 1;
-        }
-        JsonArray guides = info["Guides"].AsArray();
-        for (int i = 0; i < guides.Count; i++)
-        {
-            guides[i] = true;
-        }
-        info["W_Attribute"]["Weapon"] = JsonNode.Parse("{\"Guid\":\"w\",\"EquipId\":0,\"IType\":0,\"IsEquiped\":true,\"EquipedRoleType\":0,\"EnableRoleType\":0,\"AttackMin\":"
-            + attack + ",\"AttackMax\":" + attack + ",\"BrokenBody\":" + brokenBody + "}");
-        prefs["GameBaseInfo"] = "s" + info.ToJsonString();
-        File.WriteAllText(first.Prefs, JsonSerializer.Serialize(prefs));
-        return first.Prefs;
-    }
-
-    /// <summary>The loaded save in that level, its scene placed before the monsters come.</summary>
+    /// <summary>
+    /// A New Game save with levels 1 to 5 open, the guides done and the warrior's weapon, loaded in
+    /// that level, its scene placed before the monsters come.
+    /// </summary>
     private static GameRun StartLevel(int level, int attack = 0, int brokenBody = 100)
     {
-        GameRun game = new GameRun(Save(attack, brokenBody));
-        game.Type("click BtnLoadGame", "wait 2", "click Level" + level, "wait 1", "click BtnStart");
+        GameRun game = Loaded(Save(info =>
+        {
+            Open(info, 2, 3, 4, 5);
+            FinishGuides(info);
+            info["W_Attribute"]["Weapon"] = JsonNode.Parse("{\"Guid\":\"w\",\"EquipId\":0,\"IType\":0,\"IsEquiped\":true,\"EquipedRoleType\":0,\"EnableRoleType\":0,\"AttackMin\":"
+                + attack + ",\"AttackMax\":" + attack + ",\"BrokenBody\":" + brokenBody + "}");
+        }));
+        game.Type("click Level" + level, "wait 1", "click BtnStart");
         for (int i = 0; i < 60 && !game.Screen().Contains("Loading(Clone)"); i++)
         {
             game.Type("step");
         }
-        game.Type("place " + LevelScene, "wait 2");
+        game.Type("place Scenes/Level", "wait 2");
         return game;
     }
 
-    private static float[] Pos(GameRun game, string path)
+    /// <summary>Attacks until a skeleton's arm falls off; the screen then.</summary>
+    private static string HitUntilAnArmFalls(GameRun game)
     {
-        Match m = Regex.Match(game.Type("pos " + path), "at \\((-?[\\d.]+), (-?[\\d.]+), (-?[\\d.]+)\\)");
-        Assert.True(m.Success, game.Output);
-        return new[] { float.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value) };
-    }
-
-    private static int Count(string screen, string text)
-    {
-        return Regex.Matches(screen, Regex.Escape(text)).Count;
+        string screen = game.Screen();
+        for (int i = 0; i < 40 && !screen.Contains("Skeleton_01(Clone)") && !screen.Contains("Skeleton_02(Clone)"); i++)
+        {
+            screen = game.Type("click BtnCommon", "wait 0.3", "screen");
+        }
+        return screen;
     }
 
     /// <summary>The spider's HP on its bar (the only monster with 2160 HP).</summary>
@@ -76,25 +57,21 @@ public class Issue10_EffectsTests
     public void BelowSeventyPercentTheWeaponTakesArmsAndTheKillingBlowTheHeadInBulletTime()
     {
         GameRun game = StartLevel(1);
-        string screen = game.Screen();
-        for (int i = 0; i < 40 && !screen.Contains("Skeleton_01(Clone)") && !screen.Contains("Skeleton_02(Clone)"); i++)
-        {
-            screen = game.Type("click BtnCommon", "wait 0.3", "screen");
-        }
+        string screen = HitUntilAnArmFalls(game);
         Assert.Matches("MonsterHp\\(Clone\\)\\s+Bar \\[monster_hp\\]\\s+Num \"[1-3]\\d/60\"", screen);
         Assert.Contains("DamageNum(Clone) \"-", screen);
         Assert.Matches("Blood[LR]Arm\\(Clone\\)", screen);
-        Assert.Equal(6, Count(screen, "    Skeleton_0") + Count(screen, "\nSkeleton_0"));
+        Assert.Equal(6, Level.Count(screen, "    Skeleton_0") + Level.Count(screen, "\nSkeleton_0"));
 
         for (int i = 0; i < 40 && !screen.Contains("Skeleton_03(Clone)"); i++)
         {
             screen = game.Type("click BtnCommon", "wait 0.1", "screen");
         }
         Assert.Contains("BloodNeck(Clone)", screen);
-        Assert.Equal(2.8f, Pos(game, "LevelCamera")[1], 1);
+        Assert.Equal(2.8f, game.Pos("LevelCamera")[1], 1);
 
         screen = game.Type("wait 4", "screen");
-        Assert.Equal(7.1f, Pos(game, "LevelCamera")[1], 1);
+        Assert.Equal(7.1f, game.Pos("LevelCamera")[1], 1);
         Assert.DoesNotContain("Skeleton_03(Clone)", screen);
     }
 
@@ -109,7 +86,7 @@ public class Issue10_EffectsTests
         }
         Assert.Contains("Monsters 2/4", screen);
         Assert.DoesNotContain("\nSkeleton_0", screen);
-        Assert.Equal(7.1f, Pos(game, "LevelCamera")[1], 1);
+        Assert.Equal(7.1f, game.Pos("LevelCamera")[1], 1);
     }
 
     [Fact]
@@ -117,12 +94,12 @@ public class Issue10_EffectsTests
     {
         GameRun game = StartLevel(4);
         string screen = game.Screen();
-        Assert.Equal(6, Count(screen, "Skeleton(Clone)\n") + Count(screen, "Orc(Clone)\n"));
-        int baked = Count(screen, "(Clone)-mesh\n");
+        Assert.Equal(6, Level.Count(screen, "Skeleton(Clone)\n") + Level.Count(screen, "Orc(Clone)\n"));
+        int baked = Level.Count(screen, "(Clone)-mesh\n");
         Assert.InRange(baked, 1, 3);
 
         screen = game.Type("wait 1.05", "screen");
-        Assert.Equal(baked + 1, Count(screen, "(Clone)-mesh\n"));
+        Assert.Equal(baked + 1, Level.Count(screen, "(Clone)-mesh\n"));
         Assert.Matches("(Skeleton|Orc)\\(Clone\\)-mesh\n  (Skeleton|Orc)\\(Clone\\)-mesh-mesh", screen);
     }
 
@@ -130,11 +107,7 @@ public class Issue10_EffectsTests
     public void APieceHittingTheGroundLeavesABloodDecalThatVanishes()
     {
         GameRun game = StartLevel(1);
-        string screen = game.Screen();
-        for (int i = 0; i < 40 && !screen.Contains("Skeleton_01(Clone)") && !screen.Contains("Skeleton_02(Clone)"); i++)
-        {
-            screen = game.Type("click BtnCommon", "wait 0.3", "screen");
-        }
+        string screen = HitUntilAnArmFalls(game);
         string piece = screen.Contains("Skeleton_01(Clone)") ? "Skeleton_01(Clone)" : "Skeleton_02(Clone)";
         screen = game.Type("send " + piece + " OnCollisionEnter @Ground", "screen");
         Assert.Contains("\nBlood(Clone)", screen);
@@ -149,7 +122,7 @@ public class Issue10_EffectsTests
         Assert.Contains("\nJinbi001(Clone)", screen);
         Assert.Matches("\n(xueqiu|lanqiu)\\(Clone\\)", screen);
         Assert.Contains("    Piece1\n    Piece2\n", screen);
-        Assert.Equal(new[] { 0f, 0f, -4f }, Pos(game, "Jinbi001(Clone)"));
+        Assert.Equal(new[] { 0f, 0f, -4f }, game.Pos("Jinbi001(Clone)"));
 
         screen = game.Type("wait 15", "screen");
         Assert.DoesNotContain("Piece1", screen);
@@ -219,15 +192,15 @@ public class Issue10_EffectsTests
     public void TheCameraTriggerTurnsTheCameraThatFollowsTheHero()
     {
         GameRun game = StartLevel(1);
-        Assert.Equal(new[] { 0f, 7.1f, -7.1f }, Pos(game, "LevelCamera"));
+        Assert.Equal(new[] { 0f, 7.1f, -7.1f }, game.Pos("LevelCamera"));
 
         game.Type("send CameraTrigger OnTriggerEnter @Warrior", "wait 0.3");
-        Assert.Equal(new[] { -7.1f, 7.1f, 0f }, Pos(game, "LevelCamera"));
+        Assert.Equal(new[] { -7.1f, 7.1f, 0f }, game.Pos("LevelCamera"));
 
         game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 100,0", "wait 1", "send TouchPad OnPress False");
-        float[] hero = Pos(game, "Warrior");
+        float[] hero = game.Pos("Warrior");
         Assert.True(hero[0] > 1f);
-        Assert.Equal(hero[0] - 7.1f, Pos(game, "LevelCamera")[0], 1);
+        Assert.Equal(hero[0] - 7.1f, game.Pos("LevelCamera")[0], 1);
     }
 
     [Fact]
@@ -244,8 +217,8 @@ public class Issue10_EffectsTests
     {
         GameRun game = StartLevel(1);
         game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 100,0", "wait 1", "send TouchPad OnPress False");
-        float[] hero = Pos(game, "Warrior");
+        float[] hero = game.Pos("Warrior");
         Assert.True(hero[0] > 1f);
-        Assert.Equal(new[] { hero[0], hero[1] + 1f, hero[2] }, Pos(game, "HeroMarker"));
+        Assert.Equal(new[] { hero[0], hero[1] + 1f, hero[2] }, game.Pos("HeroMarker"));
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Saves;
 
 /// <summary>
 /// Issue 11: the end of a level (the win and fail screens, the rating, the rewards, the record,
@@ -31,22 +32,6 @@ public class Issue11_EndTests
         return int.Parse(m.Groups[1].Value);
     }
 
-    /// <summary>A new game whose guides were skipped (or the loaded one) in level 1.</summary>
-    private static GameRun StartLevel1(string prefs = null)
-    {
-        GameRun game = new GameRun(prefs);
-        if (prefs == null)
-        {
-            game.Type("click BtnNewGame", "wait 2", "click BtnSkipAll", "click BtnEnter");
-        }
-        else
-        {
-            game.Type("click BtnLoadGame", "wait 2");
-        }
-        game.Type("click Level1", "click Level1", "click BtnStart", "wait 3");
-        return game;
-    }
-
     /// <summary>Attacks until the last monster falls (the countdown shows), then waits for the end screen.</summary>
     private static string WinUntilEndScreen(GameRun game)
     {
@@ -75,15 +60,10 @@ public class Issue11_EndTests
         throw new Exception("no fail screen: " + game.Screen());
     }
 
-    private static string Gold(string screen)
-    {
-        return Regex.Match(screen, "Gold \"\\d+\"").Value;
-    }
-
     [Fact]
     public void WinTypesTheScoreThenShowsStarsCountsTheGoldUpAndShowsDropsAndGems()
     {
-        GameRun game = StartLevel1();
+        GameRun game = Level.Start(wait: 3);
         string screen = WinUntilEndScreen(game);
         Assert.Contains("Title \"Victory!\"", screen);
         Assert.DoesNotContain("Gold: ", screen);
@@ -114,7 +94,7 @@ public class Issue11_EndTests
     [Fact]
     public void FinishKeepsTheRewardsRecordsTheLevelAndReturnsToTheMap()
     {
-        GameRun game = StartLevel1();
+        GameRun game = Level.Start(wait: 3);
         WinUntilEndScreen(game);
         int gold = ReadScore(game.Type("wait 10", "screen")).Gold;
 
@@ -129,8 +109,7 @@ public class Issue11_EndTests
         Assert.Matches("Detail \"Time: 00:1\\d\nCombo: \\d+\nHits taken: \\d+\n[-0-9: ]+\"\n +Star \\[LevelStar2\\]", screen);
         Assert.Contains("Level21", game.Type("click BtnNormal", "wait 1.1", "screen"));
 
-        GameRun again = new GameRun(game.Prefs);
-        screen = again.Type("click BtnLoadGame", "wait 2", "click BtnBag", "wait 1", "screen");
+        screen = Loaded(game.Prefs).Type("click BtnBag", "wait 1", "screen");
         Assert.Contains("Gold \"" + (1000 + gold) + "\"", screen);
         Assert.Contains("Name \"[FFFFFF]White Weapon[-]\"", screen);
         Assert.Contains("Name \"[00FF7F]Blue Armour[-]\"", screen);
@@ -139,7 +118,7 @@ public class Issue11_EndTests
     [Fact]
     public void LoseShowsTheFailScreenUnpaidReliveDoesNothingAndExitReturnsToTheMap()
     {
-        GameRun game = StartLevel1();
+        GameRun game = Level.Start(wait: 3);
         string screen = LoseUntilFailScreen(game);
         Assert.Contains("Title \"Defeated\"", screen);
         Assert.Contains("Icon [LevelFail]", screen);
@@ -147,7 +126,7 @@ public class Issue11_EndTests
         Assert.Equal(500, ReadScore(screen).HitsTaken);
 
         string printed = game.Type("click BtnReLive");
-        Assert.Contains("[Store] StoreController.BuyMarketItem cn.pritavio.thesaints2.shop_relive -> not paid", printed);
+        Assert.Contains(".shop_relive -> not paid", printed);
         screen = game.Type("wait 1", "screen");
         Assert.Contains("BtnReLive", screen);
         Assert.Contains("Hp \"HP 0/500\"", screen);
@@ -164,12 +143,12 @@ public class Issue11_EndTests
     [Fact]
     public void PaidReliveRevivesTheHeroInTheLevel()
     {
-        GameRun game = StartLevel1();
-        game.SetStatic("Soomla.StoreController", "PaymentAnswer", (Func<string, bool>)(code => true));
+        GameRun game = Level.Start(wait: 3);
+        PayEverything(game);
         LoseUntilFailScreen(game);
 
         string printed = game.Type("click BtnReLive");
-        Assert.Contains("cn.pritavio.thesaints2.shop_relive -> paid", printed);
+        Assert.Contains("shop_relive -> paid", printed);
         string screen = game.Screen();
         Assert.DoesNotContain("BtnReLive", screen);
         Assert.Contains("Hp \"HP 500/500\"", screen);
@@ -179,7 +158,7 @@ public class Issue11_EndTests
     [Fact]
     public void VoteOpensTheStorePage()
     {
-        GameRun game = StartLevel1();
+        GameRun game = Level.Start(wait: 3);
         WinUntilEndScreen(game);
         string printed = game.Type("wait 3", "click BtnVote");
         Assert.Contains("[Application] OpenURL market://details?id=YOUR_ANDROID_PACKAGE_NAME", printed);
@@ -188,7 +167,7 @@ public class Issue11_EndTests
     [Fact]
     public void TakingMoreThan200DamageCostsTheDamageStar()
     {
-        GameRun game = StartLevel1();
+        GameRun game = Level.Start(wait: 3);
         game.Type("wait 30");
         string screen = WinUntilEndScreen(game);
         screen = game.Type("wait 8", "screen");
@@ -199,11 +178,11 @@ public class Issue11_EndTests
     [Fact]
     public void ARecordIsKeptUntilALevelIsWonWithAtLeastAsManyStars()
     {
-        GameRun game = StartLevel1();
+        GameRun game = Level.Start(wait: 3);
         WinUntilEndScreen(game);
         game.Type("wait 8", "click BtnFinish", "wait 1");
 
-        GameRun again = StartLevel1(game.Prefs);
+        GameRun again = Level.Start(game.Prefs, wait: 3);
         again.Type("wait 30");
         WinUntilEndScreen(again);
         Assert.Equal(1, Stars(again.Type("wait 8", "screen")));

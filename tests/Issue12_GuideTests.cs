@@ -1,5 +1,5 @@
-using System.Text.RegularExpressions;
 using Xunit;
+using static Saves;
 
 /// <summary>
 /// Issue 12: the tutorial guide, typed through the host. A step on screen is its text with the Skip
@@ -13,24 +13,11 @@ public class Issue12_GuideTests
     private const string Attack = "Desc \"Tap to attack.\"";
     private const string Skills = "Desc \"Use your skills.\"";
 
-    /// <summary>A new game in level 1, reached by following the menu steps; the attack step shows.</summary>
-    private static GameRun NewGameInLevel()
-    {
-        GameRun game = new GameRun();
-        game.Type("click BtnNewGame", "wait 2", "click Level1", "click Level1", "click BtnStart", "wait 3");
-        return game;
-    }
-
-    private static int Hp(string screen)
-    {
-        return int.Parse(Regex.Match(screen, "Hp \"HP (\\d+)/").Groups[1].Value);
-    }
-
     [Fact]
     public void NewGameShowsTheStepsInOrderAndEachPausesTheLevelUntilDone()
     {
-        GameRun game = new GameRun();
-        string screen = game.Type("click BtnNewGame", "wait 2", "screen");
+        GameRun game = NewGame();
+        string screen = game.Screen();
         Assert.Contains(PickLevel, screen);
         Assert.DoesNotContain(LevelInfo, screen);
 
@@ -43,36 +30,36 @@ public class Issue12_GuideTests
 
         screen = game.Type("click BtnStart", "wait 3", "screen");
         Assert.Contains(Attack, screen);
-        int hp = Hp(screen);
+        int hp = Level.Hp(screen);
         screen = game.Type("wait 5", "screen");
-        Assert.Equal(hp, Hp(screen));
+        Assert.Equal(hp, Level.Hp(screen));
 
         screen = game.Type("click BtnCommon", "wait 5", "screen");
         Assert.Contains(Skills, screen);
-        Assert.Equal(hp, Hp(screen));
+        Assert.Equal(hp, Level.Hp(screen));
 
         screen = game.Type("click BtnSkill1", "wait 5", "screen");
         Assert.DoesNotContain("Desc \"", screen);
-        Assert.True(Hp(screen) < hp);
+        Assert.True(Level.Hp(screen) < hp);
     }
 
     [Fact]
     public void SkipHidesThisStepOnlyAndResumesTheLevel()
     {
-        GameRun game = NewGameInLevel();
+        GameRun game = Level.Start(skipGuides: false, wait: 3);
         string screen = game.Type("click BtnSkip", "screen");
         Assert.Contains(Skills, screen);
 
         screen = game.Type("click BtnSkip", "wait 5", "screen");
         Assert.DoesNotContain("Desc \"", screen);
-        Assert.True(Hp(screen) < 500);
+        Assert.True(Level.Hp(screen) < 500);
     }
 
     [Fact]
     public void SkipAllAsksFirstThenNoStepShowsAgain()
     {
-        GameRun game = new GameRun();
-        string screen = game.Type("click BtnNewGame", "wait 2", "click BtnSkipAll", "screen");
+        GameRun game = NewGame();
+        string screen = game.Type("click BtnSkipAll", "screen");
         Assert.Contains("Content \"Skip all guides?\"", screen);
         Assert.Contains(PickLevel, screen);
 
@@ -90,8 +77,8 @@ public class Issue12_GuideTests
     [Fact]
     public void ResetGuideInTheLoginSettingsShowsTheFirstStepsAgain()
     {
-        GameRun first = new GameRun();
-        first.Type("click BtnNewGame", "wait 2", "click BtnSkipAll", "click BtnEnter");
+        GameRun first = NewGame();
+        first.Type("click BtnSkipAll", "click BtnEnter");
 
         GameRun game = new GameRun(first.Prefs);
         string screen = game.Type("click BtnResetGuide", "click BtnLoadGame", "wait 2", "screen");
@@ -104,16 +91,16 @@ public class Issue12_GuideTests
     [Fact]
     public void SkipAllOnAStepThatLeadsToAnotherHidesBothAndResumesTheLevel()
     {
-        GameRun game = NewGameInLevel();
+        GameRun game = Level.Start(skipGuides: false, wait: 3);
         string screen = game.Type("click BtnSkipAll", "click BtnEnter", "wait 5", "screen");
         Assert.DoesNotContain(Skills, screen);
-        Assert.True(Hp(screen) < 500);
+        Assert.True(Level.Hp(screen) < 500);
     }
 
     [Fact]
     public void AStepFinishedAsItsScreenClosesIsGoneWhenTheScreenReturns()
     {
-        GameRun game = NewGameInLevel();
+        GameRun game = Level.Start(skipGuides: false, wait: 3);
         string screen = game.Type("click BtnPause", "click BtnExit", "wait 3", "screen");
         Assert.Contains("Level(Clone)", screen);
         Assert.DoesNotContain(TapStart, screen);
@@ -123,10 +110,10 @@ public class Issue12_GuideTests
     [Fact]
     public void FinishedStepsAreKeptInTheSave()
     {
-        GameRun first = new GameRun();
-        first.Type("click BtnNewGame", "wait 2", "click Level1");
+        GameRun first = NewGame();
+        first.Type("click Level1");
 
-        string screen = new GameRun(first.Prefs).Type("click BtnLoadGame", "wait 2", "screen");
+        string screen = Loaded(first.Prefs).Screen();
         Assert.Contains("Map(Clone)", screen);
         Assert.DoesNotContain(PickLevel, screen);
     }

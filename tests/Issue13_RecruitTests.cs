@@ -1,6 +1,5 @@
-using System;
-using System.IO;
 using Xunit;
+using static Saves;
 
 /// <summary>
 /// Issue 13: recruiting heroes on the recruit tab and picking a hero. The "Landed" scene's heroes
@@ -9,36 +8,12 @@ using Xunit;
 /// </summary>
 public class Issue13_RecruitTests
 {
-    private static readonly string Landed = Path.Combine(AppContext.BaseDirectory, "Scenes", "Landed");
-
     /// <summary>A game on the recruit tab: a new game, or the saved one when prefs are given.</summary>
     private static GameRun OpenRecruit(string prefs = null)
     {
         GameRun game = new GameRun(prefs);
-        game.Type("place " + Landed, prefs == null ? "click BtnNewGame" : "click BtnLoadGame", "wait 2", "click BtnRecruit", "wait 2");
+        game.Type("place Scenes/Landed", prefs == null ? "click BtnNewGame" : "click BtnLoadGame", "wait 2", "click BtnRecruit", "wait 2");
         return game;
-    }
-
-    /// <summary>The lines under the screen line that ends with name, one level deeper or more.</summary>
-    private static string Under(string screen, string name)
-    {
-        string[] lines = screen.Split('\n');
-        string found = "";
-        for (int i = 0; i < lines.Length; i++)
-        {
-            if (!lines[i].TrimEnd().EndsWith(name))
-                continue;
-            int indent = lines[i].Length - lines[i].TrimStart().Length;
-            for (int j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > indent; j++)
-                found += lines[j].Trim() + "\n";
-            break;
-        }
-        return found;
-    }
-
-    private static void PayEverything(GameRun game)
-    {
-        game.SetStatic("Soomla.StoreController", "PaymentAnswer", (Func<string, bool>)(code => true));
     }
 
     [Fact]
@@ -46,20 +21,20 @@ public class Issue13_RecruitTests
     {
         string screen = OpenRecruit().Screen();
         Assert.Contains("Desc1 \"Calls spirits.\"", screen);
-        Assert.Contains("Tip \"Recruit the summoner?\"", Under(screen, "BtnBuy"));
-        Assert.Contains("SelectRoleLight(Clone)", Under(screen, "Summoner_2"));
+        Assert.Contains("Tip \"Recruit the summoner?\"", Part(screen, "BtnBuy"));
+        Assert.Contains("SelectRoleLight(Clone)", Part(screen, "Summoner_2"));
     }
 
     [Fact]
     public void TappingAnotherHeroShowsItAndTappingItAgainClosesThePanel()
     {
         GameRun game = OpenRecruit();
-        string screen = game.Type("send Employ(Clone) SetHero WIZARD", "screen");
+        string screen = game.Type("touch Scene/JueSe/Wizard_5", "screen");
         Assert.Contains("Desc1 \"A fire mage.\"", screen);
-        Assert.Contains("SelectRoleLight(Clone)", Under(screen, "Wizard_5"));
-        Assert.Equal("", Under(screen, "Summoner_2"));
+        Assert.Contains("SelectRoleLight(Clone)", Part(screen, "Wizard_5"));
+        Assert.Equal("Summoner_2", Part(screen, "Summoner_2").Trim());
 
-        screen = game.Type("send Employ(Clone) SetHero WIZARD", "screen");
+        screen = game.Type("touch Scene/JueSe/Wizard_5", "screen");
         Assert.DoesNotContain("RoleTips", screen);
         Assert.DoesNotContain("SelectRoleLight", screen);
         Assert.Contains("RoleHint", screen);
@@ -70,8 +45,8 @@ public class Issue13_RecruitTests
     {
         GameRun game = OpenRecruit();
         string printed = game.Type("click BtnBuy");
-        Assert.Contains("BuyMarketItem cn.pritavio.thesaints2.managed_shop_hero_summoner -> not paid", printed);
-        Assert.Contains("Tip \"Recruit the summoner?\"", Under(game.Screen(), "BtnBuy"));
+        Assert.Contains(".managed_shop_hero_summoner -> not paid", printed);
+        Assert.Contains("Tip \"Recruit the summoner?\"", Part(game.Screen(), "BtnBuy"));
     }
 
     [Fact]
@@ -84,7 +59,7 @@ public class Issue13_RecruitTests
         Assert.DoesNotContain("BtnBuy", screen);
 
         string again = OpenRecruit(game.Prefs).Screen();
-        Assert.Contains("Tip \"Recruit the wizard?\"", Under(again, "BtnBuy"));
+        Assert.Contains("Tip \"Recruit the wizard?\"", Part(again, "BtnBuy"));
     }
 
     [Fact]
@@ -92,7 +67,7 @@ public class Issue13_RecruitTests
     {
         GameRun game = OpenRecruit();
         Assert.Contains("RestoreTransactions -> nothing restored", game.Type("click BtnRestore"));
-        Assert.Contains("Tip \"Recruit the summoner?\"", Under(game.Screen(), "BtnBuy"));
+        Assert.Contains("Tip \"Recruit the summoner?\"", Part(game.Screen(), "BtnBuy"));
     }
 
     [Fact]
@@ -107,8 +82,7 @@ public class Issue13_RecruitTests
     public void WithEveryHeroBoughtTheTabOpensWithNoneChosen()
     {
         GameRun game = OpenRecruit();
-        PayEverything(game);
-        game.Type("click BtnBuy", "send Employ(Clone) SetHero WIZARD", "click BtnBuy", "send Employ(Clone) SetHero BOXER", "click BtnBuy");
+        RecruitAll(game);
 
         string screen = OpenRecruit(game.Prefs).Screen();
         Assert.Contains("RoleHint", screen);
@@ -120,6 +94,16 @@ public class Issue13_RecruitTests
     {
         GameRun game = OpenRecruit();
         string screen = game.Type("send Employ(Clone) SetHero BOXER", "click BtnLevel", "wait 2", "click BtnRecruit", "wait 2", "screen");
-        Assert.Contains("Tip \"Recruit the boxer?\"", Under(screen, "BtnBuy"));
+        Assert.Contains("Tip \"Recruit the boxer?\"", Part(screen, "BtnBuy"));
+    }
+
+    [Fact]
+    public void TappingAHeroOnTheLoginScreenShowsItsDescription()
+    {
+        GameRun game = new GameRun();
+        string screen = game.Type("place Scenes/Landed", "touch Scene/JueSe/Boxer_3 Background", "screen");
+        Assert.Contains("Desc1 \"A fist fighter.\"", Part(screen, "RoleTips"));
+        Assert.Contains("SelectRoleLight(Clone)", Part(screen, "Boxer_3"));
+        Assert.DoesNotContain("RoleTips", game.Type("touch Scene/JueSe/Boxer_3 Background", "screen"));
     }
 }

@@ -1,10 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Text.Json;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Saves;
 
 /// <summary>
 /// Issue 4: the top bar, the level map and the level info up to starting a level, typed through
@@ -14,29 +10,6 @@ using Xunit;
 /// </summary>
 public class Issue4_MenuTests
 {
-    private static readonly string Markers = Path.Combine(AppContext.BaseDirectory, "Scenes", "LevelMarkers");
-
-    /// <summary>A save made by New Game, its progress changed by edit.</summary>
-    private static string Save(Action<JsonObject> edit)
-    {
-        GameRun first = new GameRun();
-        first.Type("click BtnNewGame", "wait 2");
-        Dictionary<string, string> prefs = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(first.Prefs));
-        JsonObject info = JsonNode.Parse(prefs["GameBaseInfo"].Substring(1)).AsObject();
-        edit(info);
-        prefs["GameBaseInfo"] = "s" + info.ToJsonString();
-        File.WriteAllText(first.Prefs, JsonSerializer.Serialize(prefs));
-        return first.Prefs;
-    }
-
-    private static void Open(JsonObject info, params int[] levels)
-    {
-        foreach (int level in levels)
-        {
-            info["levelsEnable"][level] = 1;
-        }
-    }
-
     /// <summary>Levels 1, 2, 3 and the normal 21 open; 1 won with 3 stars, 2 with 2 stars.</summary>
     private static string PlayedSave()
     {
@@ -53,13 +26,6 @@ public class Issue4_MenuTests
         });
     }
 
-    private static GameRun Loaded(string prefs)
-    {
-        GameRun game = new GameRun(prefs);
-        game.Type("click BtnLoadGame", "wait 2");
-        return game;
-    }
-
     private static string Screen(GameRun game)
     {
         return game.Screen().Replace("\r", "");
@@ -68,8 +34,8 @@ public class Issue4_MenuTests
     [Fact]
     public void TopBarTabsSwapScreensBehindTheSlide()
     {
-        GameRun game = new GameRun();
-        game.Type("click BtnNewGame", "wait 2", "click BtnShop", "step 3");
+        GameRun game = NewGame();
+        game.Type("click BtnShop", "step 3");
         string sliding = Screen(game);
         Assert.Contains("Level(Clone)", sliding);
         Assert.DoesNotContain("Shop(Clone)", sliding);
@@ -90,8 +56,8 @@ public class Issue4_MenuTests
     [Fact]
     public void TopBarGoldFollowsASpending()
     {
-        GameRun game = new GameRun();
-        game.Type("click BtnNewGame", "wait 2", "click BtnShop", "wait 1.5", "click TabEquip", "click 0.Equip001");
+        GameRun game = NewGame();
+        game.Type("click BtnShop", "wait 1.5", "click TabEquip", "click 0.Equip001");
         Assert.Contains("Gold \"1000\"", Screen(game));
         int price = int.Parse(Regex.Match(Screen(game), "0.Equip001\n *Price \"(\\d+)\"").Groups[1].Value);
 
@@ -114,13 +80,12 @@ public class Issue4_MenuTests
     [Fact]
     public void TopBarBuyTipStaysHiddenWithAllHeroesUnlocked()
     {
-        string prefs = Save(info =>
+        GameRun game = Loaded(Save(info =>
         {
             info["HearoEnableWizard"] = true;
             info["HearoEnableSummoner"] = true;
             info["HearoEnableBoxer"] = true;
-        });
-        GameRun game = Loaded(prefs);
+        }));
         game.Type("wait 305");
         Assert.DoesNotContain("Tips4Buy", Screen(game));
     }
@@ -128,8 +93,8 @@ public class Issue4_MenuTests
     [Fact]
     public void TopBarReturnMainShowsTheLoginScreen()
     {
-        GameRun game = new GameRun();
-        game.Type("click BtnNewGame", "wait 2", "click BtnReturn", "wait 1.5");
+        GameRun game = NewGame();
+        game.Type("click BtnReturn", "wait 1.5");
         string screen = Screen(game);
         Assert.Contains("Login(Clone)", screen);
         Assert.Contains("BtnLoadGame", screen);
@@ -140,8 +105,8 @@ public class Issue4_MenuTests
     [Fact]
     public void MapDifficultiesSlideInAndOutAndNormalIsMasked()
     {
-        GameRun game = new GameRun();
-        game.Type("click BtnNewGame", "wait 2", "click BtnNormal", "step 5");
+        GameRun game = NewGame();
+        game.Type("click BtnNormal", "step 5");
         string sliding = Screen(game);
         Assert.Contains("\n        Easy\n", sliding);
         Assert.Contains("\n        Normal\n", sliding);
@@ -271,8 +236,8 @@ public class Issue4_MenuTests
     [Fact]
     public void StartWithNoLevelChosenShowsTheMessage()
     {
-        GameRun game = new GameRun();
-        game.Type("click BtnNewGame", "wait 2", "click BtnStart", "wait 1");
+        GameRun game = NewGame();
+        game.Type("click BtnStart", "wait 1");
         string screen = Screen(game);
         Assert.Contains("\"Pick a level first.\"", screen);
         Assert.Contains("Level(Clone)", screen);
@@ -282,7 +247,7 @@ public class Issue4_MenuTests
     public void LevelMarkersShowFloatingTitlesWithStarsForOpenLevels()
     {
         GameRun game = Loaded(PlayedSave());
-        game.Type("place " + Markers);
+        game.Type("place Scenes/LevelMarkers");
         string screen = Screen(game);
         Assert.Contains("LevelTitle(Clone)(Clone)\n  Name \"Village Gate\"\n  Star [Star3]\n", screen);
         Assert.Contains("LevelTitle(Clone)(Clone)\n  Name \"Old Road\"\n  Star [Star2]\n", screen);

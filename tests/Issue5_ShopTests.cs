@@ -1,4 +1,5 @@
 using Xunit;
+using static Saves;
 
 public class Issue5_ShopTests
 {
@@ -8,21 +9,9 @@ public class Issue5_ShopTests
     /// <summary>A new game (1000 gold) with the shop open on its item tab.</summary>
     private static GameRun OpenShop()
     {
-        GameRun game = new GameRun();
-        game.Type("click BtnNewGame", "wait 2", "click BtnShop", "wait 1");
+        GameRun game = NewGame();
+        game.Type("click BtnShop", "wait 1");
         return game;
-    }
-
-    /// <summary>The top bar's gold label line.</summary>
-    private static string Gold(GameRun game)
-    {
-        string screen = game.Screen();
-        foreach (string line in screen.Substring(screen.IndexOf("CommonTop")).Split('\n'))
-        {
-            if (line.Trim().StartsWith("Gold \""))
-                return line.Trim();
-        }
-        return null;
     }
 
     [Fact]
@@ -64,12 +53,12 @@ public class Issue5_ShopTests
     public void BuyingEquipmentWithEnoughGoldTakesThePriceAndKeepsTheItem()
     {
         GameRun game = OpenShop();
-        Assert.Equal("Gold \"1000\"", Gold(game));
+        Assert.Equal("Gold \"1000\"", Gold(game.Screen()));
         string printed = game.Type("click TabEquip", "click 0.Equip001", "click BtnBuy");
         Assert.Contains("[Umeng] GA.Buy OrdinaryWeapon 1 0", printed);
         Assert.DoesNotContain("[Store]", printed);
         string screen = game.Screen();
-        Assert.Equal("Gold \"500\"", Gold(game));
+        Assert.Equal("Gold \"500\"", Gold(game.Screen()));
         Assert.Contains("EquipDetail", screen);
         Assert.Contains("Blue Weapon[-]", screen);
         // Shop equipment rolls in the upper half of its quality's range (blue weapon 10-50) and
@@ -85,10 +74,10 @@ public class Issue5_ShopTests
 
         // The bag and the lower gold are saved: a restarted game loads a weapon into the bag
         // (the bag names each item "<quality order>.<item type>.<Guid>").
-        GameRun again = new GameRun(game.Prefs);
-        again.Type("click BtnLoadGame", "wait 2", "click BtnBag", "wait 1");
+        GameRun again = Loaded(game.Prefs);
+        again.Type("click BtnBag", "wait 1");
         screen = again.Screen().Replace("\r", "");
-        Assert.Equal("Gold \"500\"", Gold(again));
+        Assert.Equal("Gold \"500\"", Gold(again.Screen()));
         Assert.Matches(@"Grid\n +\d+\.0\.[0-9a-f-]{36}\n", screen);
     }
 
@@ -99,11 +88,11 @@ public class Issue5_ShopTests
         game.Type("click TabEquip", "click 11.Equip012", "click BtnBuy");
         string screen = game.Screen();
         Assert.Contains("Content \"Not enough gold to buy it. Get gold?\"", screen);
-        Assert.Equal("Gold \"1000\"", Gold(game));
+        Assert.Equal("Gold \"1000\"", Gold(game.Screen()));
 
         string printed = game.Type("click Type1/BtnEnter");
-        Assert.Contains("[Store] StoreController.BuyMarketItem cn.pritavio.thesaints2.shop_moneygift1 " + NotPaid, printed);
-        Assert.Equal("Gold \"1000\"", Gold(game));
+        Assert.Contains(".shop_moneygift1 " + NotPaid, printed);
+        Assert.Equal("Gold \"1000\"", Gold(game.Screen()));
     }
 
     [Fact]
@@ -111,9 +100,9 @@ public class Issue5_ShopTests
     {
         GameRun game = OpenShop();
         string printed = game.Type("click 0.ItemNewPlayerGift", "click BtnBuy");
-        Assert.Contains("[Store] StoreController.BuyMarketItem cn.pritavio.thesaints2.shop_newgift " + NotPaid, printed);
+        Assert.Contains(".shop_newgift " + NotPaid, printed);
         Assert.DoesNotContain("[Umeng]", printed);
-        Assert.Equal("Gold \"1000\"", Gold(game));
+        Assert.Equal("Gold \"1000\"", Gold(game.Screen()));
         Assert.Contains("0.ItemNewPlayerGift", game.Screen());
     }
 
@@ -121,21 +110,21 @@ public class Issue5_ShopTests
     public void PaidGiftPacksGrantGoldAndStones()
     {
         GameRun game = OpenShop();
-        game.SetStatic("Soomla.StoreController", "PaymentAnswer", (System.Func<string, bool>)(code => true));
+        PayEverything(game);
 
         string printed = game.Type("click 1.ItemMoneyGift1", "click BtnBuy");
         Assert.Contains("shop_moneygift1 " + Paid, printed);
-        Assert.Equal("Gold \"11000\"", Gold(game));
+        Assert.Equal("Gold \"11000\"", Gold(game.Screen()));
         game.Type("click 2.ItemMoneyGift2", "click BtnBuy");
-        Assert.Equal("Gold \"41000\"", Gold(game));
+        Assert.Equal("Gold \"41000\"", Gold(game.Screen()));
         game.Type("click 3.ItemMoneyGift3", "click BtnBuy");
-        Assert.Equal("Gold \"141000\"", Gold(game));
+        Assert.Equal("Gold \"141000\"", Gold(game.Screen()));
         game.Type("click 4.ItemStoneGift1", "click BtnBuy", "click 5.ItemStoneGift2", "click BtnBuy",
             "click 6.ItemStoneGift3", "click BtnBuy");
         Assert.Contains("You got 20 level-3 rubies and 20 sapphires!", game.Screen());
 
         game.Type("click 0.ItemNewPlayerGift", "click BtnBuy");
-        Assert.Equal("Gold \"146000\"", Gold(game));
+        Assert.Equal("Gold \"146000\"", Gold(game.Screen()));
         Assert.DoesNotContain("0.ItemNewPlayerGift", game.Screen());
 
         // Stones: new game 2 each, new-player gift +5 to tier 1, small pack +5 to tier 1,

@@ -1,8 +1,9 @@
 using Xunit;
+using static Saves;
 
 /// <summary>
 /// Issue 7: combining stones and socketing them, typed through the host. Stones and items come
-/// from a prepared prefs file (BagSave in Issue6_BagTests.cs).
+/// from a prepared prefs file (BagSave in Saves.cs).
 /// </summary>
 public class Issue7_StoneTests
 {
@@ -11,7 +12,7 @@ public class Issue7_StoneTests
 
     private static GameRun OpenCombine()
     {
-        GameRun game = BagSave.OpenBag(BagSave.Make(Stones));
+        GameRun game = OpenBag(BagSave(Stones));
         game.Type("click BtnCombineStone");
         return game;
     }
@@ -19,7 +20,7 @@ public class Issue7_StoneTests
     /// <summary>The bag with a purple weapon (attack 90) with three slots, the second holding a first-tier attack stone.</summary>
     private static GameRun OpenSetStone()
     {
-        GameRun game = BagSave.OpenBag(BagSave.Make(Stones, BagSave.Equip("p1", 4, 0, 0, 90, 300, new[] { -1, 0, -1 })));
+        GameRun game = OpenBag(BagSave(Stones, Equip("p1", 4, 0, 0, 90, 300, new[] { -1, 0, -1 })));
         game.Type("click 10.0.p1", "click Bag(Clone)/BtnAddStone");
         return game;
     }
@@ -28,7 +29,7 @@ public class Issue7_StoneTests
     public void CombiningOpensFromTheBagWithTheStoneCounts()
     {
         string screen = OpenCombine().Screen();
-        string combine = BagSave.Part(screen, "CombineStone(Clone)");
+        string combine = Part(screen, "CombineStone(Clone)");
         Assert.Contains("A1 [SA01]\n            Num \"4\"", combine);
         Assert.Contains("H1 [SH01]\n            Num \"1\"", combine);
         Assert.Contains("Stone [Icon-Quest]", combine);
@@ -41,15 +42,15 @@ public class Issue7_StoneTests
         game.Type("click CombineStone(Clone)/Stones/A1", "click BtnCombine");
         Assert.Contains("Content \"Combine for 100 gold?\"", game.Screen());
         game.Type("click Type1/BtnEnter", "wait 1.5");
-        Assert.Contains("Num \"4\"", BagSave.Part(game.Screen(), "A1"));
+        Assert.Contains("Num \"4\"", Part(game.Screen(), "A1"));
         game.Type("wait 0.6");
         string screen = game.Screen();
         Assert.Contains("HUDText entry \"You got Ruby II!\"", screen);
-        Assert.Contains("Num \"1\"", BagSave.Part(screen, "A1"));
-        Assert.Contains("Num \"1\"", BagSave.Part(screen, "A2"));
-        Assert.Contains("Stone [SA02]", BagSave.Part(screen, "Result"));
+        Assert.Contains("Num \"1\"", Part(screen, "A1"));
+        Assert.Contains("Num \"1\"", Part(screen, "A2"));
+        Assert.Contains("Stone [SA02]", Part(screen, "Result"));
         Assert.Contains("Gold \"900\"", screen);
-        string bagStones = BagSave.Part(screen, "Stones");
+        string bagStones = Part(screen, "Stones");
         Assert.Contains("Attack1 \"1\"", bagStones);
         Assert.Contains("Attack2 \"1\"", bagStones);
     }
@@ -64,13 +65,13 @@ public class Issue7_StoneTests
         Assert.Contains("HUDText entry \"Select a stone first.\"\n          HUDText entry \"Not enough stones to combine.\"\n"
             + "          HUDText entry \"This stone is already the best.\"", screen);
         Assert.DoesNotContain("Type1", screen);
-        Assert.Contains("Num \"3\"", BagSave.Part(screen, "A5"));
+        Assert.Contains("Num \"3\"", Part(screen, "A5"));
     }
 
     [Fact]
     public void SocketingOpensForTheSelectedItemWithItsSlots()
     {
-        string setStone = BagSave.Part(OpenSetStone().Screen(), "SetStone(Clone)");
+        string setStone = Part(OpenSetStone().Screen(), "SetStone(Clone)");
         Assert.Contains("Name \"[FF3399]p1[-]\"", setStone);
         Assert.Contains("PhyAttack \"95\"", setStone);
         Assert.Contains("Slot2 [Slot]\n            Stone [SA01]", setStone);
@@ -86,11 +87,11 @@ public class Issue7_StoneTests
         Assert.Contains("Content \"Set the stone for 100 gold?\"", game.Screen());
         game.Type("click Type1/BtnEnter", "wait 2.1");
         string screen = game.Screen();
-        string setStone = BagSave.Part(screen, "SetStone(Clone)");
+        string setStone = Part(screen, "SetStone(Clone)");
         Assert.Contains("Slot1 [Slot]\n            Stone [SA01]", setStone);
-        Assert.Contains("Num \"3\"", BagSave.Part(setStone, "A1"));
+        Assert.Contains("Num \"3\"", Part(setStone, "A1"));
         Assert.Contains("Gold \"900\"", screen);
-        Assert.Contains("Stones \"2/3\"", BagSave.Part(screen, "10.0.p1"));
+        Assert.Contains("Stones \"2/3\"", Part(screen, "10.0.p1"));
         Assert.Contains("Attack1 \"3\"", screen);
     }
 
@@ -115,10 +116,10 @@ public class Issue7_StoneTests
         Assert.Contains("Content \"Remove the stone for 50 gold?\"", game.Screen());
         game.Type("click Type1/BtnEnter");
         string screen = game.Screen();
-        Assert.Contains("Slot2 [Slot]\n            Stone []", BagSave.Part(screen, "SetStone(Clone)"));
+        Assert.Contains("Slot2 [Slot]\n            Stone []", Part(screen, "SetStone(Clone)"));
         Assert.Contains("Gold \"950\"", screen);
         Assert.Contains("Attack1 \"5\"", screen);
-        Assert.Contains("Stones \"0/3\"", BagSave.Part(screen, "10.0.p1"));
+        Assert.Contains("Stones \"0/3\"", Part(screen, "10.0.p1"));
     }
 
     [Fact]
@@ -133,14 +134,14 @@ public class Issue7_StoneTests
     [Fact]
     public void ADefenceStoneAddsDefenceAndStaysOverARestart()
     {
-        string prefs = BagSave.Make(Stones, BagSave.Equip("c1", 1, 1, 0, 30, 80, new[] { -1 }));
-        GameRun game = BagSave.OpenBag(prefs);
+        string prefs = BagSave(Stones, Equip("c1", 1, 1, 0, 30, 80, new[] { -1 }));
+        GameRun game = OpenBag(prefs);
         game.Type("click 13.1.c1", "click Bag(Clone)/BtnAddStone", "click SetStone(Clone)/Stones/H1", "click SetStone(Clone)/BtnAddStone",
             "click Type1/BtnEnter", "wait 2.1");
-        Assert.Contains("PhyDefence \"35", BagSave.Part(game.Screen(), "SetStone(Clone)"));
+        Assert.Contains("PhyDefence \"35", Part(game.Screen(), "SetStone(Clone)"));
         game.Type("click SetStone(Clone)/BtnClose", "click BtnEquip");
-        string screen = BagSave.OpenBag(prefs).Screen();
-        Assert.Contains("Defence \"Defence: 55\"", BagSave.Part(screen, "RoleView(Clone)"));
+        string screen = OpenBag(prefs).Screen();
+        Assert.Contains("Defence \"Defence: 55\"", Part(screen, "RoleView(Clone)"));
         Assert.Contains("Hp1 \"0\"", screen);
     }
 }

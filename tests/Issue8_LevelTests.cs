@@ -1,73 +1,14 @@
-using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using Xunit;
-
-/// <summary>
-/// Starting and playing a level, typed through the host: a new game picks level 1 on the map.
-/// </summary>
-internal static class Level
-{
-    private static readonly string Landed = Path.Combine(AppContext.BaseDirectory, "Scenes", "Landed");
-
-    /// <summary>
-    /// A new game whose guides were skipped, on level 1's in-game screen; with allHeroes the three
-    /// locked heroes are bought first (the store answering paid).
-    /// </summary>
-    public static GameRun Start(bool allHeroes = false)
-    {
-        GameRun game = new GameRun();
-        if (allHeroes)
-        {
-            game.Type("place " + Landed);
-        }
-        game.Type("click BtnNewGame", "wait 2", "click BtnSkipAll", "click BtnEnter");
-        if (allHeroes)
-        {
-            game.Type("click BtnRecruit", "wait 2");
-            game.SetStatic("Soomla.StoreController", "PaymentAnswer", (Func<string, bool>)(code => true));
-            game.Type("click BtnBuy", "send Employ(Clone) SetHero WIZARD", "click BtnBuy", "send Employ(Clone) SetHero BOXER", "click BtnBuy", "click BtnLevel", "wait 2");
-        }
-        game.Type("click Level1", "click Level1", "click BtnStart", "wait 2");
-        return game;
-    }
-
-    /// <summary>
-    /// Types the commands again and again (each followed by 0.3 s) until the screen shows text;
-    /// the screen then.
-    /// </summary>
-    public static string Until(GameRun game, string text, int tries, params string[] commands)
-    {
-        string screen = game.Screen();
-        for (int i = 0; i < tries && !screen.Contains(text); i++)
-        {
-            game.Type(commands);
-            game.Type("wait 0.3");
-            screen = game.Screen();
-        }
-        Assert.Contains(text, screen);
-        return screen;
-    }
-
-    public static int Count(string screen, string text)
-    {
-        return Regex.Matches(screen, Regex.Escape(text)).Count;
-    }
-
-    /// <summary>The hero's HP in the first portrait (the current hero).</summary>
-    public static int Hp(string screen)
-    {
-        return int.Parse(Regex.Match(screen, "Hp \"HP (\\d+)/").Groups[1].Value);
-    }
-}
+using static Saves;
 
 public class Issue8_LevelTests
 {
     [Fact]
     public void StartShowsTheLoadingScreenThenTheHeroAndTheFirstWave()
     {
-        GameRun game = new GameRun();
-        game.Type("click BtnNewGame", "wait 2", "click Level1", "click Level1", "click BtnStart", "wait 0.5");
+        GameRun game = NewGame();
+        game.Type("click Level1", "click Level1", "click BtnStart", "wait 0.5");
         string screen = game.Screen();
         Assert.Contains("Title \"Loading...\"", screen);
         Assert.Contains("Tips \"", screen);

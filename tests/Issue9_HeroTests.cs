@@ -1,11 +1,9 @@
-using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
 /// Issue 9: the heroes' skills, hero change, bullet time and potions in level 1 (see Level in
-/// Issue8_LevelTests.cs).
+/// Saves.cs).
 /// </summary>
 public class Issue9_HeroTests
 {
@@ -128,7 +126,7 @@ public class Issue9_HeroTests
     public void ABuffPickupPutsItsBuffOnTheHeroForItsTime()
     {
         GameRun game = Level.Start();
-        string screen = game.Type("place " + Path.Combine(AppContext.BaseDirectory, "Scenes", "BuffPool"), "screen");
+        string screen = game.Type("place Scenes/BuffPool", "screen");
         Assert.Matches("BuffPool\\s+Effect", screen);
 
         screen = game.Type("send BuffPool OnTriggerEnter @Warrior", "screen");
