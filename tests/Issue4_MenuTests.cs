@@ -254,4 +254,38 @@ public class Issue4_MenuTests
         Assert.DoesNotContain("Spider", screen);
         Assert.DoesNotContain("Dark Forest", screen);
     }
+
+    [Fact]
+    public void DraggingMovesTheMapWithinItsBounds()
+    {
+        GameRun game = NewGame();
+        Assert.Equal(new[] { 100f, 150f, 0f }, game.Pos("Easy"));
+        game.Type("send DragBg OnDrag -100,50");
+        Assert.Equal(new[] { 0f, 200f, 0f }, game.Pos("Easy"));
+        game.Type("send DragBg OnDrag 0,400");
+        Assert.Equal(new[] { 0f, 200f, 0f }, game.Pos("Easy"));
+    }
+
+    [Fact]
+    public void LevelMarkerTapSelectsTheLevelAndDragMovesTheCameraWithinItsBounds()
+    {
+        GameRun game = Loaded(PlayedSave());
+        game.Type("place Scenes/LevelMarkers", "touch Marker2 MapCamera");
+        Assert.Contains("Title \"Old Road\"", Part(game.Screen(), "Level(Clone)"));
+        game.Type("send MapCamera OnDrag 0,100");
+        Assert.Equal(new[] { 20f, 0f, 0f }, game.Pos("MapCamera"));
+        game.Type("send MapCamera OnDrag 0,2000");
+        Assert.Equal(new[] { 20f, 0f, 0f }, game.Pos("MapCamera"));
+    }
+
+    [Fact]
+    public void TheGoldLabelPulsesWhenTheGoldChanges()
+    {
+        GameRun game = NewGame();
+        Assert.Contains("scale (1.0, 1.0, 1.0)", game.Type("pos Gold"));
+        game.Type("click BtnShop", "wait 1", "click TabEquip", "click 0.Equip001", "click BtnBuy");
+        Assert.Equal("Gold \"500\"", Gold(game.Screen()));
+        Assert.DoesNotContain("scale (1.0, 1.0, 1.0)", game.Type("pos Gold"));
+        Assert.Contains("scale (1.0, 1.0, 1.0)", game.Type("wait 1", "pos Gold"));
+    }
 }
