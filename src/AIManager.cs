@@ -5,13 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AIManager
 {
-    Character me;
     CommandBase currentCmd;
-
-    public AIManager(Character me)
-    {
-        this.me = me;
-    }
 
     /// <summary>
     /// Makes cmd the current command. A running command that does not allow a break is kept and

@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// UI sounds and music. The sound and music switches are kept in PlayerPrefs ("SoundEnable",
 /// "MusicEnable", 1 = on, on by default). Clips are loaded with Resources.Load(name) and played on
-/// two AudioSources of a kept "AudioManager" object; the name of the last sound and the current
-/// music are recorded (also when no clip is found).
+/// two AudioSources of a kept "AudioManager" object; the name of the current music is recorded
+/// (also when no clip is found).
 /// </summary>
 public class AudioManager
 {
@@ -15,8 +15,6 @@ public class AudioManager
     private static AudioSource soundSource;
     private static AudioSource musicSource;
 
-    /// <summary>Name of the last UI sound played.</summary>
-    public static string LastSound = string.Empty;
     /// <summary>Name of the music that plays (or would play if music were on); empty when stopped.</summary>
     public static string CurrentMusic = string.Empty;
     /// <summary>False while a level's scene listener hears instead of the UI's.</summary>
@@ -57,7 +55,6 @@ public class AudioManager
         {
             return;
         }
-        LastSound = name;
         EnsureSources();
         soundSource.clip = LoadClip(name);
         if (soundSource.clip != null)

@@ -66,15 +66,6 @@ public class BulletTimeSystem
             return;
 
         IsPlaying = false;
-        bool paused = GameInfoManager.Instance.IsPause();
-        if (paused)
-        {
-            GameInfoManager.Instance.ResumeGame();
-        }
-        Time.timeScale = 1f;
-        if (paused)
-        {
-            GameInfoManager.Instance.PauseGame();
-        }
+        GameInfoManager.Instance.SetTimeScale(1f);
     }
 }

@@ -29,7 +29,7 @@ public class Character : MonoBehaviour
         {
             MyAnimator = GetComponentInChildren<Animator>();
         }
-        aiManager = new AIManager(this);
+        aiManager = new AIManager();
         buffManager = new BuffManager();
         buffManager.Me = this;
     }

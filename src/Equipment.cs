@@ -110,7 +110,7 @@ public class Equipment : Item
         Stones[slotIndex] = null;
     }
 
-    int StoneAttack()
+    int StoneSum(bool attack)
     {
         int sum = 0;
         if (Stones != null)
@@ -119,23 +119,7 @@ public class Equipment : Item
             {
                 if (s != null)
                 {
-                    sum += s.Attack;
-                }
-            }
-        }
-        return sum;
-    }
-
-    int StoneDefence()
-    {
-        int sum = 0;
-        if (Stones != null)
-        {
-            foreach (Stone s in Stones)
-            {
-                if (s != null)
-                {
-                    sum += s.Defence;
+                    sum += attack ? s.Attack : s.Defence;
                 }
             }
         }
@@ -146,26 +130,26 @@ public class Equipment : Item
     // stones add to them.
     public int GetPhyAttackMin()
     {
-        return AttackMin + StoneAttack();
+        return AttackMin + StoneSum(true);
     }
 
     public int GetPhyAttackMax()
     {
-        return AttackMax + StoneAttack();
+        return AttackMax + StoneSum(true);
     }
 
     public int GetMagAttackMax()
     {
-        return AttackMax + StoneAttack();
+        return GetPhyAttackMax();
     }
 
     public int GetPhyDefence()
     {
-        return Defence + StoneDefence();
+        return Defence + StoneSum(false);
     }
 
     public int GetMagDefence()
     {
-        return Defence + StoneDefence();
+        return GetPhyDefence();
     }
 }

@@ -195,6 +195,15 @@ public class GameInfoManager
     }
 
     /// <summary>
+    /// Sets the game's speed; while paused it is the speed the game resumes at.
+    /// </summary>
+    public void SetTimeScale(float scale)
+    {
+        timeScaleBeforePause = scale;
+        Time.timeScale = paused ? 0f : scale;
+    }
+
+    /// <summary>
     /// True while a level is being played (from GE_START_GAME until EnterMenu) and not paused.
     /// </summary>
     public bool IsGameRuning()

@@ -13,13 +13,8 @@ public class Ghost : MonoBehaviour
 
     void Update()
     {
-        Player player = PlayerManager.Instance.CurrentPlayer;
-        if (player == null || player.IsDead())
-            return;
-
-        Vector3 dir = player.transform.position - transform.position;
-        dir.y = 0f;
-        if (dir.sqrMagnitude > PickUpDistance * PickUpDistance)
+        Player player = PlayerManager.Instance.GetPlayerNear(transform.position, PickUpDistance);
+        if (player == null)
             return;
 
         if (RedGhost)

@@ -17,13 +17,7 @@ public class Gold : MonoBehaviour
 
     void Update()
     {
-        Player player = PlayerManager.Instance.CurrentPlayer;
-        if (player == null || player.IsDead())
-            return;
-
-        Vector3 dir = player.transform.position - transform.position;
-        dir.y = 0f;
-        if (dir.sqrMagnitude <= PickUpDistance * PickUpDistance)
+        if (PlayerManager.Instance.GetPlayerNear(transform.position, PickUpDistance) != null)
         {
             TempBagSystem.Instance.Gold += goldNum;
             CombatEffects.Instance.ShowHudText(string.Format(Utility.I18NText("Hud_Gold"), goldNum), Color.yellow);

@@ -262,8 +262,9 @@ public class Monster : Character
 
     void Think()
     {
-        // Frozen or stunned (a buff took all its speed): it does nothing.
-        if (!aiManager.IsFree() || buffManager.GetMoveSpeed() <= 0f)
+        // Frozen or stunned (a buff took all its speed), or a boss under its puppets' guard
+        // (ZhiZhuWeakness, whose Weakness command starts a frame after the call ends): it does nothing.
+        if (!aiManager.IsFree() || buffManager.GetMoveSpeed() <= 0f || GetComponent<ZhiZhuWeakness>() != null)
             return;
 
         Character target = FindTarget();

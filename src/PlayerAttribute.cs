@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class PlayerAttribute
 {
-    public PlayerType RoleType = PlayerType.NONE;
     public int Level = 1;
 
     // Base values of the hero
@@ -46,27 +45,26 @@ public class PlayerAttribute
 
     public void AsNewWarrior()
     {
-        SetBase(PlayerType.WARRIOR, 500, 100, 20, 30, 20, 0.05f, 0.90f, 0.05f);
+        SetBase(500, 100, 20, 30, 20, 0.05f, 0.90f, 0.05f);
     }
 
     public void AsNewWizard()
     {
-        SetBase(PlayerType.WIZARD, 350, 300, 25, 40, 10, 0.08f, 0.90f, 0.03f);
+        SetBase(350, 300, 25, 40, 10, 0.08f, 0.90f, 0.03f);
     }
 
     public void AsNewSummoner()
     {
-        SetBase(PlayerType.SUMMONER, 400, 250, 18, 30, 12, 0.05f, 0.90f, 0.04f);
+        SetBase(400, 250, 18, 30, 12, 0.05f, 0.90f, 0.04f);
     }
 
     public void AsNewBoxer()
     {
-        SetBase(PlayerType.BOXER, 450, 150, 22, 34, 16, 0.10f, 0.92f, 0.08f);
+        SetBase(450, 150, 22, 34, 16, 0.10f, 0.92f, 0.08f);
     }
 
-    void SetBase(PlayerType type, int hp, int mp, int attackMin, int attackMax, int defence, float cri, float hit, float miss)
+    void SetBase(int hp, int mp, int attackMin, int attackMax, int defence, float cri, float hit, float miss)
     {
-        RoleType = type;
         Level = 1;
         BaseHp = hp;
         BaseMp = mp;

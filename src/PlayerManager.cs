@@ -93,6 +93,20 @@ public class PlayerManager
     }
 
     /// <summary>
+    /// The current hero when it lives and stands within distance of pos on the ground, else null.
+    /// </summary>
+    public Player GetPlayerNear(Vector3 pos, float distance)
+    {
+        Player player = CurrentPlayer;
+        if (player == null || player.IsDead())
+            return null;
+
+        Vector3 dir = player.transform.position - pos;
+        dir.y = 0f;
+        return dir.sqrMagnitude <= distance * distance ? player : null;
+    }
+
+    /// <summary>
     /// Brings the current hero (the warrior when that one is locked) into the level at pos.
     /// </summary>
     public void SpawnCurrentPlayer(Vector3 pos)

@@ -113,17 +113,9 @@ public class SceneCamera : MonoBehaviour
             return;
 
         slowed = false;
-        if (BulletTimeSystem.Instance.IsPlaying)
-            return;
-        bool paused = GameInfoManager.Instance.IsPause();
-        if (paused)
+        if (!BulletTimeSystem.Instance.IsPlaying)
         {
-            GameInfoManager.Instance.ResumeGame();
-        }
-        Time.timeScale = 1f;
-        if (paused)
-        {
-            GameInfoManager.Instance.PauseGame();
+            GameInfoManager.Instance.SetTimeScale(1f);
         }
     }
 

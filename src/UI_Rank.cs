@@ -5,10 +5,4 @@ using UnityEngine;
 /// </summary>
 public class UI_Rank : MonoBehaviour
 {
-    public static UI_Rank Instance;
-
-    void Awake()
-    {
-        Instance = this;
-    }
 }

@@ -6,15 +6,8 @@ using UnityEngine;
 /// </summary>
 public class UI_RubbishBox : MonoBehaviour
 {
-    public static UI_RubbishBox Instance;
-
     // Melted items by quality (index = (int)EquipQuality).
     public UILabel[] counts = new UILabel[5];
-
-    void Awake()
-    {
-        Instance = this;
-    }
 
     void OnEnable()
     {

@@ -9,7 +9,7 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { Left, Center }
 
     Color mColor = Color.white;
     int mDepth = 0;
@@ -35,8 +35,8 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline }
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Effect { None, Outline }
+    public enum Overflow { ShrinkContent }
 
     string mText = "";
     int mFontSize = 16;
@@ -234,14 +234,8 @@ public class UISlider : UIProgressBar
 /// </summary>
 public class UIGrid : UIWidgetContainer
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine = 0;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
     public bool sorted = false;
-    public bool hideInactive = true;
     public bool repositionNow = false;
 
     bool mStarted = false;
@@ -277,7 +271,7 @@ public class UIGrid : UIWidgetContainer
         for (int i = 0; i < transform.childCount; ++i)
         {
             Transform t = transform.GetChild(i);
-            if (t && (!hideInactive || NGUITools.GetActive(t.gameObject)))
+            if (t && NGUITools.GetActive(t.gameObject))
             {
                 children.Add(t);
             }
@@ -287,18 +281,9 @@ public class UIGrid : UIWidgetContainer
             children.Sort(SortByName);
         }
         int x = 0;
-        int y = 0;
         foreach (Transform t in children)
         {
-            float z = t.localPosition.z;
-            t.localPosition = (arrangement == Arrangement.Horizontal) ?
-                new Vector3(cellWidth * x, cellHeight * -y, z) :
-                new Vector3(cellWidth * y, cellHeight * -x, z);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            t.localPosition = new Vector3(cellWidth * x++, 0f, t.localPosition.z);
         }
     }
 }

@@ -22,12 +22,6 @@ public class MB2_MeshBaker : MonoBehaviour
 
     List<GameObject> objsToMesh = new List<GameObject>();
 
-    /// <summary>The objects currently baked together.</summary>
-    public List<GameObject> GetObjectsToCombine()
-    {
-        return objsToMesh;
-    }
-
     /// <summary>Adds gos to the bake and takes deleteGOs out of it (either may be null).</summary>
     public void AddDeleteGameObjects(GameObject[] gos, GameObject[] deleteGOs)
     {

@@ -80,10 +80,8 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force = 0,
         Impulse = 1,
         VelocityChange = 2,
-        Acceleration = 5,
     }
 
     /// <summary>No physics: forces are accepted and do nothing.</summary>
@@ -176,12 +174,6 @@ namespace UnityEngine
         [NonSerialized]
         bool instanced;
 
-        public Material sharedMaterial
-        {
-            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
-            set { sharedMaterials = new Material[] { value }; }
-        }
-
         public Material[] materials
         {
             get
@@ -252,10 +244,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        string state = "";
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { state = stateName; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { }
+        public void SetBool(string name, bool value) { }
     }
 
     public class AnimationState
@@ -272,7 +262,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Moves its object each frame in a straight line towards its destination at its speed, until
-    /// within stoppingDistance. Stop() halts it; Resume() or a new destination moves it again.
+    /// within stoppingDistance. Stop() halts it; a new destination moves it again.
     /// </summary>
     public class NavMeshAgent : Behaviour
     {
@@ -283,24 +273,14 @@ namespace UnityEngine
         Vector3 target;
         public NavMeshAgent() { agents.Add(this); }
 
-        public Vector3 destination
-        {
-            get { return target; }
-            set
-            {
-                target = value;
-                moving = true;
-            }
-        }
-
         public bool SetDestination(Vector3 target)
         {
-            destination = target;
+            this.target = target;
+            moving = true;
             return true;
         }
 
         public void Stop() { moving = false; }
-        public void Resume() { moving = true; }
 
         internal static void MoveAll(float deltaTime)
         {

@@ -459,7 +459,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Return = 13,
         Escape = 27,
     }
@@ -474,7 +473,6 @@ namespace UnityEngine
         static bool mouseHeld;
         public static Vector3 mousePosition { get; private set; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 
         /// <summary>The key is down during the next Step only.</summary>
@@ -508,7 +506,6 @@ namespace UnityEngine
     /// <summary>Writes to standard error, so standard output stays the game's screen.</summary>
     public static class Debug
     {
-        public static void Log(object message) { Console.Error.WriteLine(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine("[Warning] " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("[Error] " + message); }
     }

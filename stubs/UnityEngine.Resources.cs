@@ -22,7 +22,6 @@ namespace UnityEngine
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         /// <summary>The same object for the same file, as Unity returns; null when there is no file.</summary>
         public static Object Load(string path, Type systemTypeInstance)
@@ -434,14 +433,12 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static string loadedLevelName { get; private set; }
         public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
         public static void Quit() { Console.WriteLine("[Application] Quit"); }
 
         /// <summary>No engine scenes: at the end of the frame every root not kept by DontDestroyOnLoad is destroyed; nothing is added.</summary>
         public static void LoadLevel(string name)
         {
-            loadedLevelName = name;
             Engine.levelLoading = true;
         }
     }

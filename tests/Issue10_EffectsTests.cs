@@ -170,7 +170,7 @@ public class Issue10_EffectsTests
     }
 
     [Fact]
-    public void TheSpiderHealsWhileItsPuppetsLive()
+    public void TheSpiderHealsAndCannotBeHurtWhileItsPuppetsLive()
     {
         GameRun game = StartLevel(5, 300);
         bool called = false;
@@ -186,6 +186,8 @@ public class Issue10_EffectsTests
 
         screen = game.Type("wait 2", "screen");
         Assert.InRange(SpiderHp(screen), hp + 60, hp + 180);
+        hp = SpiderHp(screen);
+        Assert.True(SpiderHp(game.Type("click BtnCommon", "wait 0.5", "screen")) >= hp);
     }
 
     [Fact]
