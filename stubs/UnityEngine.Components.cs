@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): cameras, colliders, physics that hits nothing, renderers and materials, audio that records, animators, navigation in straight lines, the Android bridge.
+// Stand-in for the Unity engine (UnityEngine): cameras, colliders, physics that hits only what the host's touch puts under the finger, renderers and materials, audio that records, animators, navigation in straight lines, the Android bridge.
 using System;
 using System.Collections;
 using System.Collections.Generic;
