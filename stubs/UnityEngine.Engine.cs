@@ -15,12 +15,13 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        /// <summary>
-        /// One frame: Time advances, pending Start()s run, then FixedUpdate, Update, (navigation),
-        /// LateUpdate on every active and enabled MonoBehaviour; then the objects Destroy()ed are removed.
-        /// </summary>
         internal static bool levelLoading;
 
+        /// <summary>
+        /// One frame: Time advances, pending Start()s run, then FixedUpdate, Update, (navigation),
+        /// LateUpdate on every active and enabled MonoBehaviour; a scene load clears the roots not
+        /// kept; then the objects Destroy()ed are removed.
+        /// </summary>
         public static void Step(float deltaTime)
         {
             Time.Advance(deltaTime);
@@ -56,13 +57,16 @@ namespace UnityEngine
         /// <summary>While a camera looks, each behaviour on an object with a renderer hears OnWillRenderObject.</summary>
         static void RunRendered()
         {
-            if (Camera.main == null)
-                return;
+            bool? looking = null;
             int n = behaviours.Count;
             for (int i = 0; i < n; i++)
             {
                 MonoBehaviour b = behaviours[i];
-                if (b.started && Live(b) && FindMethod(b.GetType(), "OnWillRenderObject", 0) != null && b.GetComponent<Renderer>() != null)
+                if (!b.started || !Live(b) || FindMethod(b.GetType(), "OnWillRenderObject", 0) == null || b.GetComponent<Renderer>() == null)
+                    continue;
+                if (looking == null)
+                    looking = Camera.main != null;
+                if (looking.Value)
                     Call(b, "OnWillRenderObject");
             }
         }
