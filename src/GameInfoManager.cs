@@ -1,10 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text.Json;
+using Pathfinding.Serialization.JsonFx;
 
 /// <summary>
 /// Holds the save (Infos: GameBaseInfo, Bags: GameBagInfo), keeps it in PlayerPrefs, and runs the
-/// game's pause state. Save format: the key "GameBaseInfo" holds Infos as JSON (public fields and
+/// game's pause state. Save format: the key "GameBaseInfo" holds Infos as JSON (JsonWriter: public fields and
 /// properties); the bag is kept by GameBagInfo.Save under "GameItems_Num_" and "GameItems_<i>".
 /// </summary>
 public class GameInfoManager
@@ -13,8 +14,6 @@ public class GameInfoManager
     public GameBagInfo Bags = new GameBagInfo();
 
     private const string InfoSaveKey = "GameBaseInfo";
-
-    private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true };
 
     private bool inLevel = false;
     private bool paused = false;
@@ -41,7 +40,7 @@ public class GameInfoManager
         {
             return string.Empty;
         }
-        return JsonSerializer.Serialize(obj, JsonOptions);
+        return JsonWriter.Serialize(obj);
     }
 
     /// <summary>
@@ -55,7 +54,7 @@ public class GameInfoManager
         }
         try
         {
-            return JsonSerializer.Deserialize<T>(str, JsonOptions);
+            return JsonReader.Deserialize<T>(str);
         }
         catch (JsonException e)
         {
