@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// UI sounds and music. The sound and music switches are kept in PlayerPrefs ("SoundEnable",
-/// "MusicEnable", 1 = on, on by default). Clips are loaded with Resources.Load(name) and played on
+/// "MusicEnable", 1 = on, on by default). Clips are loaded with Utility.GetAudioClip(name) and played on
 /// two AudioSources of a kept "AudioManager" object; the name of the current music is recorded
 /// (also when no clip is found).
 /// </summary>
@@ -56,7 +56,7 @@ public class AudioManager
             return;
         }
         EnsureSources();
-        soundSource.clip = LoadClip(name);
+        soundSource.clip = Utility.GetAudioClip(name);
         if (soundSource.clip != null)
         {
             soundSource.Play();
@@ -96,17 +96,12 @@ public class AudioManager
             return;
         }
         EnsureSources();
-        musicSource.clip = LoadClip(CurrentMusic);
+        musicSource.clip = Utility.GetAudioClip(CurrentMusic);
         musicSource.loop = true;
         if (musicSource.clip != null)
         {
             musicSource.Play();
         }
-    }
-
-    static AudioClip LoadClip(string name)
-    {
-        return Resources.Load(name, typeof(AudioClip)) as AudioClip;
     }
 
     static void EnsureSources()

@@ -17,7 +17,6 @@ public class RatingSystem
     public int LevelStar;
     public float CostTime;       // seconds
     public int DoubleHitNum;     // best double-hit chain
-    public int HitDamage;        // damage taken
 
     private float startTime;
     private bool timing = false;
@@ -44,7 +43,6 @@ public class RatingSystem
             LevelStar = 0;
             CostTime = 0f;
             DoubleHitNum = 0;
-            HitDamage = 0;
             damageTaken = 0f;
             currentChain = 0;
             startTime = TimeSystem.Instance.GetTimeNow();
@@ -96,7 +94,6 @@ public class RatingSystem
     public void AddHitDamage(float hp)
     {
         damageTaken += hp;
-        HitDamage = Mathf.RoundToInt(damageTaken);
     }
 
     public void CalcStarNum()
@@ -111,7 +108,7 @@ public class RatingSystem
         {
             star++;
         }
-        if (HitDamage <= StarMaxHitDamage)
+        if (GetHitDamage() <= StarMaxHitDamage)
         {
             star++;
         }
@@ -128,9 +125,12 @@ public class RatingSystem
         return DoubleHitNum;
     }
 
+    /// <summary>
+    /// The damage taken, rounded.
+    /// </summary>
     public int GetHitDamage()
     {
-        return HitDamage;
+        return Mathf.RoundToInt(damageTaken);
     }
 
     /// <summary>

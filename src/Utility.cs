@@ -200,8 +200,7 @@ public class Utility
     /// </summary>
     public static GameObject createGameObject(string path)
     {
-        Object prefab = Resources.Load(path);
-        GameObject go = prefab != null ? Object.Instantiate(prefab) as GameObject : null;
+        GameObject go = GameGoManager.Instance.InstantGo(path);
         if (go == null)
             go = new GameObject(path);
         return go;
