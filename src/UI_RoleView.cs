@@ -95,9 +95,9 @@ public class UI_RoleView : MonoBehaviour
     public void CompareEquipment(Equipment equip)
     {
         compareEquip = equip;
-        if (equip != null && equip.EnableRoleType >= PlayerType.WARRIOR && equip.EnableRoleType <= PlayerType.BOXER)
+        if (equip != null)
         {
-            ShowHero(equip.EnableRoleType);
+            ShowHero(GetWearer(equip));
         }
         else
         {
@@ -112,6 +112,18 @@ public class UI_RoleView : MonoBehaviour
     }
 
     /// <summary>
+    /// The hero who would wear the item: its own hero, or the shown hero for an item any hero may wear.
+    /// </summary>
+    public PlayerType GetWearer(Equipment equip)
+    {
+        if (equip.EnableRoleType >= PlayerType.WARRIOR && equip.EnableRoleType <= PlayerType.BOXER)
+        {
+            return equip.EnableRoleType;
+        }
+        return CurrentType;
+    }
+
+    /// <summary>
     /// Puts the bag's item on its hero (the shown hero for an item any hero may wear): the item
     /// worn in that slot goes back to the bag. Saves and pushes GE_UPDATE_BAG.
     /// </summary>
@@ -122,16 +134,7 @@ public class UI_RoleView : MonoBehaviour
         {
             return;
         }
-        PlayerType target = CurrentType;
-        switch (equip.EnableRoleType)
-        {
-            case PlayerType.WARRIOR:
-            case PlayerType.WIZARD:
-            case PlayerType.SUMMONER:
-            case PlayerType.BOXER:
-                target = equip.EnableRoleType;
-                break;
-        }
+        PlayerType target = GetWearer(equip);
         PlayerAttribute attr = PlayerManager.Instance.GetPlayerAttr((int)target);
         if (attr == null)
         {

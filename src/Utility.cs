@@ -113,18 +113,14 @@ public class Utility
 
     #region 装备
     /// <summary>
-    /// Whether the hero that would wear the item is unlocked: its own hero, or the role view's hero
-    /// for an item any hero may wear.
+    /// Whether the hero that would wear the item (UI_RoleView.GetWearer) is unlocked.
     /// </summary>
     public static bool EquipHeroUnlocked(Item item)
     {
         Equipment equip = item as Equipment;
         if (equip == null)
             return false;
-        PlayerType target = equip.EnableRoleType;
-        if (target < PlayerType.WARRIOR || target > PlayerType.BOXER)
-            target = UI_RoleView.Instance != null ? UI_RoleView.Instance.CurrentType : PlayerType.WARRIOR;
-        return PlayerManager.Instance.CheckEnableRoleType((int)target);
+        return PlayerManager.Instance.CheckEnableRoleType((int)UI_RoleView.Instance.GetWearer(equip));
     }
     #endregion
 
