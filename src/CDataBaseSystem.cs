@@ -6,7 +6,7 @@ namespace DBSystem
 {
     /// <summary>
     /// The data base: every table by its id (DataBaseType, DATA_TABLE and DBDefine.TabIndex name the
-    /// same ids). A table is read on its first use; Init reads (again) every table at once.
+    /// same ids). A table is read from src/Resources/Data on its first use.
     /// </summary>
     public class CDataBaseSystem
     {
@@ -30,18 +30,6 @@ namespace DBSystem
         void Register(DataBaseType id, Type rowType)
         {
             tables.Add((int)id, new COMMON_DBC(rowType.Name, rowType));
-        }
-
-        /// <summary>
-        /// Reads every table from src/Resources/Data (again, if read before).
-        /// </summary>
-        public void Init()
-        {
-            foreach (KeyValuePair<int, COMMON_DBC> pair in tables)
-            {
-                pair.Value.Load();
-                loaded.Add(pair.Key);
-            }
         }
 
         /// <summary>

@@ -35,11 +35,10 @@ namespace DBC
         }
 
         /// <summary>
-        /// (Re)reads the table through Resources.Load. A missing file leaves the table empty.
+        /// Reads the table through Resources.Load. A missing file leaves the table empty.
         /// </summary>
         public void Load()
         {
-            Dicts.Clear();
             UnityEngine.TextAsset asset = UnityEngine.Resources.Load("Data/" + TableName) as UnityEngine.TextAsset;
             if (asset == null)
             {
@@ -54,7 +53,6 @@ namespace DBC
         /// </summary>
         public void Parse(string text)
         {
-            Dicts.Clear();
             string[] lines = text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
             FieldInfo[] columns = null;
             foreach (string line in lines)

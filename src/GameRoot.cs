@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's own object in the start scene: loads the data base and the localization table,
+/// The game's own object in the start scene: loads the localization table,
 /// starts the systems, runs their per-frame work and turns the Escape key into GE_ESCAPE_KEY.
 /// </summary>
 public class GameRoot : MonoBehaviour
@@ -9,7 +9,6 @@ public class GameRoot : MonoBehaviour
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        DBSystem.CDataBaseSystem.Instance.Init();
         Localization.instance.Get(string.Empty);
         MonsterGenerator.Instance.Initial();
         RatingSystem.Instance.Initial();
