@@ -271,7 +271,7 @@ public class Session
         return null;
     }
 
-    /// <summary>The active objects under the UI root, with their labels' text and sprites' names.</summary>
+    /// <summary>The active objects of the scene, with their labels' text and sprites' names.</summary>
     private void PrintScreen()
     {
         foreach (GameObject root in Engine.Roots)

@@ -65,7 +65,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Builds a template object tree from the view text format (see CONTRACT.md).</summary>
+    /// <summary>
+    /// Builds a template object tree from a view's text: a line an object, two spaces of indent a
+    /// level, its name then pos=, rot=, scale=, tag=, layer= or !inactive; a "+Type field=value ..."
+    /// line adds a component to the object above it. A value "@a/b" is the object (or its component)
+    /// at that path under the root, "@a/b:Type.Method" an EventDelegate; an asset field takes a
+    /// Resources path, any other a literal.
+    /// </summary>
     internal static class ViewReader
     {
         class Pending
