@@ -68,7 +68,7 @@ public class SceneCamera : MonoBehaviour
         float deltaTime = TimeSystem.Instance.GetDeltaTime(true);
         animationElapsed += deltaTime;
         float t = animationTime > 0f ? Mathf.Clamp01(animationElapsed / animationTime) : 1f;
-        transform.rotation = Lerp(fromRotation, toRotation, t);
+        transform.rotation = Quaternion.Lerp(fromRotation, toRotation, t);
         Distance = Mathf.Lerp(fromDistance, toDistance, t);
 
         Transform focus = null;
@@ -117,20 +117,5 @@ public class SceneCamera : MonoBehaviour
         {
             GameInfoManager.Instance.SetTimeScale(1f);
         }
-    }
-
-    /// <summary>
-    /// The normalized linear blend of two rotations along the shorter way.
-    /// </summary>
-    static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-    {
-        float sign = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0f ? -1f : 1f;
-        Quaternion q = new Quaternion(
-            a.x + (sign * b.x - a.x) * t,
-            a.y + (sign * b.y - a.y) * t,
-            a.z + (sign * b.z - a.z) * t,
-            a.w + (sign * b.w - a.w) * t);
-        float len = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-        return new Quaternion(q.x / len, q.y / len, q.z / len, q.w / len);
     }
 }
