@@ -230,6 +230,8 @@ public class UI_Login : MonoBehaviour
             // 0.
             currPlayer.MyAnimator.CrossFade("XiuXian", 0.3f, 0, 0f);
             ShowSelectLight(currPlayer.transform);
+            Utility.FinishGuide(GuideType.RoleDesc01);
+            Utility.NeedGuide(GuideType.LoginBtns);
         }
         else
         {

@@ -19,27 +19,24 @@ public class Utility
 
     #region 新手引导
     /// <summary>
-    /// Shows the guide step (GE_SHOW_GUIDE) when the loaded progress has not finished it; true when
-    /// shown. Without loaded progress no step is needed.
+    /// Shows the guide step (GE_SHOW_GUIDE) when it is not finished (without loaded progress no
+    /// step is); true when shown.
     /// </summary>
     public static bool NeedGuide(GuideType type)
     {
-        bool[] guides = GetGuides(type);
-        if (guides == null || guides[(int)type])
+        if (IsFinishGuide(type))
             return false;
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_SHOW_GUIDE, (int)type);
         return true;
     }
 
     /// <summary>
-    /// Marks the guide step finished (saved) and hides it (GE_HIDE_GUIDE).
+    /// Marks the guide step finished in the loaded progress (saved), if any, and hides it (GE_HIDE_GUIDE).
     /// </summary>
     public static void FinishGuide(GuideType type)
     {
         bool[] guides = GetGuides(type);
-        if (guides == null)
-            return;
-        if (!guides[(int)type])
+        if (guides != null && !guides[(int)type])
         {
             guides[(int)type] = true;
             GameInfoManager.Instance.SaveGameInfo();

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The localization table: tab-separated, header "KEY English Chinese ...", one key a row
 /// ("\n" in a value is a line break). Get answers in the current language, or the key itself
-/// when the key (or its text) is missing.
+/// when the key (or its text) is missing. The chosen language is kept in PlayerPrefs ("Language")
+/// and is the one a later start begins with.
 /// </summary>
 public class Localization : MonoBehaviour
 {
@@ -39,6 +40,7 @@ public class Localization : MonoBehaviour
             if (i >= 0)
             {
                 mIndex = i;
+                PlayerPrefs.SetString("Language", value);
             }
         }
     }
@@ -88,10 +90,7 @@ public class Localization : MonoBehaviour
             }
             mDictionary[cells[0]] = values;
         }
-        if (mIndex >= mLanguages.Length)
-        {
-            mIndex = 0;
-        }
+        mIndex = System.Math.Max(0, System.Array.IndexOf(mLanguages, PlayerPrefs.GetString("Language")));
     }
 }
 

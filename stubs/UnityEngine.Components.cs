@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): cameras, colliders, physics that hits only what the host's touch puts under the finger, renderers and materials, audio that records, animators, navigation in straight lines, the Android bridge.
+// Stand-in for the Unity engine (UnityEngine): cameras, colliders, physics that hits only what the host's touch puts under the finger, renderers and materials, audio that prints what it plays and pauses, animators, navigation in straight lines, the Android bridge.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -221,10 +221,9 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    /// <summary>No sound: records in Played the name of each clip it starts.</summary>
+    /// <summary>No sound: prints the name of each clip it plays or pauses.</summary>
     public class AudioSource : Behaviour
     {
-        public static readonly List<string> Played = new List<string>();
         public AudioClip clip;
         public bool loop;
         bool playing;
@@ -235,10 +234,15 @@ namespace UnityEngine
             if ((object)clip == null)
                 return;
             playing = true;
-            Played.Add(clip.name);
+            Console.WriteLine("[Audio] play " + clip.name);
         }
 
-        public void Pause() { playing = false; }
+        public void Pause()
+        {
+            if (playing && (object)clip != null)
+                Console.WriteLine("[Audio] pause " + clip.name);
+            playing = false;
+        }
     }
 
     public class Animator : Behaviour

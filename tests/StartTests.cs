@@ -3,11 +3,12 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void StartBuildsTheStartScene()
+    public void StartShowsTheLoginScreenWithItsMusic()
     {
         GameRun game = new GameRun();
+        Assert.Contains("[Audio] play UI_BG", game.Output);
         string screen = game.Screen();
-        Assert.Contains("UI Root", screen);
-        Assert.Contains("GameRoot", screen);
+        Assert.Contains("Label \"New Game\"", Saves.Part(screen, "Login(Clone)"));
+        Assert.Contains("BtnSound [sound]", screen);
     }
 }
