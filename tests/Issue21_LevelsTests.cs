@@ -15,7 +15,7 @@ public class Issue21_LevelsTests
 
     private static void Win(GameRun game, int level)
     {
-        game.Type("click BtnEasy", "wait 1.1", "click Level" + level, "click BtnStart", "place Scenes/Level", "wait 3");
+        game.Type("click BtnEasy", "wait 1.1", "click Level" + level, "click BtnStart", "step 8", "place Scenes/Level", "wait 3");
         Level.Until(game, "CountDown", 60, "click BtnCommon");
         Level.Until(game, "BtnFinish", 60, "step");
         game.Type("click BtnFinish", "wait 1");
