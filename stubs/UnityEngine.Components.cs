@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): cameras, colliders, physics that hits only what the host's touch puts under the finger, renderers and materials, audio that records, animators, navigation in straight lines, the Android bridge.
+// Stand-in for the Unity engine (UnityEngine): cameras, colliders, physics that hits only what the host's touch puts under the finger and tells colliders that meet, renderers and materials, audio that records, animators, navigation in straight lines, the Android bridge.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,6 +53,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
@@ -72,7 +73,7 @@ namespace UnityEngine
         public Collider otherCollider;
     }
 
-    /// <summary>Made by whoever sends OnCollisionEnter; there is no physics engine.</summary>
+    /// <summary>Made by Physics.Step, or by whoever sends OnCollisionEnter; its one contact is at the hearer's position.</summary>
     public class Collision
     {
         public ContactPoint[] contacts = new ContactPoint[0];
@@ -94,6 +95,55 @@ namespace UnityEngine
 
     public static class Physics
     {
+        static HashSet<(Collider, Collider)> meeting = new HashSet<(Collider, Collider)>();
+
+        /// <summary>
+        /// Run by Engine.Step: when the bounds of two enabled colliders on active objects come to
+        /// overlap, both objects hear OnTriggerEnter with the other's collider if either is a trigger,
+        /// else OnCollisionEnter with a Collision touching the other; once until they part. No forces.
+        /// </summary>
+        internal static void Step()
+        {
+            List<Collider> all = new List<Collider>();
+            foreach (GameObject root in Engine.Roots)
+                all.AddRange(Array.FindAll(root.GetComponentsInChildren<Collider>(), c => c.enabled));
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            List<(Collider, Collider)> met = new List<(Collider, Collider)>();
+            for (int i = 0; i < all.Count; i++)
+            {
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    if (all[i].gameObject != all[j].gameObject && Overlap(all[i].bounds, all[j].bounds) && now.Add((all[i], all[j])) && !meeting.Contains((all[i], all[j])))
+                        met.Add((all[i], all[j]));
+                }
+            }
+            meeting = now;
+            foreach ((Collider a, Collider b) in met)
+            {
+                Meet(a, b);
+                Meet(b, a);
+            }
+        }
+
+        static bool Overlap(Bounds a, Bounds b)
+        {
+            Vector3 d = a.center - b.center;
+            Vector3 s = (a.size + b.size) * 0.5f;
+            return Math.Abs(d.x) < s.x && Math.Abs(d.y) < s.y && Math.Abs(d.z) < s.z;
+        }
+
+        static void Meet(Collider self, Collider other)
+        {
+            if (self.isTrigger || other.isTrigger)
+            {
+                Engine.Tell(self.gameObject, "OnTriggerEnter", other);
+                return;
+            }
+            Collision collision = new Collision();
+            collision.contacts = new ContactPoint[] { new ContactPoint { point = self.transform.position, otherCollider = other } };
+            Engine.Tell(self.gameObject, "OnCollisionEnter", collision);
+        }
+
         /// <summary>Hits nothing.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
         {

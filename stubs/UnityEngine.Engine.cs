@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static bool levelLoading;
 
         /// <summary>
-        /// One frame: Time advances, pending Start()s run, then FixedUpdate, Update, (navigation),
+        /// One frame: Time advances, pending Start()s run, then FixedUpdate, (colliders meeting), Update, (navigation),
         /// LateUpdate on every active and enabled MonoBehaviour; a scene load clears the roots not
         /// kept; then the objects Destroy()ed are removed.
         /// </summary>
@@ -36,6 +36,7 @@ namespace UnityEngine
                 }
             }
             RunAll("FixedUpdate");
+            Physics.Step();
             RunAll("Update");
             NavMeshAgent.MoveAll(Time.deltaTime);
             RunAll("LateUpdate");
@@ -155,6 +156,17 @@ namespace UnityEngine
             }
             if (!received)
                 Debug.LogError("SendMessage " + name + " has no receiver! (" + go.mName + ")");
+        }
+
+        /// <summary>A physics message: heard by each behaviour of the object that has the method, if any.</summary>
+        internal static void Tell(GameObject go, string name, object value)
+        {
+            foreach (Component c in go.activeInHier ? go.components.ToArray() : new Component[0])
+            {
+                MethodInfo m = c is MonoBehaviour && !c.destroyed ? FindMethod(c.GetType(), name, 1) : null;
+                if (m != null)
+                    Invoke(m, c, new object[] { value });
+            }
         }
 
         internal static void EnableBehaviour(MonoBehaviour b)

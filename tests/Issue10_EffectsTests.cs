@@ -45,6 +45,12 @@ public class Issue10_EffectsTests
         return screen;
     }
 
+    /// <summary>Walks the hero down (towards the barrel and the camera trigger) for that long; the screen then.</summary>
+    private static string WalkDown(GameRun game, float seconds)
+    {
+        return game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 0,-100", "wait " + seconds, "send TouchPad OnPress False", "screen");
+    }
+
     /// <summary>The spider's HP on its bar (the only monster with 2160 HP).</summary>
     private static int SpiderHp(string screen)
     {
@@ -104,27 +110,29 @@ public class Issue10_EffectsTests
     }
 
     [Fact]
-    public void APieceHittingTheGroundLeavesABloodDecalThatVanishes()
+    public void ABrokenPieceMeetingTheMonsterLeavesABloodDecalThatVanishes()
     {
         GameRun game = StartLevel(1);
         string screen = HitUntilAnArmFalls(game);
-        string piece = screen.Contains("Skeleton_01(Clone)") ? "Skeleton_01(Clone)" : "Skeleton_02(Clone)";
-        screen = game.Type("send " + piece + " OnCollisionEnter @Ground", "screen");
         Assert.Contains("\nBlood(Clone)", screen);
         Assert.DoesNotContain("\nBlood(Clone)", game.Type("wait 10.5", "screen"));
     }
 
     [Fact]
-    public void TheHerosTouchBreaksTheBarrelIntoPiecesThatVanishAndDropsACoinAndAnOrb()
+    public void WalkingIntoTheBarrelBreaksItIntoPiecesThatVanishAndDropsACoinAndAnOrb()
     {
         GameRun game = StartLevel(1);
-        string screen = game.Type("send Barrel OnTriggerEnter @Warrior", "screen");
+        string screen = game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 0,-100", "screen");
+        for (int i = 0; i < 40 && !screen.Contains("Jinbi001(Clone)"); i++)
+        {
+            screen = game.Type("step", "screen");
+        }
         Assert.Contains("\nJinbi001(Clone)", screen);
         Assert.Matches("\n(xueqiu|lanqiu)\\(Clone\\)", screen);
         Assert.Contains("    Piece1\n    Piece2\n", screen);
         Assert.Equal(new[] { 0f, 0f, -4f }, game.Pos("Jinbi001(Clone)"));
 
-        screen = game.Type("wait 15", "screen");
+        screen = game.Type("send TouchPad OnPress False", "wait 15", "screen");
         Assert.DoesNotContain("Piece1", screen);
         Assert.DoesNotContain("Piece2", screen);
     }
@@ -133,18 +141,18 @@ public class Issue10_EffectsTests
     public void WalkingOverTheDropsAddsGoldAndHpOrMp()
     {
         GameRun game = StartLevel(1);
-        string screen = game.Type("click BtnSkill2", "wait 3", "send Barrel OnTriggerEnter @Warrior", "screen");
-        bool red = screen.Contains("xueqiu(Clone)");
-        Match before = Regex.Match(screen, red ? "Hp \"HP (\\d+)/500\"" : "Mp \"MP (\\d+)/100\"");
-        Assert.True(int.Parse(before.Groups[1].Value) < (red ? 500 : 100), screen);
+        string before = game.Type("click BtnSkill2", "wait 3", "screen");
+        string screen = WalkDown(game, 1);
+        bool red = screen.Contains("HUDText entry \"+100 HP\"");
+        Match hpOrMp = Regex.Match(before, red ? "Hp \"HP (\\d+)/500\"" : "Mp \"MP (\\d+)/100\"");
+        Assert.True(int.Parse(hpOrMp.Groups[1].Value) < (red ? 500 : 100), before);
 
-        screen = game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 0,-100", "wait 1", "send TouchPad OnPress False", "screen");
         Assert.Matches("HUDText entry \"\\+[5-9] Gold\"", screen);
         Assert.DoesNotContain("Jinbi001(Clone)", screen);
         Assert.DoesNotContain(red ? "xueqiu(Clone)" : "lanqiu(Clone)", screen);
         Match after = Regex.Match(screen, red ? "Hp \"HP (\\d+)/500\"" : "Mp \"MP (\\d+)/100\"");
         Assert.Contains(red ? "HUDText entry \"+100 HP\"" : "HUDText entry \"+20 MP\"", screen);
-        Assert.Equal(Math.Min(int.Parse(before.Groups[1].Value) + (red ? 100 : 20), red ? 500 : 100), int.Parse(after.Groups[1].Value));
+        Assert.Equal(Math.Min(int.Parse(hpOrMp.Groups[1].Value) + (red ? 100 : 20), red ? 500 : 100), int.Parse(after.Groups[1].Value));
     }
 
     [Fact]
@@ -191,18 +199,15 @@ public class Issue10_EffectsTests
     }
 
     [Fact]
-    public void TheCameraTriggerTurnsTheCameraThatFollowsTheHero()
+    public void WalkingPastTheCameraTriggerTurnsTheCameraThatFollowsTheHero()
     {
         GameRun game = StartLevel(1);
         Assert.Equal(new[] { 0f, 7.1f, -7.1f }, game.Pos("LevelCamera"));
 
-        game.Type("send CameraTrigger OnTriggerEnter @Warrior", "wait 0.3");
-        Assert.Equal(new[] { -7.1f, 7.1f, 0f }, game.Pos("LevelCamera"));
-
-        game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 100,0", "wait 1", "send TouchPad OnPress False");
+        WalkDown(game, 2);
         float[] hero = game.Pos("Warrior");
-        Assert.True(hero[0] > 1f);
-        Assert.Equal(hero[0] - 7.1f, game.Pos("LevelCamera")[0], 1);
+        Assert.True(hero[2] < -8.5f);
+        Assert.Equal(new[] { -7.1f, 7.1f, hero[2] }, game.Pos("LevelCamera"));
     }
 
     [Fact]
@@ -210,7 +215,7 @@ public class Issue10_EffectsTests
     {
         GameRun game = StartLevel(1);
         Assert.Contains("forward (0.0, 0.7, -0.7)", game.Type("pos Sign"));
-        game.Type("send CameraTrigger OnTriggerEnter @Warrior", "wait 0.3");
+        WalkDown(game, 2);
         Assert.Contains("forward (-0.7, 0.7, 0.0)", game.Type("pos Sign"));
     }
 

@@ -129,7 +129,7 @@ public class Issue9_HeroTests
         string screen = game.Type("place Scenes/BuffPool", "screen");
         Assert.Matches("BuffPool\\s+Effect", screen);
 
-        screen = game.Type("send BuffPool OnTriggerEnter @Warrior", "screen");
+        screen = game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 100,0", "wait 0.5", "send TouchPad OnPress False", "screen");
         Assert.Matches("\nWarrior\\s+Buff_", screen);
         Assert.DoesNotMatch("BuffPool\\s+Effect", screen);
 
