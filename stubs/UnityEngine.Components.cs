@@ -113,7 +113,10 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    if (all[i].gameObject != all[j].gameObject && Overlap(all[i].bounds, all[j].bounds) && now.Add((all[i], all[j])) && !meeting.Contains((all[i], all[j])))
+                    if (all[i].gameObject == all[j].gameObject || !Overlap(all[i].bounds, all[j].bounds))
+                        continue;
+                    now.Add((all[i], all[j]));
+                    if (!meeting.Contains((all[i], all[j])))
                         met.Add((all[i], all[j]));
                 }
             }
