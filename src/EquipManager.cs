@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Makes new equipment: a new Guid, its hero type, slot type and quality, its table row, its rolled
 /// attributes, score, price and stone slots. The attribute ranges per slot type and quality are the
-/// ones the level screen shows for its drops.
+/// ones the level screen shows for its drops. A weapon also takes limbs off: BrokenBody is 5% per
+/// quality step (White 5% .. Purple 25%).
 /// </summary>
 public class EquipManager
 {
@@ -56,6 +57,7 @@ public class EquipManager
             case ItemType.Weapon:
                 e.AttackMin = RollInt(WeaponAttack[q, 0], WeaponAttack[q, 1], half);
                 e.AttackMax = RollInt(e.AttackMin, WeaponAttack[q, 1], false);
+                e.BrokenBody = 5 * (q + 1);
                 break;
             case ItemType.Clothes:
                 e.Defence = RollInt(ClothesDefence[q, 0], ClothesDefence[q, 1], half);
