@@ -29,7 +29,8 @@ public class BonusSystem
 
     /// <summary>
     /// Every drop of the level being played becomes a new item (its equipment row, its quality,
-    /// for a random hero) in the temporary bag.
+    /// for a random hero), locked for Define.DropLockHours, in the temporary bag, and yields one
+    /// attack stone and one health stone of its quality's tier.
     /// </summary>
     public void GenDropList()
     {
@@ -41,6 +42,8 @@ public class BonusSystem
         DBC.COMMON_DBC equipTable = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DATA_TABLE.DT_EQUIP);
         foreach (DBC_DROP_ITEMS drop in drops)
         {
+            TempBagSystem.Instance.Stones[drop.itemQuality]++;
+            TempBagSystem.Instance.Stones[5 + drop.itemQuality]++;
             DBC_EQUIP cfg = equipTable.Search_Index_EQU<DBC_EQUIP>(drop.itemIndex);
             if (cfg == null)
             {
@@ -49,6 +52,8 @@ public class BonusSystem
             Equipment equip = EquipManager.Instance.NewEquip((PlayerType)Random.Range(0, 4), (ItemType)cfg.itemType, (EquipQuality)drop.itemQuality);
             equip.EquipId = cfg.id;
             equip.EquipCfg = cfg;
+            equip.IsLocked = true;
+            equip.UnlockTicks = System.DateTime.UtcNow.AddHours(Define.DropLockHours).Ticks;
             TempBagSystem.Instance.tempEquips.Add(equip);
         }
     }

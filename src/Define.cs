@@ -1,6 +1,6 @@
 /// <summary>
 /// Fixed game values: the sounds the UI and combat play (paths under Resources) and the stone and
-/// rubbish minimums.
+/// rubbish minimums, the lock on dropped items.
 /// </summary>
 public class Define
 {
@@ -13,6 +13,11 @@ public class Define
     /// White items in the rubbish box above which melting them is offered.
     /// </summary>
     public const int CombineRubbishMinNum = 5;
+
+    /// <summary>
+    /// Hours that an item dropped in a level stays locked, unless the lock is bought off.
+    /// </summary>
+    public const int DropLockHours = 1;
 
     public const string Sound_BrokenBody = "Sound/BrokenBody";
     public const string Sound_UI_BG = "Sound/UI_BG";

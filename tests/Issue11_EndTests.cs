@@ -85,7 +85,7 @@ public class Issue11_EndTests
         Assert.Equal(Convert.ToInt32((float)typed.Gold * (1 + stars * 0.1f)), ReadScore(screen).Gold);
         Assert.Contains("Icon [Weapon01]", screen);
         Assert.Contains("Icon [Clothes02]", screen);
-        Assert.Contains("Gem0 \"0\" [SA01]", screen);
+        Assert.Contains("Gem0 \"1\" [SA01]", screen);
         Assert.Contains("Gem9 \"0\" [SH05]", screen);
         Assert.Contains("BtnFinish \"Finish\"", screen);
         Assert.DoesNotContain("Model/Jinbi001", screen);
