@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The rubbish box (melting): items thrown in leave the bag and are counted by quality.
+/// The rubbish box (melting): items thrown in leave the bag and are counted by quality; as stones
+/// combine, Define.CombineRubbishMinNum of one quality combine into one new item of the next.
 /// The counts are kept in PlayerPrefs under "RubbishBox" as comma-separated numbers, one per quality.
 /// </summary>
 public class RubbishBoxSystem
@@ -35,6 +36,24 @@ public class RubbishBoxSystem
         if (q >= 0 && q < QualityNum)
         {
             Counts[q]++;
+        }
+        CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_RUBBISH_BOX_UPDATE);
+    }
+
+    /// <summary>
+    /// Each Define.CombineRubbishMinNum items of a quality in the box become one new item of the next
+    /// quality (a random slot type, for a random hero) in the bag; Purple has no next quality.
+    /// Not saved here: the caller saves.
+    /// </summary>
+    public void Combine()
+    {
+        for (int q = 0; q < QualityNum - 1; q++)
+        {
+            while (Counts[q] >= Define.CombineRubbishMinNum)
+            {
+                Counts[q] -= Define.CombineRubbishMinNum;
+                GameInfoManager.Instance.Bags.AddItem(EquipManager.Instance.NewEquip((PlayerType)Random.Range(0, 4), (ItemType)Random.Range(0, 4), (EquipQuality)(q + 1)));
+            }
         }
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_RUBBISH_BOX_UPDATE);
     }
