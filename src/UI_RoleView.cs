@@ -200,8 +200,10 @@ public class UI_RoleView : MonoBehaviour
         {
             return;
         }
-        Equipment worn = compareEquip != null ? pAttr.GetEquip(compareEquip.IType) : null;
-        Equipment other = compareEquip != null && worn != compareEquip ? compareEquip : null;
+        // Compared only on the tab of the hero who would wear the item.
+        Equipment compared = compareEquip != null && GetWearer(compareEquip) == CurrentType ? compareEquip : null;
+        Equipment worn = compared != null ? pAttr.GetEquip(compared.IType) : null;
+        Equipment other = compared != null && worn != compared ? compared : null;
 
         hp.text = Utility.I18NText("UI_069") + ": " + pAttr.Hp + Diff(other, worn, e => e.Hp);
         mp.text = Utility.I18NText("UI_076") + ": " + pAttr.Mp + Diff(other, worn, e => e.Mp);
