@@ -5,12 +5,15 @@ using System.Collections.Generic;
 /// A command that casts one skill from the skill table: the caster spends the skill's MP, plays its
 /// animation and moves its moveDistance forward over the duration; at hitTime every target within
 /// range and inside the angle (degrees, centred on the caster's forward) takes damage (the skill's
-/// factor times the caster's attack power) and the skill's buff; it ends after its duration.
+/// factor times the caster's attack power) and the skill's buff; it ends after its duration. Range
+/// and angle are taken from where the caster began, the range growing by the way moved since, so a
+/// charge hits what lies in front of it along its path.
 /// </summary>
 public class CommandSkill : CommandBase
 {
     public DBC_SKILL_CFG SkillCfg;
     protected bool hasHit = false;
+    Vector3 startPos;
 
     public CommandSkill(DBC_SKILL_CFG skill, Character me)
         : base(me)
@@ -29,6 +32,7 @@ public class CommandSkill : CommandBase
     public override void Init()
     {
         startTime = TimeSystem.Instance.GetTimeNow();
+        startPos = Me.transform.position;
         if (SkillCfg == null || !Me.IsSkillReady(SkillCfg) || Me.CurrentMP < SkillCfg.mp)
         {
             Finish = true;
@@ -106,10 +110,12 @@ public class CommandSkill : CommandBase
 
     bool InRange(Character target)
     {
-        Vector3 dir = target.transform.position - Me.transform.position;
+        Vector3 dir = target.transform.position - startPos;
         dir.y = 0f;
+        Vector3 moved = Me.transform.position - startPos;
+        moved.y = 0f;
         float dist = dir.magnitude;
-        if (dist > SkillCfg.range)
+        if (dist > SkillCfg.range + moved.magnitude)
             return false;
         if (SkillCfg.angle >= 360f || dist < 0.01f)
             return true;
