@@ -163,11 +163,23 @@ public class PlayerManager
             Player newPlayer = GetOrCreatePlayer(type, origPlayer.transform.position, origPlayer.transform.rotation);
             origPlayer.gameObject.SetActive(false);
 
+            // The buffs' effects (flags, particle, tint) go with the list: taken off the old hero
+            // and put on the new one, each keeping its time.
             BuffManager buffs = origPlayer.buffManager;
+            foreach (Buff b in buffs.allBuff)
+            {
+                b.Release();
+            }
             origPlayer.buffManager = newPlayer.buffManager;
             origPlayer.buffManager.Me = origPlayer;
             newPlayer.buffManager = buffs;
             buffs.Me = newPlayer;
+            foreach (Buff b in buffs.allBuff)
+            {
+                float start = b.startTime;
+                b.Init();
+                b.startTime = start;
+            }
 
             CurrentPlayer = newPlayer;
             CurrentPlayerType = type;
