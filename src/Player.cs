@@ -48,6 +48,11 @@ public class Player : Character
         if (this == PlayerManager.Instance.CurrentPlayer)
         {
             BulletTimeSystem.Instance.Tick();
+            // While the attack button is held, the common attack goes on each time it ends.
+            if (aiManager.IsFree() && UI_InGameUI.Instance != null && UI_InGameUI.Instance.IsContinueCommonSkill)
+            {
+                UI_InGameUI.Instance.SpellCommonSkill();
+            }
             UpdateWalk();
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI (Tasharen): widgets, labels, sprites, panels, buttons, toggles, sliders and grids.
+// Stand-in for NGUI (Tasharen): widgets, labels, sprites, panels, buttons, event triggers, toggles, sliders and grids.
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -117,6 +117,35 @@ public class UIButton : UIButtonColor
             {
                 current = null;
             }
+        }
+    }
+}
+
+/// <summary>
+/// Runs onPress when a finger goes down on the object and onRelease when it comes up (the OnPress
+/// message, sent by the host as UICamera would).
+/// </summary>
+public class UIEventTrigger : MonoBehaviour
+{
+    public static UIEventTrigger current;
+
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+    public List<EventDelegate> onRelease = new List<EventDelegate>();
+
+    void OnPress(bool pressed)
+    {
+        if (current != null)
+        {
+            return;
+        }
+        current = this;
+        try
+        {
+            EventDelegate.Execute(pressed ? onPress : onRelease);
+        }
+        finally
+        {
+            current = null;
         }
     }
 }
