@@ -4,12 +4,13 @@
 public class DynamicDefine
 {
     /// <summary>
-    /// Most blood or mana bottles a player may hold.
+    /// What a full blood or mana bottle holds: points of HP or MP, one restored per point drunk
+    /// (a new warrior's whole HP).
     /// </summary>
-    public static int Max_BottleNum = 5;
+    public static int Max_BottleNum = 500;
 
     /// <summary>
-    /// Gold for one bottle bought in the bag.
+    /// Gold for filling a bottle in the bag.
     /// </summary>
     public static int Gold_Once4Bottle = 100;
 }

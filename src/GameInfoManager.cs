@@ -349,13 +349,13 @@ public class GameInfoManager
     }
 
     /// <summary>
-    /// One bottle for DynamicDefine.Gold_Once4Bottle, up to Max_BottleNum.
+    /// Fills the bottle up to Max_BottleNum for DynamicDefine.Gold_Once4Bottle; a full one is refused.
     /// </summary>
     public void BuyBloodBottle()
     {
         if (Infos.BloodBottle < DynamicDefine.Max_BottleNum && ReduceGold(DynamicDefine.Gold_Once4Bottle))
         {
-            Infos.BloodBottle++;
+            Infos.BloodBottle = DynamicDefine.Max_BottleNum;
             SaveGameInfo();
         }
     }
@@ -364,7 +364,7 @@ public class GameInfoManager
     {
         if (Infos.ManaBottle < DynamicDefine.Max_BottleNum && ReduceGold(DynamicDefine.Gold_Once4Bottle))
         {
-            Infos.ManaBottle++;
+            Infos.ManaBottle = DynamicDefine.Max_BottleNum;
             SaveGameInfo();
         }
     }

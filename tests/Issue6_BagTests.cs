@@ -172,8 +172,8 @@ public class Issue6_BagTests
         Assert.Contains("Content \"Buy a blood bottle for 100 gold?\"", game.Screen());
         game.Type("click Type1/BtnEnter", "click BtnMana", "click Type1/BtnEnter");
         string screen = game.Screen();
-        Assert.Contains("Num \"4/5\"", Part(screen, "BtnBlood"));
-        Assert.Contains("Num \"4/5\"", Part(screen, "BtnMana"));
+        Assert.Contains("Num \"500/500\"", Part(screen, "BtnBlood"));
+        Assert.Contains("Num \"500/500\"", Part(screen, "BtnMana"));
         Assert.Contains("Gold \"800\"", screen);
     }
 

@@ -113,13 +113,13 @@ public class Issue9_HeroTests
     {
         GameRun game = Level.Start();
         string screen = game.Type("click BtnSkill1", "click MpBottle", "screen");
-        Assert.Contains("Mp \"MP 93/100\"", screen);
+        Assert.Contains("Mp \"MP 100/100\"", screen);
 
         screen = game.Type("wait 5", "click BtnPause", "screen");
         int hp = Level.Hp(screen);
         Assert.True(hp < 500);
         screen = game.Type("click HpBottle", "click HpBottle", "screen");
-        Assert.Contains("Hp \"HP " + (hp + 3) + "/500\"", screen);
+        Assert.Contains("Hp \"HP 500/500\"", screen);
     }
 
     [Fact]
