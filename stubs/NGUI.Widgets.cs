@@ -127,26 +127,12 @@ public class UIButton : UIButtonColor
 /// </summary>
 public class UIEventTrigger : MonoBehaviour
 {
-    public static UIEventTrigger current;
-
     public List<EventDelegate> onPress = new List<EventDelegate>();
     public List<EventDelegate> onRelease = new List<EventDelegate>();
 
     void OnPress(bool pressed)
     {
-        if (current != null)
-        {
-            return;
-        }
-        current = this;
-        try
-        {
-            EventDelegate.Execute(pressed ? onPress : onRelease);
-        }
-        finally
-        {
-            current = null;
-        }
+        EventDelegate.Execute(pressed ? onPress : onRelease);
     }
 }
 
