@@ -19,7 +19,7 @@ public class Issue19_PlayTests
     public void ABuffGoesWithItsListToTheNextHero()
     {
         GameRun game = Level.Start(allHeroes: true);
-        string screen = game.Type("place Scenes/BuffPool", "send BuffPool OnTriggerEnter @Warrior", "click BtnChangeRole", "screen");
+        string screen = game.Type("place Scenes/BuffPool", "send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 100,0", "wait 0.5", "send TouchPad OnPress False", "click BtnChangeRole", "screen");
         Assert.Matches("\\nWizard\\s+Buff_", screen);
 
         screen = game.Type("wait 10.5", "click BtnChangeRole", "click BtnChangeRole", "click BtnChangeRole", "screen");
