@@ -139,12 +139,12 @@ namespace UnityEngine
         {
             if (self.isTrigger || other.isTrigger)
             {
-                Engine.Tell(self.gameObject, "OnTriggerEnter", other);
+                Engine.Send(self.gameObject, "OnTriggerEnter", other, true, false);
                 return;
             }
             Collision collision = new Collision();
             collision.contacts = new ContactPoint[] { new ContactPoint { point = self.transform.position, otherCollider = other } };
-            Engine.Tell(self.gameObject, "OnCollisionEnter", collision);
+            Engine.Send(self.gameObject, "OnCollisionEnter", collision, true, false);
         }
 
         /// <summary>Hits nothing.</summary>

@@ -132,7 +132,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void Send(GameObject go, string name, object value, bool hasValue)
+        /// <summary>SendMessage; a physics message (requireReceiver false) may have no receiver.</summary>
+        internal static void Send(GameObject go, string name, object value, bool hasValue, bool requireReceiver = true)
         {
             bool received = false;
             foreach (Component c in go.activeInHier ? go.components.ToArray() : new Component[0])
@@ -154,19 +155,8 @@ namespace UnityEngine
                     Invoke(m, b, null);
                 }
             }
-            if (!received)
+            if (!received && requireReceiver)
                 Debug.LogError("SendMessage " + name + " has no receiver! (" + go.mName + ")");
-        }
-
-        /// <summary>A physics message: heard by each behaviour of the object that has the method, if any.</summary>
-        internal static void Tell(GameObject go, string name, object value)
-        {
-            foreach (Component c in go.activeInHier ? go.components.ToArray() : new Component[0])
-            {
-                MethodInfo m = c is MonoBehaviour && !c.destroyed ? FindMethod(c.GetType(), name, 1) : null;
-                if (m != null)
-                    Invoke(m, c, new object[] { value });
-            }
         }
 
         internal static void EnableBehaviour(MonoBehaviour b)
