@@ -110,11 +110,16 @@ public class Issue10_EffectsTests
     }
 
     [Fact]
-    public void ABrokenPieceMeetingTheMonsterLeavesABloodDecalThatVanishes()
+    public void ABrokenPieceLeavesBloodOnTheGroundAloneAndItVanishes()
     {
         GameRun game = StartLevel(1);
+        game.Type("send TouchPad OnPress True", "wait 0.4", "send TouchPad OnDrag 0,100", "wait 0.6", "send TouchPad OnPress False", "wait 2");
         string screen = HitUntilAnArmFalls(game);
-        Assert.Contains("\nBlood(Clone)", screen);
+        Assert.DoesNotContain("\nBlood(Clone)", screen);
+        string piece = screen.Contains("Skeleton_01(Clone)") ? "Skeleton_01(Clone)" : "Skeleton_02(Clone)";
+        screen = game.Type("send " + piece + " OnCollisionEnter @Skeleton(Clone)", "send " + piece + " OnCollisionEnter @Warrior", "screen");
+        Assert.DoesNotContain("\nBlood(Clone)", screen);
+        Assert.Contains("\nBlood(Clone)", game.Type("send " + piece + " OnCollisionEnter @Ground", "screen"));
         Assert.DoesNotContain("\nBlood(Clone)", game.Type("wait 10.5", "screen"));
     }
 
