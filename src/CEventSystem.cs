@@ -29,6 +29,13 @@ public class CEventSystem
         list.Add(handler);
     }
 
+    public void UnregisterEventHandle(GAME_EVENT_ID eventId, Action<GAME_EVENT_ID, List<string>> handler)
+    {
+        List<Action<GAME_EVENT_ID, List<string>>> list;
+        if (handlers.TryGetValue(eventId, out list))
+            list.Remove(handler);
+    }
+
     public void PushEvent(GAME_EVENT_ID eventId)
     {
         PushEvent(eventId, new List<string>());

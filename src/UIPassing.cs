@@ -48,10 +48,10 @@ public class UIPassing : MonoBehaviour
 		FadeOut();
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
-		// Real time is used so the delay still runs while the game is paused. Zero means nothing
-		// is pending.
+		// Update, unlike FixedUpdate, runs at time scale zero, and real time is used, so the delay
+		// still runs while the game is paused. Zero means nothing is pending.
 		if (startFadeOutTime > 0 && Time.realtimeSinceStartup > startFadeOutTime)
 		{
 			startFadeOutTime = 0;

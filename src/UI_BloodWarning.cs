@@ -43,6 +43,12 @@ public class UI_BloodWarning : MonoBehaviour
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_GAME_OVER, HandlerEvents);
     }
 
+    void OnDestroy()
+    {
+        CEventSystem.Instance.UnregisterEventHandle(GAME_EVENT_ID.GE_SHOW_BLOODWARNING, HandlerEvents);
+        CEventSystem.Instance.UnregisterEventHandle(GAME_EVENT_ID.GE_GAME_OVER, HandlerEvents);
+    }
+
     public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam)
     {
         if (gameEventId == GAME_EVENT_ID.GE_SHOW_BLOODWARNING)

@@ -16,6 +16,7 @@ public class UI_CombineStone : MonoBehaviour {
 	
 	public UIButton btnCombine;
 	private int currIndex;
+	private int combineIndex;
 	
 	
 	void Start ()
@@ -51,6 +52,7 @@ public class UI_CombineStone : MonoBehaviour {
 	public void StartCombine ()
 	{
 		currIndex = GetSelectStone ();
+		combineIndex = currIndex;
 		bool enable = CheckEnable (currIndex);
 		
 		if (enable) {
@@ -226,7 +228,8 @@ public class UI_CombineStone : MonoBehaviour {
 	void FinishCombine ()
 	{
 		// Combine runs only after the animation; Exit is blocked while startProgress is set so it
-		// cannot be skipped.
+		// cannot be skipped. The stone merged is the one confirmed, whatever is toggled since.
+		currIndex = combineIndex;
 		bool success = GameInfoManager.Instance.CombineStone (currIndex);
 		if (success) {
 			ShowSuccessParticle ();

@@ -163,6 +163,7 @@ public class UI_CommonTop : MonoBehaviour
 				UIManager.HideShop ();
 				UIManager.HideLevel ();
 				UIManager.HideRole ();
+				UIManager.HideEmploy ();
 				UIManager.HideTop ();
 				GameInfoManager.Instance.SaveGameInfo ();
 				UIManager.ShowLoginUI ();
@@ -189,6 +190,7 @@ public class UI_CommonTop : MonoBehaviour
 				UIManager.HideMap ();
 				UIManager.ShowEmploy ();
 				UI_Employ.Inst.SetHero (nextHero);
+				nextHero = PlayerType.NONE;
 				ToggleButton (3);
 		}
 

@@ -56,6 +56,9 @@ public class UI_Employ : MonoBehaviour
 
 		public void SetHero (PlayerType pType)
 		{
+				// The hero already shown stays shown; Show*Desc would toggle its panel closed.
+				if (pType == this.pType && UIRoleTips.activeSelf)
+						return;
 				// Cleared first so the Show*Desc call records the current pType as the previous
 				// one.
 				lPType = PlayerType.NONE;

@@ -10,6 +10,7 @@ public class UI_Guide : MonoBehaviour
     const float finalAlpha = 0.11f;
     const int DepthAdd = 100;
     bool alreadyShow = false;
+    bool pausedGame = false;
     public GuideType GuideID;
     public GameObject GuideGo;
     public UILabel Desc;
@@ -91,6 +92,7 @@ public class UI_Guide : MonoBehaviour
         ShowHightLight();
         if (GameInfoManager.Instance.IsGameRuning())
         {
+            pausedGame = true;
             GameInfoManager.Instance.PauseGame();
         }
     }
@@ -120,9 +122,10 @@ public class UI_Guide : MonoBehaviour
         EventDelegate.Add(ta1.onFinished, HideWhenFinish, true);
 
         HideHightLight();
-        // Only a paused game is resumed, matching the pause done in ShowGuide.
-        if (GameInfoManager.Instance.IsPause())
+        // Only the pause done in ShowGuide is undone.
+        if (pausedGame)
         {
+            pausedGame = false;
             GameInfoManager.Instance.ResumeGame();
         }
     }
@@ -171,7 +174,8 @@ public class UI_Guide : MonoBehaviour
     {
         if (HightLightUI == null)
         {
-            HightLightMask.SetActive(false);
+            if (HightLightMask != null)
+                HightLightMask.SetActive(false);
             return;
         }
         List<UIWidget> allUIWidget = new List<UIWidget>();

@@ -484,9 +484,8 @@ public class UI_InGameUI : MonoBehaviour {
 	
 	private void UpdateCountDown() {
 		if(timeLimit > 0) {
-			// Adding 1 before truncating makes the label show 10 down to 1 rather than 9 down to
-			// 0.
-			countDown.text = string.Format(showText, (int)(timeLimit + 1));
+			// Rounding up makes the label show 10 down to 1 rather than 9 down to 0.
+			countDown.text = string.Format(showText, Mathf.CeilToInt(timeLimit));
 			timeLimit -= Time.deltaTime;
 			if(timeLimit <= 0) {
 				{ // 倒计时结束，自动帮结算成功

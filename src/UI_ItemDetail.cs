@@ -145,9 +145,8 @@ public class UI_ItemDetail : MonoBehaviour {
 	
 	public void AskUnlock() {
 		int needGold = GetUnlockGold(itemInfo);
-		// The strict less-than means a gold total exactly equal to the cost takes the
-		// not-enough-gold branch.
-		if (needGold < GameInfoManager.Instance.Infos.Gold) {
+		// A gold total exactly equal to the cost is enough.
+		if (needGold <= GameInfoManager.Instance.Infos.Gold) {
 			UI_MsgBox.Instance.ShowType1(Utility.I18NText("Msg_003"), string.Format(Utility.I18NText("Msg_045"), itemInfo.ColorName(),  needGold), this.gameObject, "AskUnlockConfirm");
 		} else {
 			UI_MsgBox.Instance.ShowType2(string.Format(Utility.I18NText("Msg_046"), GameInfoManager.Instance.Infos.Gold, needGold));

@@ -65,6 +65,8 @@ public class UI_Level : MonoBehaviour
             infoTitle.text = string.Empty;
             infoDetail.text = string.Empty;
             btnStart.spriteName = "kaishi--anniu";
+            if (typeWrite != null)
+                typeWrite.Stop();
         }
         else
         {
@@ -528,6 +530,7 @@ public class UI_Level : MonoBehaviour
 		InitPosition();
 		// Must follow InitPosition, since the drop list is chosen from the flags it sets.
 		InitDropItems();
+		InitFinishLevel(normalClick ? SceneCfg.id + 20 : (hardClick ? SceneCfg.id + 40 : SceneCfg.id));
         if(!hasInitInitLabelHardType)
              InitLabelHardType();
 
@@ -672,6 +675,11 @@ public UIToggle tgBoxer;
 
 	public void ChangeHardToEasy()
 	{
+		if(!GameInfoManager.Instance.GetLevelEnable(SceneCfg.id))
+		{
+			UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_066"));
+			return ;
+		}
 		if(!easyClick)
 		{
 			easyClick = true;
@@ -691,8 +699,7 @@ public UIToggle tgBoxer;
 	public void ChangeHardToNormal()
 	{
 
-        // A locked tier shows a message and leaves the current selection unchanged. The easy tab
-        // has no such check.
+        // A locked tier shows a message and leaves the current selection unchanged.
         if (!GameInfoManager.Instance.GetLevelEnable(SceneCfg.id+20))
 		{
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_066"));

@@ -498,6 +498,10 @@ public class UI_Login : MonoBehaviour
         // Only Chinese system languages keep Chinese; anything else falls back to English, and a
         // stored choice overrides both.
         language = Application.systemLanguage;
+        if (language == SystemLanguage.ChineseSimplified || language == SystemLanguage.ChineseTraditional)
+        {
+            language = SystemLanguage.Chinese;
+        }
         if (language != SystemLanguage.Chinese)
         {
             language = SystemLanguage.English;

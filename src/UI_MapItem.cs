@@ -51,6 +51,17 @@ public class UI_MapItem : MonoBehaviour
         Init();
     }
 
+    /// <summary>
+    /// A destroyed node leaves the static lookup, the selection and the event, so a map loaded
+    /// again starts afresh.
+    /// </summary>
+    private void OnDestroy()
+    {
+        AllLevels.Remove(SceneID);
+        lastSelectId = -1;
+        CEventSystem.Instance.UnregisterEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, EventHandler);
+    }
+
     private void UncheckLastOne()
     {
         if (lastSelectId != -1)
@@ -183,7 +194,8 @@ public class UI_MapItem : MonoBehaviour
             //这关通过了，下一关没通过 显示当前关的信息
             if (lastSelectId == -1 || !GameInfoManager.Instance.GetLevelEnable(SceneCfg.id + 1))
             {
-                if (Utility.IsFinishGuide(GuideType.ShowLevelInfo))
+                // The node already selected stays as it is; Selected would open its level info.
+                if (Utility.IsFinishGuide(GuideType.ShowLevelInfo) && lastSelectId != SceneID)
                 {
                     Selected();
                 }

@@ -434,6 +434,7 @@ public class UI_SetStone : MonoBehaviour
     /// <returns>The stone index.</returns>
     private int GetStoneIndex()
     {
+        stoneIndex = -1;
         for (int i = 0; i < toggleStones.Length; ++i)
         {
             if (toggleStones[i].value)
@@ -447,6 +448,7 @@ public class UI_SetStone : MonoBehaviour
     // 返回孔序号
     private int GetSlotIndex()
     {
+        slotIndex = -1;
         for (int i = 0; i < toggleSlots.Length; ++i)
         {
             if (toggleSlots[i].value && toggleSlots[i].gameObject.activeSelf)

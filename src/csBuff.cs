@@ -130,7 +130,7 @@ public class Buff
         {
             Me.Invincible = false;
         }
-        if (!string.IsNullOrEmpty(BuffCfg.aniName))
+        if (!string.IsNullOrEmpty(BuffCfg.aniName) && Me.MyAnimator != null)
         {
             Me.MyAnimator.SetBool(BuffCfg.aniName, false);
         }

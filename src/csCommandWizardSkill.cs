@@ -115,7 +115,7 @@ public class CallPuppet : CommandSkill
             {
                 SkinnedMeshRenderer[] renders = monster.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
                 // Only the first skinned mesh renderer gets the tint.
-                renders[0].material.SetColor("_OrginalColor", allC[UnityEngine.Random.Range(0, allC.Length - 1)]);
+                renders[0].material.SetColor("_OrginalColor", allC[UnityEngine.Random.Range(0, allC.Length)]);
             }
 
             if (!string.IsNullOrEmpty(callParticle))

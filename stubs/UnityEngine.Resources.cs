@@ -433,12 +433,18 @@ namespace UnityEngine
     {
         Chinese = 6,
         English = 10,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
     }
 
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        /// <summary>The process's UI culture: a Chinese one is ChineseSimplified, any other English.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get { return System.Globalization.CultureInfo.CurrentUICulture.Name.StartsWith("zh") ? SystemLanguage.ChineseSimplified : SystemLanguage.English; }
+        }
         public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
         public static void Quit() { Console.WriteLine("[Application] Quit"); }
 

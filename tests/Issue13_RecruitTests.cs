@@ -23,6 +23,7 @@ public class Issue13_RecruitTests
         Assert.Contains("Desc1 \"Calls spirits.\"", screen);
         Assert.Contains("Tip \"Recruit the summoner?\"", Part(screen, "BtnBuy"));
         Assert.Contains("SelectRoleLight(Clone)", Part(screen, "Summoner_2"));
+        Assert.Contains("Tip \"Recruit the summoner?\"", Part(OpenRecruit().Type("send Employ(Clone) SetHero SUMMONER", "screen"), "BtnBuy"));
     }
 
     [Fact]
@@ -60,6 +61,14 @@ public class Issue13_RecruitTests
 
         string again = OpenRecruit(game.Prefs).Screen();
         Assert.Contains("Tip \"Recruit the wizard?\"", Part(again, "BtnBuy"));
+    }
+
+    [Fact]
+    public void ReturningToTheLoginScreenFromTheTabHidesIt()
+    {
+        string screen = OpenRecruit().Type("click BtnReturn", "wait 1.5", "screen");
+        Assert.Contains("BtnLoadGame", screen);
+        Assert.DoesNotContain("Employ(Clone)", screen);
     }
 
     [Fact]

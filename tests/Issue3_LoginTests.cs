@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 using static Saves;
@@ -74,6 +75,21 @@ public class Issue3_LoginTests
         Assert.Contains("Label \"新游戏\"", screen);
         Assert.DoesNotContain("BtnChinese", screen);
         Assert.Contains("Label \"New Game\"", game.Type("click BtnLanguage", "click BtnEnglish", "screen"));
+    }
+
+    [Fact]
+    public void AChineseSystemStartsInChinese()
+    {
+        CultureInfo culture = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
+        try
+        {
+            Assert.Contains("Label \"新游戏\"", new GameRun().Screen());
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = culture;
+        }
     }
 
     [Fact]

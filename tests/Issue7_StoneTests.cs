@@ -56,6 +56,18 @@ public class Issue7_StoneTests
     }
 
     [Fact]
+    public void TheConfirmedStoneIsCombinedWhateverIsChosenDuringTheSpin()
+    {
+        GameRun game = OpenCombine();
+        game.Type("click CombineStone(Clone)/Stones/A1", "click BtnCombine", "click Type1/BtnEnter",
+            "click CombineStone(Clone)/Stones/A5", "wait 2.1");
+        string screen = game.Screen();
+        Assert.Contains("Num \"1\"", Part(screen, "A1"));
+        Assert.Contains("Num \"1\"", Part(screen, "A2"));
+        Assert.Contains("Num \"3\"", Part(screen, "A5"));
+    }
+
+    [Fact]
     public void CombineIsRefusedWithTooFewStonesWithNoneChosenAndForTheLastTier()
     {
         GameRun game = OpenCombine();
@@ -106,6 +118,17 @@ public class Issue7_StoneTests
             + "          HUDText entry \"No stone of that kind left.\"", screen);
         Assert.DoesNotContain("Type1", screen);
         Assert.Contains("Gold \"1000\"", screen);
+    }
+
+    [Fact]
+    public void AfterClosingNoStoneIsChosenAnyMore()
+    {
+        GameRun game = OpenSetStone();
+        game.Type("click SetStone(Clone)/Stones/A1", "click SetStone(Clone)/BtnClose",
+            "click Bag(Clone)/BtnAddStone", "click SetStone(Clone)/BtnAddStone");
+        string screen = game.Screen();
+        Assert.Contains("HUDText entry \"Select a slot and a stone first.\"", screen);
+        Assert.DoesNotContain("Type1", screen);
     }
 
     [Fact]
