@@ -22,7 +22,7 @@ public class BrokenBody : MonoBehaviour
     Monster me;
     GameObject leftArm, rightArm, head;
 
-    public List<GameObject> BrokenedBodys = new List<GameObject>();
+    public List<GameObject> BrokenBodies = new List<GameObject>();
     MB2_MeshBaker meshBaker;
 
     void Awake()
@@ -73,7 +73,7 @@ public class BrokenBody : MonoBehaviour
             }
         }
 
-        BrokenedBodys.Clear();
+        BrokenBodies.Clear();
         if (!HaveBrokenBody())
         {
             LogManager.LogWarning(goName + "没有肢体破碎组件。");
@@ -118,7 +118,7 @@ public class BrokenBody : MonoBehaviour
         float rdmTorque = Random.Range(0.0f, 1.0f);
         rigidbody.AddTorque(rdmTorque, rdmTorque, rdmTorque, ForceMode.VelocityChange);
 
-        BrokenedBodys.Add(go);
+        BrokenBodies.Add(go);
     }
 
     public void BrokenLeftArm()
@@ -188,10 +188,10 @@ public class BrokenBody : MonoBehaviour
         meshBaker.textureBakeResults = DynamicCombineMonster.Instance.meshbakerMonster.textureBakeResults;
         meshBaker.renderType = DigitalOpus.MB.Core.MB_RenderType.skinnedMeshRenderer;
         meshBaker.doTan = false;
-        CombineBodys();
+        CombineBodies();
     }
 
-    void CombineBodys()
+    void CombineBodies()
     {
         List<GameObject> needDestroyObjs = new List<GameObject>();
 
@@ -238,7 +238,7 @@ public class BrokenBody : MonoBehaviour
             Utility.SetSkinnedMeshDissolve(meshBaker.resultSceneObject, Color.white);
         }
 
-        foreach (GameObject go in BrokenedBodys)
+        foreach (GameObject go in BrokenBodies)
         {
             Utility.SetMeshDissolve(go, Color.white);
         }
@@ -252,7 +252,7 @@ public class BrokenBody : MonoBehaviour
         {
             GameObject.Destroy(meshBaker.resultSceneObject);
         }
-        foreach (GameObject go in BrokenedBodys)
+        foreach (GameObject go in BrokenBodies)
         {
             GameObject.Destroy(go);
         }

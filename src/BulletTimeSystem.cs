@@ -34,7 +34,7 @@ public class BulletTimeSystem
     /// </summary>
     public void Play()
     {
-        if (IsPlaying || TimeEnergy <= 0f || !GameInfoManager.Instance.IsGameRuning())
+        if (IsPlaying || TimeEnergy <= 0f || !GameInfoManager.Instance.IsGameRunning())
             return;
 
         IsPlaying = true;

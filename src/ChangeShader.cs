@@ -20,10 +20,10 @@ public class ChangeShader : MonoBehaviour {
     void OnTriggerEnter(Collider other)
     {
         GameObject otherObj = other.gameObject;
-        Monster mondter = otherObj.GetComponent<Monster>();
-        if (mondter != null)
+        Monster monster = otherObj.GetComponent<Monster>();
+        if (monster != null)
         {    
-            Renderer[] allRenderer = mondter.gameObject.GetComponentsInChildren<Renderer>();
+            Renderer[] allRenderer = monster.gameObject.GetComponentsInChildren<Renderer>();
             foreach (var item in allRenderer)
             {
                 if (item.gameObject.name == "Model/shadowPlane")

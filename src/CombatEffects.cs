@@ -66,7 +66,7 @@ public class CombatEffects
     /// </summary>
     void ShowDamageNum(Monster monster, int damage)
     {
-        GameObject template = UIManager.Instance.GetDamageNumTemplete() as GameObject;
+        GameObject template = UIManager.Instance.GetDamageNumTemplate() as GameObject;
         GameObject go = Object.Instantiate(template) as GameObject;
         go.name = template.name;
         go.transform.parent = template.transform.parent;

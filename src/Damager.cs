@@ -61,10 +61,10 @@ public class Damager : MonoBehaviour
 
             // Even odds between the xueqiu effect (RedGhost true) and the lanqiu effect. It spawns
             // 2 units above the prop and lasts 20 s.
-            bool ghostIsRead = Utility.Probability(0.5f);
-            GameObject ghost = Utility.createGameObject(ghostIsRead ? "Particles/xueqiu" : "Particles/lanqiu");
+            bool ghostIsRed = Utility.Probability(0.5f);
+            GameObject ghost = Utility.createGameObject(ghostIsRed ? "Particles/xueqiu" : "Particles/lanqiu");
             ghost.transform.position = this.transform.position + new Vector3(0f, 2f, 0f);
-            Utility.addComponent<Ghost>(ghost).RedGhost = ghostIsRead;
+            Utility.addComponent<Ghost>(ghost).RedGhost = ghostIsRed;
             Utility.addComponent<LifeTime>(ghost).MaxLifeTime = 20f;
 
             // Adds an AudioSource when none exists so the hit clip can play.

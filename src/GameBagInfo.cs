@@ -55,7 +55,7 @@ public class GameBagInfo
             {
                 Equipment item = null;
                 string savedStr = PlayerPrefs.GetString(ItemSaveKey + i);
-                item = GameInfoManager.Desrialize<Equipment>(item, savedStr);
+                item = GameInfoManager.Deserialize<Equipment>(item, savedStr);
                 // Entries that deserialize to null are skipped without shifting later indices.
                 if (item != null)
                 {

@@ -46,7 +46,7 @@ public class GameInfoManager
     /// <summary>
     /// Returns the object read from the text, or obj unchanged when the text is empty or not valid.
     /// </summary>
-    public static T Desrialize<T>(T obj, string str)
+    public static T Deserialize<T>(T obj, string str)
     {
         if (string.IsNullOrEmpty(str))
         {
@@ -58,7 +58,7 @@ public class GameInfoManager
         }
         catch (JsonException e)
         {
-            LogManager.LogError("Desrialize " + typeof(T).Name + ": " + e.Message);
+            LogManager.LogError("Deserialize " + typeof(T).Name + ": " + e.Message);
             return obj;
         }
     }
@@ -95,7 +95,7 @@ public class GameInfoManager
         {
             return;
         }
-        Infos = Desrialize<GameBaseInfo>(Infos, PlayerPrefs.GetString(InfoSaveKey));
+        Infos = Deserialize<GameBaseInfo>(Infos, PlayerPrefs.GetString(InfoSaveKey));
         if (Infos == null)
         {
             return;
@@ -205,7 +205,7 @@ public class GameInfoManager
     /// <summary>
     /// True while a level is being played (from GE_START_GAME until EnterMenu) and not paused.
     /// </summary>
-    public bool IsGameRuning()
+    public bool IsGameRunning()
     {
         return inLevel && !paused;
     }
@@ -360,7 +360,7 @@ public class GameInfoManager
         }
     }
 
-    public void BuyyManaBottle()
+    public void BuyManaBottle()
     {
         if (Infos.ManaBottle < DynamicDefine.Max_BottleNum && ReduceGold(DynamicDefine.Gold_Once4Bottle))
         {

@@ -26,7 +26,7 @@ public class MonsterHpBar : MonoBehaviour
         if (monster.IsDead())
             return;
 
-        GameObject template = UIManager.Instance.GetMonsterHPTemplete() as GameObject;
+        GameObject template = UIManager.Instance.GetMonsterHPTemplate() as GameObject;
         GameObject go = Object.Instantiate(template) as GameObject;
         go.name = template.name;
         go.transform.parent = template.transform.parent;

@@ -42,7 +42,7 @@ public class UIManager : MonoBehaviour {
     private const string levelTitlePath = "UI/Small/LevelTitle";
     private const string LabelNormalPath = "UI/Small/LabelNormal";
     private const string MapSetEffectPath = "UI/Small/MapSetEffect";
-    private const string mapbossSelectPath = "UI/Small/BossSelect001"; 
+    private const string MapBossSelectPath = "UI/Small/BossSelect001"; 
     private const string HpShinePath = "UI/Small/HPShine";
     private const string MpShinePath = "UI/Small/MPShine";
     private const string BossWarnPath = "UI/Small/BossWaring";
@@ -59,7 +59,7 @@ public class UIManager : MonoBehaviour {
 	private static UI_DoubleHit doubleHit;
 	private static UI_SetStone setStone;
 
-	private static UI_Login onLogin;
+	private static UI_Login logicLogin;
 	public static bool LastGameEnd = true;
 	private static UI_EndGame uiEndGame;
     private static UI_CommonTop logicTop;
@@ -88,18 +88,18 @@ public class UIManager : MonoBehaviour {
 
 
 
-	GameObject monsterHpTemplete;
+	GameObject monsterHpTemplate;
 	GameObject hudTextPrefab;
-	GameObject damageNumTemplete;
+	GameObject damageNumTemplate;
 	GameObject LabelBig;
 	GameObject levelTitle;
 	GameObject LabelNormal;
 	GameObject MapSetEffect;
-	GameObject Mapbs;
-	GameObject hpgo;
-	GameObject mpgo;
-	GameObject bwgo;
-	GameObject mesgo;
+	GameObject MapBossSelect;
+	GameObject HpShine;
+	GameObject MpShine;
+	GameObject BossWarnShine;
+	GameObject MesChenLun;
 
 	private void RegSystemEvents()
 	{
@@ -121,7 +121,7 @@ public class UIManager : MonoBehaviour {
 		{
 			// The game is paused only while running, so the confirm box never resumes anything by
 			// itself.
-			if (GameInfoManager.Instance.IsGameRuning())
+			if (GameInfoManager.Instance.IsGameRunning())
 			{
 				GameInfoManager.Instance.PauseGame();
 			}
@@ -133,7 +133,7 @@ public class UIManager : MonoBehaviour {
 		else if (gameEventId == GAME_EVENT_ID.GE_FINISH_MONSTER)
 		{
             // Assumes the in-game UI was already created by ShowInGameUI.
-            logicInGameUI.CountDownFinish();
+            logicInGameUI.StartCountDown();
         }
 		else if (gameEventId == GAME_EVENT_ID.GE_GAME_OVER)
 		{
@@ -168,11 +168,11 @@ public class UIManager : MonoBehaviour {
     {
         // Uses the static Instance, so this must not run before Awake has set it. Every screen is
         // parented under allUIRoot, with local position forced to (1,1,1) and scale reset to one.
-        GameObject myAsset = (GameObject)GameObject.Instantiate(Resources.Load(uiPath));
-		myAsset.transform.parent = Instance.allUIRoot.transform;
-		myAsset.transform.localPosition = new Vector3(1, 1, 1);
-		myAsset.transform.localScale = Vector3.one;
-		return myAsset;
+        GameObject uiObject = (GameObject)GameObject.Instantiate(Resources.Load(uiPath));
+		uiObject.transform.parent = Instance.allUIRoot.transform;
+		uiObject.transform.localPosition = new Vector3(1, 1, 1);
+		uiObject.transform.localScale = Vector3.one;
+		return uiObject;
 	}
 
 	public static void PreLoadUI()
@@ -374,22 +374,22 @@ public class UIManager : MonoBehaviour {
 
 	public static void ShowLoginUI()
 	{
-		if (onLogin == null)
+		if (logicLogin == null)
 		{
 			GameObject newObj = LoadUI(LoginPath);
-			onLogin = newObj.GetComponent<UI_Login>();
+			logicLogin = newObj.GetComponent<UI_Login>();
 		}
 		else
 		{
-			onLogin.gameObject.SetActive(true);
+			logicLogin.gameObject.SetActive(true);
 		}
 	}
 	
 	public static void HideLoginUI()
 	{
-		if (onLogin != null)
+		if (logicLogin != null)
 		{
-			onLogin.gameObject.SetActive(false);
+			logicLogin.gameObject.SetActive(false);
 		}
 	}
 	
@@ -642,17 +642,17 @@ public class UIManager : MonoBehaviour {
         }
     }
 
-    internal Object GetMonsterHPTemplete()
+    internal Object GetMonsterHPTemplate()
     {
-        if (monsterHpTemplete == null)
+        if (monsterHpTemplate == null)
         {
-            monsterHpTemplete = LoadUI(MonsterHpPath);
+            monsterHpTemplate = LoadUI(MonsterHpPath);
             // The template is kept inactive so it serves as a source to copy, not a visible
             // element.
-            monsterHpTemplete.SetActive(false);
+            monsterHpTemplate.SetActive(false);
         }
 
-        return monsterHpTemplete;
+        return monsterHpTemplate;
     }
 
     internal GameObject GetHudText()
@@ -666,18 +666,18 @@ public class UIManager : MonoBehaviour {
         return hudTextPrefab;
     }
 
-    internal Object GetDamageNumTemplete()
+    internal Object GetDamageNumTemplate()
     {
-        if (damageNumTemplete == null)
+        if (damageNumTemplate == null)
         {
             // Loaded without LoadUI, so only local position is set, to zero; scale is not reset.
-            damageNumTemplete = (GameObject)GameObject.Instantiate(Resources.Load(DamageNumPath));
-            damageNumTemplete.transform.parent = allUIRoot.transform;
-            damageNumTemplete.transform.localPosition = Vector3.zero;
-            damageNumTemplete.SetActive(false);
+            damageNumTemplate = (GameObject)GameObject.Instantiate(Resources.Load(DamageNumPath));
+            damageNumTemplate.transform.parent = allUIRoot.transform;
+            damageNumTemplate.transform.localPosition = Vector3.zero;
+            damageNumTemplate.SetActive(false);
         }
 
-        return damageNumTemplete;
+        return damageNumTemplate;
     }
 
     internal GameObject GetLabelBig()
@@ -724,62 +724,62 @@ public class UIManager : MonoBehaviour {
         return MapSetEffect;
     }
 	
-	internal GameObject GetMapbs()
+	internal GameObject GetMapBossSelect()
     {
-        if(Mapbs == null)
+        if(MapBossSelect == null)
         {
-            Mapbs = LoadUI(mapbossSelectPath);
-            Mapbs.SetActive(false);
+            MapBossSelect = LoadUI(MapBossSelectPath);
+            MapBossSelect.SetActive(false);
         }
 		
 		
 
-        return Mapbs;
+        return MapBossSelect;
     }
 	
 	internal GameObject GetHpShine()
     {
-        if(hpgo == null)
+        if(HpShine == null)
         {
-            hpgo = LoadUI(HpShinePath);
+            HpShine = LoadUI(HpShinePath);
             // The shine effects stay active once created, unlike the hidden templates above.
-            hpgo.SetActive(true);
+            HpShine.SetActive(true);
         }
 
-        return hpgo;
+        return HpShine;
     }
 	
 	internal GameObject GetMpShine()
     {
-        if(mpgo == null)
+        if(MpShine == null)
         {
-            mpgo = LoadUI(MpShinePath);
-			mpgo.SetActive(true);
+            MpShine = LoadUI(MpShinePath);
+			MpShine.SetActive(true);
         }
 
-        return mpgo;
+        return MpShine;
     }
 	
 	internal GameObject GetBossWarnShine()
     {
-		if(bwgo == null)
+		if(BossWarnShine == null)
 		{
-			bwgo = LoadUI(BossWarnPath);
-			bwgo.SetActive(true);
+			BossWarnShine = LoadUI(BossWarnPath);
+			BossWarnShine.SetActive(true);
 		}
 		
-		return bwgo;
+		return BossWarnShine;
     }
 	
 	internal GameObject GetMesChenLun()
     {
-		if(mesgo == null)
+		if(MesChenLun == null)
 		{
-			mesgo = LoadUI(MesChenLunPath);
-			mesgo.SetActive(true);
+			MesChenLun = LoadUI(MesChenLunPath);
+			MesChenLun.SetActive(true);
 		}
 		
-		return mesgo;
+		return MesChenLun;
     }
 
 

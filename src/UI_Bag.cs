@@ -39,7 +39,7 @@ public class UI_Bag : MonoBehaviour
     /// Row that the rubbish select-item guide highlights. It is only picked again after it has
     /// become null.
     /// </summary>
-    private GameObject firstItem;
+    private GameObject guideItem;
     private UI_ItemDetail lastSelectedItem = null;
     //rubbish box
     public UISprite RBoxNum;
@@ -90,7 +90,7 @@ public class UI_Bag : MonoBehaviour
         {
             case GAME_EVENT_ID.GE_UPDATE_BAG:
                 UpdateItems();
-                // Guides run after UpdateItems because they read oldItems and firstItem.
+                // Guides run after UpdateItems because they read oldItems and guideItem.
                 UpdateGuides(); //item updated, it is OK to add and show
                 break;
 
@@ -111,9 +111,9 @@ public class UI_Bag : MonoBehaviour
     {
         // The select-item guide only fires once the gem-socket guide is done, and only when the
         // highlighted row's item is not locked.
-        if (Utility.IsFinishGuide(GuideType.SetStoneGen) && oldItems.Count > 0 && firstItem != null)
+        if (Utility.IsFinishGuide(GuideType.SetStoneGen) && oldItems.Count > 0 && guideItem != null)
         {
-            UI_ItemDetail item = firstItem.GetComponent<UI_ItemDetail>();
+            UI_ItemDetail item = guideItem.GetComponent<UI_ItemDetail>();
             if (item != null)
             {
                 if (!item.isLocked)
@@ -126,7 +126,7 @@ public class UI_Bag : MonoBehaviour
                         {
                             if (tmpGuide.GuideID == GuideType.RubbishSelectItem)
                             {
-                                tmpGuide.HightLightUI = firstItem;
+                                tmpGuide.HightLightUI = guideItem;
                             }
                         }
                     }
@@ -165,7 +165,7 @@ public class UI_Bag : MonoBehaviour
 
     void ResetItemPanel()
     {
-        ReFreshItems();
+        RefreshItems();
         itemPanel.transform.localPosition = itemPanelPos;
         itemPanel.clipOffset = itemClipOffset;
     }
@@ -197,9 +197,8 @@ public class UI_Bag : MonoBehaviour
         // Syncs rows with the bag. Creates rows for new GUIDs, destroys rows whose GUID is gone,
         // and leaves existing rows alone so their selection state is kept.
         List<string> newGuids = new List<string>();
-        foreach (Item item in GameInfoManager.Instance.Bags.Items.Values)
+        foreach (Equipment equip in GameInfoManager.Instance.Bags.Items.Values)
         {
-            var equip = item as Equipment;
             // Equipped gear is shown elsewhere, so it gets no row here.
             if (equip != null && equip.IsEquiped)
             {
@@ -208,20 +207,20 @@ public class UI_Bag : MonoBehaviour
             //
             if (!oldItems.ContainsKey(equip.Guid))
             { //new items
-                GameObject index = (GameObject)Instantiate(ItemTemplate);
+                GameObject row = (GameObject)Instantiate(ItemTemplate);
                 // Rows are named "quality.type.guid". UIGrid sorts by name, so a better quality
                 // sorts first: purple "10" comes before white "14", and an unknown quality gets
                 // "15". For example, a blue item of type 3 becomes "13.3.<guid>".
-                index.name = GetQualityIndex(equip.Quality) + "." + ((int)equip.IType) + "." + item.Guid;
-                index.transform.parent = itemParent.transform;
-                index.transform.localPosition = Vector3.zero;
-                index.transform.localScale = Vector3.one;
-                index.SetActive(true);
+                row.name = GetQualityIndex(equip.Quality) + "." + ((int)equip.IType) + "." + equip.Guid;
+                row.transform.parent = itemParent.transform;
+                row.transform.localPosition = Vector3.zero;
+                row.transform.localScale = Vector3.one;
+                row.SetActive(true);
 
-                UI_ItemDetail particle = index.GetComponent<UI_ItemDetail>();
-                particle.UpdateInfo(item);
+                UI_ItemDetail detail = row.GetComponent<UI_ItemDetail>();
+                detail.UpdateInfo(equip);
 
-                oldItems.Add(equip.Guid, index);
+                oldItems.Add(equip.Guid, row);
             }//end of new
             newGuids.Add(equip.Guid);
         }//end of foreach
@@ -247,8 +246,8 @@ public class UI_Bag : MonoBehaviour
         {
             oldItems.Remove(key);
         }
-        //find the first equipment
-        if (firstItem == null)
+        //find the row the guide highlights
+        if (guideItem == null)
         {
             List<Transform> list = new List<Transform>();
             for (int i = 0; i < itemParent.transform.childCount; ++i)
@@ -268,13 +267,13 @@ public class UI_Bag : MonoBehaviour
                 UI_ItemDetail detail = list[2].GetComponent<UI_ItemDetail>();
                 if (detail != null)
                 {
-                    firstItem = list[2].gameObject;
+                    guideItem = list[2].gameObject;
                 }
             }
         }
         // Runs after adds and removes so the filler background matches the final row count.
         UpdateVirtualLineBox();
-        ReFreshItems();
+        RefreshItems();
     }
 
     private string GetQualityIndex(EquipQuality equipQuality)
@@ -324,13 +323,13 @@ public class UI_Bag : MonoBehaviour
             DestroyImmediate(go);
         }
         oldItems.Clear();
-        firstItem = null;
+        guideItem = null;
 
         //disable detail btns
         DisableItemBtns();
     }
 
-    void ReFreshItems()
+    void RefreshItems()
     {
         // Turns on name sorting before repositioning so rows land in quality order.
         itemParent.sorted = true;
@@ -345,7 +344,7 @@ public class UI_Bag : MonoBehaviour
         }
         DestroyImmediate(oldItems[guid]);
         oldItems.Remove(guid);
-        ReFreshItems();
+        RefreshItems();
     }
 
     //select component
@@ -598,7 +597,7 @@ public class UI_Bag : MonoBehaviour
     {
         if (IsSelectedItem())
         {
-            Umeng.Analytics.Event("Sell", ((Equipment)lastSelectedItem.itemInfo).Quality.ToString()); ;
+            Umeng.Analytics.Event("Sell", ((Equipment)lastSelectedItem.itemInfo).Quality.ToString());
             GameInfoManager.Instance.SellItem(lastSelectedItem.itemInfo);
             ResetLastItem();
             //
@@ -643,7 +642,7 @@ public class UI_Bag : MonoBehaviour
                 Dictionary<string, string> tmpDic = new Dictionary<string, string>();
                 int stoneLvl = 0;
 
-                string qua = ((Equipment)lastSelectedItem.itemInfo).Quality.ToString();
+                string qua = tmpEquip.Quality.ToString();
 
                 // Reports the level of the first gem toggle that is on. It checks nine toggles and
                 // reports 0 if none is on.
@@ -771,7 +770,7 @@ public class UI_Bag : MonoBehaviour
     {
         if (GameInfoManager.Instance.Infos.Gold >= DynamicDefine.Gold_Once4Bottle)
         {
-            GameInfoManager.Instance.BuyyManaBottle();
+            GameInfoManager.Instance.BuyManaBottle();
             UpdateBottles();
         }
     }
@@ -789,9 +788,8 @@ public class UI_Bag : MonoBehaviour
         List<Equipment> discards = new List<Equipment>();
         // Matches are collected first and then sold, because selling removes items from the
         // dictionary being walked.
-        foreach (Item item in items.Values)
+        foreach (Equipment equip in items.Values)
         {
-            Equipment equip = item as Equipment;
             if (equip == null || equip.IsEquiped || equip.Quality != quality)
             {
                 continue;
@@ -819,9 +817,8 @@ public class UI_Bag : MonoBehaviour
         Dictionary<string, Equipment> items = GameInfoManager.Instance.Bags.Items;
         //
         List<Equipment> discards = new List<Equipment>();
-        foreach (Item item in items.Values)
+        foreach (Equipment equip in items.Values)
         {
-            Equipment equip = item as Equipment;
             if (equip == null || equip.IsEquiped || equip.Quality != quality)
             {
                 continue;

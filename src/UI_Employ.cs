@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class UI_Employ : MonoBehaviour
 {
 		public static UI_Employ Inst;
-		PlayerType lPType = PlayerType.NONE;
+		PlayerType lastPType = PlayerType.NONE;
 		PlayerType pType = PlayerType.NONE;
 		Animator camAnim;
 		public GameObject btnBuy;
@@ -61,24 +61,24 @@ public class UI_Employ : MonoBehaviour
 						return;
 				// Cleared first so the Show*Desc call records the current pType as the previous
 				// one.
-				lPType = PlayerType.NONE;
-				string playerName = string.Empty;
+				lastPType = PlayerType.NONE;
+				string goPath = string.Empty;
 				switch (pType) {
 				case PlayerType.WARRIOR:
-						playerName = "Scene/JueSe/Warrior_4";
-						ShowWarriorDesc (GetPlayerByGoPath (playerName));
+						goPath = "Scene/JueSe/Warrior_4";
+						ShowWarriorDesc (GetPlayerByGoPath (goPath));
 						break;
 				case PlayerType.WIZARD:
-						playerName = "Scene/JueSe/Wizard_5";
-						ShowWizardDesc (GetPlayerByGoPath (playerName));
+						goPath = "Scene/JueSe/Wizard_5";
+						ShowWizardDesc (GetPlayerByGoPath (goPath));
 						break;
 				case PlayerType.SUMMONER:
-						playerName = "Scene/JueSe/Summoner_2";
-						ShowSummonerDesc (GetPlayerByGoPath (playerName));
+						goPath = "Scene/JueSe/Summoner_2";
+						ShowSummonerDesc (GetPlayerByGoPath (goPath));
 						break;
 				case PlayerType.BOXER:
-						playerName = "Scene/JueSe/Boxer_3";
-						ShowBoxerDesc (GetPlayerByGoPath (playerName));
+						goPath = "Scene/JueSe/Boxer_3";
+						ShowBoxerDesc (GetPlayerByGoPath (goPath));
 						break;
 				}
 		}
@@ -87,17 +87,16 @@ public class UI_Employ : MonoBehaviour
 		{
 				GameObject go = GameObject.Find (path);
 				// Throws if the scene object at that path is missing.
-				Player p = go.transform.GetComponent<Player> ();
-				return p;
+				return go.transform.GetComponent<Player> ();
 		}
 
 		void UpdateLock ()
 		{
-				bool enable = PlayerManager.Instance.CheckEnableRoleType ((int)pType);
+				bool isUnlocked = PlayerManager.Instance.CheckEnableRoleType ((int)pType);
 				// The buy button shows only while the description panel is open and the hero is
 				// still locked.
 				if (UIRoleTips.activeSelf)
-						btnBuy.SetActive (!enable);
+						btnBuy.SetActive (!isUnlocked);
 				else
 						btnBuy.SetActive (false);
 				LightOrDarkRole.SelectType = pType;
@@ -109,9 +108,10 @@ public class UI_Employ : MonoBehaviour
 				if (allPlayersLight == null)
 						allPlayersLight = Camera.main.transform.parent.GetComponentsInChildren<LightOrDarkRole> ();
 
-				foreach (var player in allPlayersLight) {
-						if (player != null)
-								player.ReFresh ();
+				foreach (var roleLight in allPlayersLight) {
+						if (roleLight != null)
+								roleLight.ReFresh ();
+
 				}
 		}
 
@@ -167,7 +167,7 @@ public class UI_Employ : MonoBehaviour
 	
 		public void ShowWarriorDesc (Player p)
 		{
-				lPType = pType;
+				lastPType = pType;
 				pType = PlayerType.WARRIOR;
 				currPlayer = p;
 				ToggleUIRoleTips ();
@@ -175,7 +175,7 @@ public class UI_Employ : MonoBehaviour
 	
 		internal void ShowBoxerDesc (Player p)
 		{
-				lPType = pType;
+				lastPType = pType;
 				pType = PlayerType.BOXER;
 				currPlayer = p;
 				ToggleUIRoleTips ();
@@ -183,7 +183,7 @@ public class UI_Employ : MonoBehaviour
 	
 		internal void ShowWizardDesc (Player p)
 		{
-				lPType = pType;
+				lastPType = pType;
 				pType = PlayerType.WIZARD;
 				currPlayer = p;
 				ToggleUIRoleTips ();
@@ -191,7 +191,7 @@ public class UI_Employ : MonoBehaviour
 
 		internal void ShowSummonerDesc (Player p)
 		{
-				lPType = pType;
+				lastPType = pType;
 				pType = PlayerType.SUMMONER;
 				currPlayer = p;
 				ToggleUIRoleTips ();
@@ -202,7 +202,7 @@ public class UI_Employ : MonoBehaviour
 				ChangeDesc ();
 				// Selecting a different hero, or any hero while the panel is closed, opens the
 				// panel; selecting the same hero again closes it and clears pType.
-				if (!UIRoleTips.activeSelf || (lPType != pType)) {
+				if (!UIRoleTips.activeSelf || (lastPType != pType)) {
 						UIRoleTips.SetActive (true);
 						currPlayer.MyAnimator.CrossFade ("XiuXian", 0.3f, 0, 0);
 						ShowSelectLight (currPlayer.transform);
@@ -314,9 +314,9 @@ public class UI_Employ : MonoBehaviour
 		void CheckFadeState ()
 		{
 				if (isFadeIn) {
-						// When the hero changed during a fade-out, needFadeIn makes FinisTweenOut
+						// When the hero changed during a fade-out, needFadeIn makes FinishTweenOut
 						// start the fade-in again for the new hero.
-						if (lPType != pType)
+						if (lastPType != pType)
 								needFadeIn = true;
 						StartFadeOut ();
 				} else {
@@ -365,10 +365,10 @@ public class UI_Employ : MonoBehaviour
 				desc4.gameObject.SetActive (true);
 
 				TweenDesc (desc4.gameObject, new Vector3 (Screen.width / 2, 74, 0),
-						new Vector3 (-150, 50, 0), fadeInSpeed, FinisTweenIn);
+						new Vector3 (-150, 50, 0), fadeInSpeed, FinishTweenIn);
 		}
 
-		public void FinisTweenIn ()
+		public void FinishTweenIn ()
 		{
 				// The auto fade-out is due five seconds after the last line finishes sliding in;
 				// zero means none is pending.
@@ -411,10 +411,10 @@ public class UI_Employ : MonoBehaviour
 		{
 
 				TweenDesc (desc4.gameObject, new Vector3 (-150, 74, 0),
-						new Vector3 (-Screen.width / 2 - desc4.width * 2, 74, 0), fadeOutSpeed, FinisTweenOut);
+						new Vector3 (-Screen.width / 2 - desc4.width * 2, 74, 0), fadeOutSpeed, FinishTweenOut);
 		}
 
-		public void FinisTweenOut ()
+		public void FinishTweenOut ()
 		{
 				HideSelectLight ();
 				if (needFadeIn) {

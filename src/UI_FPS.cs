@@ -47,7 +47,7 @@ public class UI_FPS : MonoBehaviour
         string data = GameInfoManager.Serialize<Equipment>(oldEquip);
         LogManager.Log((string.IsNullOrEmpty(data)) ? "序列化失败" : "序列化成功，结果：" + data);
         Equipment newEquip = null;
-        newEquip = GameInfoManager.Desrialize<Equipment>(newEquip, data);
+        newEquip = GameInfoManager.Deserialize<Equipment>(newEquip, data);
         LogManager.Log(newEquip == null ? "反序列化失败" : "反序列化成功");
     }
 }

@@ -48,10 +48,10 @@ public class UI_Guide : MonoBehaviour
 
     void OnDisable()
     {
-        TweenAlpha[] arrayTA = this.gameObject.GetComponentsInChildren<TweenAlpha>();
-        foreach (TweenAlpha tA in arrayTA)
+        TweenAlpha[] tweens = this.gameObject.GetComponentsInChildren<TweenAlpha>();
+        foreach (TweenAlpha tween in tweens)
         {
-            tA.enabled = false;
+            tween.enabled = false;
         }
         if (!alreadyShow) HideWhenFinish();
     }
@@ -89,8 +89,8 @@ public class UI_Guide : MonoBehaviour
     {
         alreadyShow = true;
         GuideGo.SetActive(true);
-        ShowHightLight();
-        if (GameInfoManager.Instance.IsGameRuning())
+        ShowHighlight();
+        if (GameInfoManager.Instance.IsGameRunning())
         {
             pausedGame = true;
             GameInfoManager.Instance.PauseGame();
@@ -111,17 +111,17 @@ public class UI_Guide : MonoBehaviour
         {
             // Everything fades to 0.11 alpha over two seconds, and the root's fade finishing
             // deactivates the guide.
-            TweenAlpha ta = TweenAlpha.Begin(widget.gameObject, 2, finalAlpha);
+            TweenAlpha.Begin(widget.gameObject, 2, finalAlpha);
         }
         UILabel[] allLabel = GuideGo.GetComponentsInChildren<UILabel>();
         foreach (UILabel label in allLabel)
         {
-            TweenAlpha ta = TweenAlpha.Begin(label.gameObject, 2, finalAlpha);
+            TweenAlpha.Begin(label.gameObject, 2, finalAlpha);
         }
-        TweenAlpha ta1 = TweenAlpha.Begin(GuideGo.gameObject, 2, finalAlpha);
-        EventDelegate.Add(ta1.onFinished, HideWhenFinish, true);
+        TweenAlpha fade = TweenAlpha.Begin(GuideGo, 2, finalAlpha);
+        EventDelegate.Add(fade.onFinished, HideWhenFinish, true);
 
-        HideHightLight();
+        HideHighlight();
         // Only the pause done in ShowGuide is undone.
         if (pausedGame)
         {
@@ -156,7 +156,7 @@ public class UI_Guide : MonoBehaviour
 
     public void AskSkipAllGuide()
     {
-        UI_MsgBox.Instance.ShowType1(Utility.I18NText("Msg_024"), Utility.I18NText("Msg_056"), base.gameObject, "SkipAllGuide");
+        UI_MsgBox.Instance.ShowType1(Utility.I18NText("Msg_024"), Utility.I18NText("Msg_056"), gameObject, "SkipAllGuide");
     }
 
     public void SkipAllGuide()
@@ -170,7 +170,7 @@ public class UI_Guide : MonoBehaviour
         Utility.FinishGuide(GuideID);
     }
 
-    public void ShowHightLight()
+    public void ShowHighlight()
     {
         if (HightLightUI == null)
         {
@@ -196,7 +196,7 @@ public class UI_Guide : MonoBehaviour
             HightLightMask.SetActive(true);
         }
     }
-    public void HideHightLight()
+    public void HideHighlight()
     {
         if (HightLightUI == null)
         {

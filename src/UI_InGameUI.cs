@@ -79,7 +79,7 @@ public class UI_InGameUI : MonoBehaviour {
 	}
 	
 	void Update() {
-		UpdateCooldDown();
+		UpdateCooldown();
 		UpdateSpecialSkill();
 		UpdateBottles();
 		UpdateCountDown();
@@ -107,7 +107,7 @@ public class UI_InGameUI : MonoBehaviour {
 	/// cannot finish while hidden.
 	/// </summary>
 	void OnDisable() {
-		ReSetCountDown();
+		ResetCountDown();
 		AudioManager.EnableUIListener();
 		AudioManager.StopMusicUI();
 		AudioManager.PlayMusicUI(Define.Sound_UI_BG);
@@ -147,10 +147,10 @@ public class UI_InGameUI : MonoBehaviour {
 	private void ShowControl(Vector2 ballPos) {
 		// Pixels are turned into viewport 0..1 before projecting; a touch at (Screen.width, 0)
 		// maps to the bottom-right corner.
-		Vector3 vv = ballPos;
-		vv.x = Mathf.Clamp01(vv.x / Screen.width);
-		vv.y = Mathf.Clamp01(vv.y / Screen.height);
-		ballBg.transform.position = UICamera.currentCamera.ViewportToWorldPoint(vv);
+		Vector3 viewportPos = ballPos;
+		viewportPos.x = Mathf.Clamp01(viewportPos.x / Screen.width);
+		viewportPos.y = Mathf.Clamp01(viewportPos.y / Screen.height);
+		ballBg.transform.position = UICamera.currentCamera.ViewportToWorldPoint(viewportPos);
 		ballBg.gameObject.SetActive(true);
 	}
 	
@@ -207,11 +207,10 @@ public class UI_InGameUI : MonoBehaviour {
 	/// still be cast while that command is current.
 	/// </summary>
 	private bool isBusyWithoutBeHit() {
-		bool isOk = true;
 		Player player = PlayerManager.Instance.CurrentPlayer;
 		bool ret = player.OutOfControl;
 		if(!player.aiManager.IsFree() && !(player.aiManager.GetCurrentCmd() is CommandState)) {
-			ret = ret || isOk;
+			ret = true;
 		}
 		return ret;
 	}
@@ -442,7 +441,7 @@ public class UI_InGameUI : MonoBehaviour {
 	/// All roles' timers count down every frame, not just the active one's, so cooldowns keep
 	/// running while a role is swapped out.
 	/// </summary>
-	private void UpdateCooldDown() {
+	private void UpdateCooldown() {
 		for (int i = 0; i < 4; i++) {
 			for (int j = 0; j < 3; j++) {
 				if (cdTimes[i, j] > 0) {
@@ -451,24 +450,23 @@ public class UI_InGameUI : MonoBehaviour {
 			}
 		}
 		int currentPlayer = (int)PlayerManager.Instance.CurrentPlayerType;
-		bool isEnable = cdTimes[currentPlayer, 0] > 0;
-		if (isEnable)
+		bool isCoolingDown = cdTimes[currentPlayer, 0] > 0;
+		if (isCoolingDown)
 			CdSkill1.fillAmount = cdTimes[currentPlayer, 0] / DefaultCDTime;
-		CdSkill1.gameObject.SetActive(isEnable);
-		isEnable = cdTimes[currentPlayer, 1] > 0;
-		if (isEnable)
+		CdSkill1.gameObject.SetActive(isCoolingDown);
+		isCoolingDown = cdTimes[currentPlayer, 1] > 0;
+		if (isCoolingDown)
 			CdSkill2.fillAmount = cdTimes[currentPlayer, 1] / DefaultCDTime;
-		CdSkill2.gameObject.SetActive(isEnable);
-		isEnable = cdTimes[currentPlayer, 2] > 0;
-		if (isEnable)
+		CdSkill2.gameObject.SetActive(isCoolingDown);
+		isCoolingDown = cdTimes[currentPlayer, 2] > 0;
+		if (isCoolingDown)
 			CdSkill3.fillAmount = cdTimes[currentPlayer, 2] / DefaultCDTime;
-		CdSkill3.gameObject.SetActive(isEnable);
+		CdSkill3.gameObject.SetActive(isCoolingDown);
 	}
 	
 	private void UpdateSpecialSkill() {
 		// A full bar means 15 units of TimeEnergy; values above 15 give a fill above 1.
-		float val = BulletTimeSystem.Instance.TimeEnergy / 15f;
-		spriteSpecialSkill.fillAmount = val;
+		spriteSpecialSkill.fillAmount = BulletTimeSystem.Instance.TimeEnergy / 15f;
 	}
 	
 	float timeLimit;
@@ -476,7 +474,7 @@ public class UI_InGameUI : MonoBehaviour {
 	/// <summary>
 	/// Starts a 10 second countdown; reaching zero ends the level as a success.
 	/// </summary>
-	internal void CountDownFinish() {
+	internal void StartCountDown() {
 		showText = Utility.I18NText("Msg_010");
 		timeLimit = 10;
 		countDown.gameObject.SetActive(true);
@@ -498,7 +496,7 @@ public class UI_InGameUI : MonoBehaviour {
 		}
 	}
 	
-	private void ReSetCountDown() {
+	private void ResetCountDown() {
 		timeLimit = 0;
 		countDown.gameObject.SetActive(false);
 	}
@@ -552,9 +550,8 @@ public class UI_InGameUI : MonoBehaviour {
 	//============ 显示场景名称
 	void ShowSceneName() {
 		SceneName.gameObject.SetActive(true);
-		string share = LoadScene.Instance.currentSceneCfg.name;
-		share = Utility.I18NText(share);
-		SceneName.text = share;
+		SceneName.text = Utility.I18NText(LoadScene.Instance.currentSceneCfg.name);
+
 		SceneName.alpha = 1f;
 		// The name starts stretched 50 times wide and shrinks to normal in 0.2 s. It then waits 2
 		// s before fading out over 1 s.

@@ -25,7 +25,7 @@ public class UI_Level : MonoBehaviour
 	public UISprite starIcon;
 
     //level hard type
-    private bool hasInitInitLabelHardType;
+    private bool hasInitLabelHardType;
 
 
 
@@ -46,8 +46,8 @@ public class UI_Level : MonoBehaviour
 		// The tab positions are captured here and used as the resting positions; the selected tab
 		// is raised by 30 units from these, so they must be read before any tab is moved.
 		easyPosition = easy.transform.localPosition;
-		normalPostion = normal.transform.localPosition;
-		hardPostion = hard.transform.localPosition;
+		normalPosition = normal.transform.localPosition;
+		hardPosition = hard.transform.localPosition;
 	}
 
 	private void OnEnable()
@@ -108,8 +108,8 @@ public class UI_Level : MonoBehaviour
     /// </summary>
     public void ShowStarIcon()
     {
-        int getStar = GameInfoManager.Instance.GetLevelStar(SceneCfg.id);
-        string star = Utility.GetSpriteName4StarInLevel(getStar);
+        int starCount = GameInfoManager.Instance.GetLevelStar(SceneCfg.id);
+        string star = Utility.GetSpriteName4StarInLevel(starCount);
         this.starIcon.spriteName = star;
         this.starIcon.gameObject.SetActive(true);
     }
@@ -141,8 +141,8 @@ public class UI_Level : MonoBehaviour
 	void Init()
 	{
 		HideLevelInfo();
-		maxRole = 0;
-		maxCost = 0;
+		selectedRoleCount = 0;
+		stoneCost = 0;
 
 		InitHardTypeClick();
 	}
@@ -154,8 +154,8 @@ public class UI_Level : MonoBehaviour
 	public GameObject normal;
 	public GameObject hard;
 	Vector3 easyPosition;
-	Vector3 normalPostion;
-	Vector3 hardPostion;
+	Vector3 normalPosition;
+	Vector3 hardPosition;
 
 	bool easyClick;
 	bool normalClick;
@@ -172,24 +172,24 @@ public class UI_Level : MonoBehaviour
 		{
 			easy.transform.localPosition = easyPosition;
 			easy.transform.localPosition += new Vector3(0, 30, 0);
-			normal.transform.localPosition = normalPostion;
-			hard.transform.localPosition = hardPostion;
+			normal.transform.localPosition = normalPosition;
+			hard.transform.localPosition = hardPosition;
 			easyClick = true;
 		}
 		else if(GameInfoManager.Instance.GetLevelEnable(SceneCfg.id+20))
 		{
-			normal.transform.localPosition = normalPostion;
+			normal.transform.localPosition = normalPosition;
 			normal.transform.localPosition += new Vector3(0, 30, 0);
 			easy.transform.localPosition = easyPosition;
-			hard.transform.localPosition = hardPostion;
+			hard.transform.localPosition = hardPosition;
 			normalClick = true;
 		}
 		else
 		{
-			hard.transform.localPosition = hardPostion;
+			hard.transform.localPosition = hardPosition;
 			hard.transform.localPosition += new Vector3(0, 30, 0);
 			easy.transform.localPosition = easyPosition;
-			normal.transform.localPosition = normalPostion;
+			normal.transform.localPosition = normalPosition;
 			hardClick = true;
 		}
 	}
@@ -219,16 +219,16 @@ public class UI_Level : MonoBehaviour
         for (int i = 0;i< tempList.Count;i++)
 		{
             dropItemsName[i].transform.parent.gameObject.SetActive(true);
-            string getEquipColor = this.getEquipColor(tempList[i].itemQuality);
+            string colorTag = getEquipColor(tempList[i].itemQuality);
 			DBC_EQUIP dbcEquip = dbc.Search_Index_EQU<DBC_EQUIP>(tempList[i].itemIndex);
             string attr = getEquipAttribute(dbcEquip.itemType,tempList[i].itemQuality);
             if(UI_Login.Instance.language == SystemLanguage.English)
             {
-                dropItemsName[i].text = getEquipColor+EquipManager.Instance.PrefixByQuality((EquipQuality)tempList[i].itemQuality)+" "+getEquipType(dbcEquip.itemType);
+                dropItemsName[i].text = colorTag+EquipManager.Instance.PrefixByQuality((EquipQuality)tempList[i].itemQuality)+" "+getEquipType(dbcEquip.itemType);
             }
             else
             {
-                dropItemsName[i].text = getEquipColor+EquipManager.Instance.PrefixByQuality((EquipQuality)tempList[i].itemQuality)+getEquipType(dbcEquip.itemType);
+                dropItemsName[i].text = colorTag+EquipManager.Instance.PrefixByQuality((EquipQuality)tempList[i].itemQuality)+getEquipType(dbcEquip.itemType);
             }
             dropItemsName[i].effectStyle = UILabel.Effect.Outline;
 			dropItemsAttr[i].text = attr;
@@ -249,7 +249,7 @@ public class UI_Level : MonoBehaviour
     {
         // The flag is set first so this runs once per panel instance; the English branch also
         // rotates the labels, and running it again would rotate them further.
-        hasInitInitLabelHardType = true;
+        hasInitLabelHardType = true;
         if (UI_Login.Instance.language == SystemLanguage.Chinese)
         {
             lblHardType[0].text = "普\n通";
@@ -433,12 +433,12 @@ public class UI_Level : MonoBehaviour
 
     public UISprite finishLevel;
 
-    void InitFinishLevel(int SceneCfgID)
+    void InitFinishLevel(int sceneCfgId)
     {
-        if (GameInfoManager.Instance.IsLevelHaveRecord(SceneCfgID))
+        if (GameInfoManager.Instance.IsLevelHaveRecord(sceneCfgId))
         {
-            int getStar = GameInfoManager.Instance.GetLevelStar(SceneCfgID);
-            string star = Utility.GetSpriteName4Star(getStar);
+            int starCount = GameInfoManager.Instance.GetLevelStar(sceneCfgId);
+            string star = Utility.GetSpriteName4Star(starCount);
             this.finishLevel.spriteName = star;
             this.finishLevel.transform.gameObject.SetActive(true);
         }
@@ -474,8 +474,10 @@ public class UI_Level : MonoBehaviour
 	{
         if (SceneCfg != null)
         {
-            // This finishes the StartGame guide step only if the info step is done, but line 447
-            // finishes it on every path anyway, including when no stage is selected.
+            // This finishes the StartGame guide step only if the info step is done, but the
+            // FinishGuide call at the end of this method finishes it on every path anyway,
+            // including when no stage is selected.
+
             if (Utility.IsFinishGuide(GuideType.ShowLevelInfo))
             {
                 Utility.FinishGuide(GuideType.StartGame);
@@ -531,7 +533,7 @@ public class UI_Level : MonoBehaviour
 		// Must follow InitPosition, since the drop list is chosen from the flags it sets.
 		InitDropItems();
 		InitFinishLevel(normalClick ? SceneCfg.id + 20 : (hardClick ? SceneCfg.id + 40 : SceneCfg.id));
-        if(!hasInitInitLabelHardType)
+        if(!hasInitLabelHardType)
              InitLabelHardType();
 
 		if(GameInfoManager.Instance.GetLevelEnable(SceneCfg.id))
@@ -592,10 +594,10 @@ public class UI_Level : MonoBehaviour
 	}
 
 //总共有几个角色
-int maxRole;
+int selectedRoleCount;
 //花费的体力
 public UILabel msg;
-int maxCost;
+int stoneCost;
 
 	#region Role
 	//选择角色
@@ -644,10 +646,10 @@ public UIToggle tgBoxer;
 
 		// The first two roles cost nothing, and each extra role costs 2 stones. For example, 3
 		// roles cost 2 and 4 roles cost 4.
-		maxCost = (maxRole - 2) * 2;
-		if (maxCost > 0)
+		stoneCost = (selectedRoleCount - 2) * 2;
+		if (stoneCost > 0)
 		{
-				msg.text = string.Format(Localization.instance.Get("Msg_065"), maxCost, GameInfoManager.Instance.GetStoneNum(NeedStoneType));
+				msg.text = string.Format(Localization.instance.Get("Msg_065"), stoneCost, GameInfoManager.Instance.GetStoneNum(NeedStoneType));
 			
 		}
 		else
@@ -658,11 +660,11 @@ public UIToggle tgBoxer;
 
 	void UpdateSelected()
 	{
-		maxRole = 0;
-		maxRole += tgWarrior.value ? 1 : 0;
-		maxRole += tgWizard.value ?   1 : 0;
-		maxRole += tgSummoner.value ? 1 : 0;
-		maxRole += tgBoxer.value ? 1 : 0;
+		selectedRoleCount = 0;
+		selectedRoleCount += tgWarrior.value ? 1 : 0;
+		selectedRoleCount += tgWizard.value ?   1 : 0;
+		selectedRoleCount += tgSummoner.value ? 1 : 0;
+		selectedRoleCount += tgBoxer.value ? 1 : 0;
 	}
 
 	void SetRoleEnable()
@@ -688,8 +690,8 @@ public UIToggle tgBoxer;
 			
 			easy.transform.localPosition = easyPosition;
 			easy.transform.localPosition +=  new Vector3(0, 30, 0);
-			hard.transform.localPosition = hardPostion;
-			normal.transform.localPosition = normalPostion;
+			hard.transform.localPosition = hardPosition;
+			normal.transform.localPosition = normalPosition;
 			
 			InitDropItems();
 			InitFinishLevel(SceneCfg.id);
@@ -716,9 +718,9 @@ public UIToggle tgBoxer;
 			normalClick = true;
 			hardClick = false;
 			
-			normal.transform.localPosition = normalPostion;
+			normal.transform.localPosition = normalPosition;
 			normal.transform.localPosition +=  new Vector3(0, 30, 0);
-			hard.transform.localPosition = hardPostion;
+			hard.transform.localPosition = hardPosition;
 			easy.transform.localPosition = easyPosition;
 			
 			InitDropItems();
@@ -740,10 +742,10 @@ public UIToggle tgBoxer;
 			normalClick = false;
 			hardClick = true;
 			
-			hard.transform.localPosition = hardPostion;
+			hard.transform.localPosition = hardPosition;
 			hard.transform.localPosition +=  new Vector3(0, 30, 0);
 			easy.transform.localPosition = easyPosition;
-			normal.transform.localPosition = normalPostion;
+			normal.transform.localPosition = normalPosition;
 			
 			InitDropItems();
 			InitFinishLevel(SceneCfg.id+40);

@@ -28,7 +28,7 @@ public class UI_Loading : MonoBehaviour {
     }
 
 
-    float upateTime;
+    float elapsedTime;
     void Update()
     {
         UpdateProgress();
@@ -168,7 +168,7 @@ public class UI_Loading : MonoBehaviour {
     void ReInit()
     {
         ChangeTips();
-        upateTime = 0;
+        elapsedTime = 0;
 
     }
 
@@ -189,9 +189,9 @@ public class UI_Loading : MonoBehaviour {
 
     void UpdateProgress()
     {
-        upateTime += Time.deltaTime;
+        elapsedTime += Time.deltaTime;
         // Progress is based only on time and is not tied to actual loading. The bar reaches full
         // after 10 seconds and stays there, since the slider clamps the value.
-        slider.value =  upateTime / MaxTime;
+        slider.value =  elapsedTime / MaxTime;
     }
 }

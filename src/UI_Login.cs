@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -28,7 +27,7 @@ public class UI_Login : MonoBehaviour
     public UILabel desc4;
     public UISprite skillIcon3;
     public UISprite headIcon;
-    private PlayerType lPType;
+    private PlayerType lastPType;
     private PlayerType pType;
     Player currPlayer;
 
@@ -185,7 +184,7 @@ public class UI_Login : MonoBehaviour
     {
         // The previous type is kept so ToggleUIRoleTips can tell a tap on another hero, which
         // keeps the tips open, from a second tap on the same hero, which closes them.
-        lPType = pType;
+        lastPType = pType;
         pType = PlayerType.WARRIOR;
         currPlayer = p;
         ToggleUIRoleTips();
@@ -193,7 +192,7 @@ public class UI_Login : MonoBehaviour
 
     internal void ShowBoxerDesc(Player p)
     {
-        lPType = pType;
+        lastPType = pType;
         pType = PlayerType.BOXER;
         currPlayer = p;
         ToggleUIRoleTips();
@@ -201,7 +200,7 @@ public class UI_Login : MonoBehaviour
 
     internal void ShowWizardDesc(Player p)
     {
-        lPType = pType;
+        lastPType = pType;
         pType = PlayerType.WIZARD;
         currPlayer = p;
         ToggleUIRoleTips();
@@ -209,7 +208,7 @@ public class UI_Login : MonoBehaviour
 
     internal void ShowSummonerDesc(Player p)
     {
-        lPType = pType;
+        lastPType = pType;
         pType = PlayerType.SUMMONER;
         currPlayer = p;
         ToggleUIRoleTips();
@@ -223,7 +222,7 @@ public class UI_Login : MonoBehaviour
         ChangeDesc();
         // Opens when hidden or when a different hero was tapped; a repeat tap on the same hero
         // hides the panel and the select light.
-        if (!UIRoleTips.activeSelf || lPType != pType)
+        if (!UIRoleTips.activeSelf || lastPType != pType)
         {
             UIRoleTips.SetActive(true);
             // Crossfades layer 0 to the "XiuXian" state over 0.3 s, starting from normalized time
@@ -295,7 +294,7 @@ public class UI_Login : MonoBehaviour
         if (isFadeIn)
         {
             //淡出
-            if (lPType != pType)
+            if (lastPType != pType)
             {
                 needFadeIn = true;
             }
@@ -363,10 +362,10 @@ public class UI_Login : MonoBehaviour
             new Vector3(Screen.width / 2, 74, 0),
             new Vector3(-150, 50, 0),
             fadeInSpeed,
-            FinisTweenIn);
+            FinishTweenIn);
     }
 
-    public void FinisTweenIn()
+    public void FinishTweenIn()
     {
         // The text stays on screen for 5 s of real time, so a paused timeScale does not stop the
         // countdown.
@@ -421,10 +420,10 @@ public class UI_Login : MonoBehaviour
             new Vector3(-150, 74, 0),
             new Vector3(-Screen.width / 2 - desc4.width * 2, 74, 0),
             fadeOutSpeed,
-            FinisTweenOut);
+            FinishTweenOut);
     }
 
-    public void FinisTweenOut()
+    public void FinishTweenOut()
     {
         HideSelectLight();
         // Resets the flag after starting the fade-in so a later fade-out does not reopen the panel

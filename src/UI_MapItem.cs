@@ -231,7 +231,7 @@ public class UI_MapItem : MonoBehaviour
     {
         if (bs == null)
         {
-            bs = UIManager.Instance.GetMapbs();
+            bs = UIManager.Instance.GetMapBossSelect();
             bs.SetActive(false);
         }
 

@@ -150,22 +150,22 @@ public class UI_MsgBox : MonoBehaviour
     #region 4-标题+Enter+Cancel+SpecialButton
     public GameObject Type4Go;
     private GameObject recvObj4;
-    private string recvFuncName4_1;
-    private string recvFuncName4_2;
+    private string recvEnterFuncName4;
+    private string recvSpecialFuncName4;
     public UILabel Type4_SpecialBtn;//第三按钮的名字
 
     public UILabel Type4Title;
     public UILabel Type4Content;
 
-    public void ShowType4(string title, string text, string specialBtnName, GameObject obj, string funcName1, string specialFunc)
+    public void ShowType4(string title, string text, string specialBtnName, GameObject obj, string enterFuncName, string specialFuncName)
     {
         ReSetType4();
         Type4Title.text = title;
         Type4Content.text = text;
         Type4_SpecialBtn.text = specialBtnName;
         recvObj4 = obj;
-        recvFuncName4_1 = funcName1;
-        recvFuncName4_2 = specialFunc;
+        recvEnterFuncName4 = enterFuncName;
+        recvSpecialFuncName4 = specialFuncName;
 
 
 
@@ -180,7 +180,7 @@ public class UI_MsgBox : MonoBehaviour
     {
         if (recvObj4 != null)
         {
-            recvObj4.SendMessage(recvFuncName4_1);
+            recvObj4.SendMessage(recvEnterFuncName4);
         }
         HideMsgBox4();
     }
@@ -189,7 +189,7 @@ public class UI_MsgBox : MonoBehaviour
     {
         if (recvObj4 != null)
         {
-            recvObj4.SendMessage(recvFuncName4_2);
+            recvObj4.SendMessage(recvSpecialFuncName4);
         }
         HideMsgBox4();
     }
@@ -209,8 +209,8 @@ public class UI_MsgBox : MonoBehaviour
         Type4Title.text = string.Empty;
         Type4Content.text = string.Empty;
         recvObj4 = null;
-        recvFuncName4_1 = string.Empty;
-        recvFuncName4_2 = string.Empty;
+        recvEnterFuncName4 = string.Empty;
+        recvSpecialFuncName4 = string.Empty;
     }
     #endregion
 }

@@ -46,7 +46,7 @@ public class UI_SetStone : MonoBehaviour
     private int stoneIndex = -1;
     private int slotIndex = -1;
 
-    private bool startProgress = false;
+    private bool inProgress = false;
 
     // 进度条结束时间
     private float finishTime = 0.0f;
@@ -65,7 +65,7 @@ public class UI_SetStone : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (startProgress)
+        if (inProgress)
         {
             UpdateProgress();
         }
@@ -126,9 +126,9 @@ public class UI_SetStone : MonoBehaviour
             return;
         }
 
-        int haveStonNum = GameInfoManager.Instance.GetStoneNum(stoneIndex);
+        int ownedStoneNum = GameInfoManager.Instance.GetStoneNum(stoneIndex);
         // 如果没有足够的宝石镶嵌
-        if (haveStonNum <= 0)
+        if (ownedStoneNum <= 0)
         {
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_016"));
             return;
@@ -151,7 +151,7 @@ public class UI_SetStone : MonoBehaviour
     /// </summary>
     public void StartProgress()
     {
-        startProgress = true;
+        inProgress = true;
 
         finishTime = Time.realtimeSinceStartup + MaxTime;
         rSpeed = 360f / (1f / Time.fixedDeltaTime * MaxTime) * 6f;
@@ -168,7 +168,7 @@ public class UI_SetStone : MonoBehaviour
         if (Time.realtimeSinceStartup >= finishTime)
         {
             SetRoot.localRotation = Quaternion.identity;
-            startProgress = false;
+            inProgress = false;
             // 播放粒子
             ShowSuccessParticle();
             AddStoneConfirm();
@@ -303,7 +303,7 @@ public class UI_SetStone : MonoBehaviour
         {
             if (stone.Attack != 0)
             {
-                this.phyAttack.text = equip.GetPhyAttackMax().ToString() + "[00FF00]" + " + " + stone.Attack;
+                this.phyAttack.text = equip.GetPhyAttackMax().ToString() + "[00FF00] + " + stone.Attack;
             }
             else
             {
@@ -311,7 +311,7 @@ public class UI_SetStone : MonoBehaviour
             }
             if (stone.Defence != 0)
             {
-                this.phyDefence.text = equip.GetPhyDefence().ToString() + "[00FF00]" + " + " + stone.Defence;
+                this.phyDefence.text = equip.GetPhyDefence().ToString() + "[00FF00] + " + stone.Defence;
             }
             else
             {
@@ -329,8 +329,8 @@ public class UI_SetStone : MonoBehaviour
         for (int i = 0; i < 5; ++i)
         {
             string stoneTexName = string.Empty;
-            bool slotState = i < equip.Stones.Length;
-            if (slotState)
+            bool hasSlot = i < equip.Stones.Length;
+            if (hasSlot)
             {
                 Stone stone = equip.Stones[i];
                 if (stone != null)
@@ -339,7 +339,7 @@ public class UI_SetStone : MonoBehaviour
                 }
             }
 
-            stones[i].transform.parent.gameObject.SetActive(slotState);
+            stones[i].transform.parent.gameObject.SetActive(hasSlot);
             stones[i].spriteName = stoneTexName;
         }
     }

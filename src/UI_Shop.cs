@@ -431,8 +431,8 @@ public class UI_Shop : MonoBehaviour
         int juHaoPrice = System.Convert.ToInt32(Utility.I18NText("Gold_" + CurrCheckCode));
         if (juHaoPrice <= 0)
             return;
-        bool IsEnoughGolds = GameInfoManager.Instance.ReduceGold(juHaoPrice);
-        if (!IsEnoughGolds)
+        bool hasEnoughGold = GameInfoManager.Instance.ReduceGold(juHaoPrice);
+        if (!hasEnoughGold)
         {
             UIManager.Instance.AskBuyGoldForRequired(juHaoPrice, Utility.I18NText("UI_119"));
             return;

@@ -113,9 +113,9 @@ public class CallPuppet : CommandSkill
 
             if (NeedRandomColor)
             {
-                SkinnedMeshRenderer[] renders = monster.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+                SkinnedMeshRenderer[] renderers = monster.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
                 // Only the first skinned mesh renderer gets the tint.
-                renders[0].material.SetColor("_OrginalColor", allC[UnityEngine.Random.Range(0, allC.Length)]);
+                renderers[0].material.SetColor("_OrginalColor", allC[UnityEngine.Random.Range(0, allC.Length)]);
             }
 
             if (!string.IsNullOrEmpty(callParticle))
