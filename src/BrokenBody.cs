@@ -128,7 +128,7 @@ public class BrokenBody : MonoBehaviour
         DestroyBody(leftArm);
         ShowBrokenBody(me.transform.position, -gameObject.transform.right.normalized * force * 2, lArmName);
 
-        GameObject go = GameGoManager.Instance.GenerateEffect("BloodLArm", me.root_LeftArm.transform, Vector3.zero, 10);
+        GameGoManager.Instance.GenerateEffect("BloodLArm", me.root_LeftArm.transform, Vector3.zero, 10);
         Utility.ChangeTagsRecursively(me.root_LeftHand.transform, brokenTag);
         me.PlayAudioByName(Define.Sound_BrokenBody);
     }
@@ -139,7 +139,7 @@ public class BrokenBody : MonoBehaviour
         DestroyBody(rightArm);
         ShowBrokenBody(me.transform.position, gameObject.transform.right.normalized * force * 2, rArmName);
 
-        GameObject go = GameGoManager.Instance.GenerateEffect("BloodRArm", me.root_RightArm.transform, Vector3.zero, 10);
+        GameGoManager.Instance.GenerateEffect("BloodRArm", me.root_RightArm.transform, Vector3.zero, 10);
         Utility.ChangeTagsRecursively(me.root_RightHand.transform, brokenTag);
         me.PlayAudioByName(Define.Sound_BrokenBody);
     }
@@ -153,19 +153,18 @@ public class BrokenBody : MonoBehaviour
         DestroyBody(head);
         ShowBrokenBody(me.transform.position, gameObject.transform.up.normalized, headName);
 
-        GameObject go = GameGoManager.Instance.GenerateEffect("BloodNeck", me.root_Neck.transform, Vector3.zero, 10);
+        GameGoManager.Instance.GenerateEffect("BloodNeck", me.root_Neck.transform, Vector3.zero, 10);
         me.PlayAudioByName(Define.Sound_BrokenBody);
     }
 
-    public void BrokenByHp(float hpPer, int mLevel)
+    public void BrokenByHp(float hpPer, int monsterLevel)
     {
         // Below 70% HP, if the weapon roll succeeds, the right arm has a 30% chance and the left
         // arm 70%. An arm already lost makes the call do nothing.
         if (hpPer < 0.7f)
         {
             //概率掉落肢体
-            bool ret = PlayerManager.Instance.IsRandomWeaponBrokenBody(mLevel);
-            if (ret)
+            if (PlayerManager.Instance.IsRandomWeaponBrokenBody(monsterLevel))
             {
                 if (Utility.Probability(0.3f))
                 {
@@ -193,7 +192,7 @@ public class BrokenBody : MonoBehaviour
 
     void CombineBodies()
     {
-        List<GameObject> needDestroyObjs = new List<GameObject>();
+        List<GameObject> objsToCombine = new List<GameObject>();
 
         SkinnedMeshRenderer[] skinnedMeshRenderers = gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
         foreach (SkinnedMeshRenderer renderer in skinnedMeshRenderers)
@@ -203,9 +202,9 @@ public class BrokenBody : MonoBehaviour
             {
                 renderer.material = Utility.LoadOriginalMaterial(renderer.material.name);
             }
-            needDestroyObjs.Add(renderer.gameObject);
+            objsToCombine.Add(renderer.gameObject);
         }
-        meshBaker.AddDeleteGameObjects(needDestroyObjs.ToArray(), null);
+        meshBaker.AddDeleteGameObjects(objsToCombine.ToArray(), null);
         meshBaker.Apply();
 
         SkinnedMeshRenderer skinnedMesh = meshBaker.resultSceneObject.GetComponentInChildren<SkinnedMeshRenderer>();
@@ -221,8 +220,8 @@ public class BrokenBody : MonoBehaviour
     {
         if (meshBaker)
         {
-            GameObject[] aa = { bodyGo };
-            meshBaker.AddDeleteGameObjects(null, aa);
+            GameObject[] toDelete = { bodyGo };
+            meshBaker.AddDeleteGameObjects(null, toDelete);
             meshBaker.Apply();
         }
         else

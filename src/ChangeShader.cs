@@ -19,8 +19,7 @@ public class ChangeShader : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        GameObject otherObj = other.gameObject;
-        Monster monster = otherObj.GetComponent<Monster>();
+        Monster monster = other.GetComponent<Monster>();
         if (monster != null)
         {    
             Renderer[] allRenderer = monster.gameObject.GetComponentsInChildren<Renderer>();

@@ -33,8 +33,7 @@ public class CommandMoveTo : CommandBase
             return;
         }
 
-        Vector3 v3 = targetPosition - Me.transform.position;
-        float magnitude = v3.magnitude;
+        float magnitude = (targetPosition - Me.transform.position).magnitude;
         // Within 0.1 units counts as arrived.
         if (magnitude < 0.1f)
         {

@@ -17,7 +17,7 @@ public class CommandWizardRoll : CommandBase
     CommandSkill cmd;
 
     float alpha = 255;
-    bool revHide = false;
+    bool fadingIn = false;
 
     List<Material> allMaterials;
     List<Shader> oldShaders;
@@ -42,7 +42,7 @@ public class CommandWizardRoll : CommandBase
 
     /// <summary>
     /// Switches each child renderer to a transparent shader so alpha fading shows. The shader and
-    /// alpha are stored at the same index as the material so ReFreshShader can restore each one.
+    /// alpha are stored at the same index as the material so RestoreShaders can restore each one.
     /// </summary>
     void ChangeTransparentShader()
     {
@@ -70,7 +70,7 @@ public class CommandWizardRoll : CommandBase
         }
     }
 
-    void ReFreshShader()
+    void RestoreShaders()
     {
         for (int i = 0; i < allMaterials.Count; i++)
         {
@@ -98,9 +98,6 @@ public class CommandWizardRoll : CommandBase
                 cmd.Release();
                 cmd = roll2;
                 cmd.Init();
-                Ray ray = new Ray();
-                ray.direction = Me.gameObject.transform.forward;
-                ray.origin = Me.gameObject.transform.position;
                 RaycastHit hitInfo;
                 // The ray starts 0.1 above the position so it does not hit the ground under the
                 // character. Layer mask 1 tests only the Default layer.
@@ -108,7 +105,7 @@ public class CommandWizardRoll : CommandBase
                 {
                     // Stops 1 unit short of the hit point so the character does not end up inside
                     // the obstacle.
-                    Me.gameObject.transform.position = hitInfo.point - Me.gameObject.transform.forward * 1f;
+                    Me.gameObject.transform.position = hitInfo.point - Me.gameObject.transform.forward;
                 }
                 else
                 {
@@ -125,13 +122,13 @@ public class CommandWizardRoll : CommandBase
         // Alpha drops by 255 per second, so fading out takes about one second. After reaching 0 it
         // rises again at the same rate.
         float v = -255f * TimeSystem.Instance.GetDeltaTime(true);
-        if (revHide)
+        if (fadingIn)
         {
             v = -v;
         }
         alpha += v;
         if (alpha <= 0)
-            revHide = true;
+            fadingIn = true;
         foreach (Material mat in allMaterials)
         {
             Color c = mat.color;
@@ -143,7 +140,7 @@ public class CommandWizardRoll : CommandBase
     public override void Release()
     {
         // Original shaders go back before the inner skill is released.
-        ReFreshShader();
+        RestoreShaders();
         cmd.Release();
     }
 }

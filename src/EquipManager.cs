@@ -50,7 +50,7 @@ public class EquipManager
         }
         e.Name = PrefixByQuality(quality) + (Localization.language == "English" ? " " : string.Empty) + TypeName(iType);
 
-        int q = Mathf.Clamp((int)quality, 0, 4);
+        int q = Mathf.Clamp((int)quality, (int)EquipQuality.White, (int)EquipQuality.Purple);
         bool half = attrType == EquipAttrType.HalfBase;
         switch (iType)
         {

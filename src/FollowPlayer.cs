@@ -15,9 +15,9 @@ public class FollowPlayer : MonoBehaviour {
         if (player != null)
         {
             Collider col = player.gameObject.collider;
-            Vector3 posWith = player.transform.position;
-            posWith.y += col.bounds.size.y;
-            transform.position = posWith;
+            Vector3 abovePlayer = player.transform.position;
+            abovePlayer.y += col.bounds.size.y;
+            transform.position = abovePlayer;
         }
 	}
 }

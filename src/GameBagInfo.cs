@@ -148,10 +148,10 @@ public class GameBagInfo
     /// <returns></returns>
     public Equipment GetEquip(string guid)
     {
-        Equipment obj;
-        if (Items.TryGetValue(guid, out obj))
+        Equipment equip;
+        if (Items.TryGetValue(guid, out equip))
         {
-            return obj;
+            return equip;
         }
         return null;
     }

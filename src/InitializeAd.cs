@@ -43,8 +43,6 @@ public class InitializeAd : MonoBehaviour
     {
         // 创造 广告对象时监听这个方法可以记录下 请求了多少次，游戏开始几秒就请求，点击关闭会关闭吗？ 用于分析
 
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onAdsMogoRequestAd";
     }
 
     /// <summary>
@@ -59,109 +57,77 @@ public class InitializeAd : MonoBehaviour
     private void onAdsMogoRealClickAd()
     {
         // 告知应用程序真正的点击了有效的广告，用于处理其他事情LocationBottom
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onAdsMogoRealClickAd";
     }
 
     private void onAdsMogoFailedReceiveAd()
     {
         //接受广告失败        
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onAdsMogoFailedReceiveAd";
     }
 
     private void onAdsMogoCloseMogoDialog()
     {
         //用户点击关闭按钮       
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onAdsMogoCloseMogoDialog";
     }
 
     private void onAdsMogoCloseAd()
     {
         //广告被关闭     
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onAdsMogoCloseAd";
     }
 
     private void onAdsMogoClickAd()
     {
         // 点击了广告      
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onAdsMogoClickAd";
     }
     private void onAdsMogogetCustomEvemtPlatformAdapterClass()
     {
         //成功接收广告后可调用此方法获取当前广告平台联盟的名称 
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onAdsMogogetCustomEvemtPlatformAdapterClass";
     }
     #endregion
     #region MogoInterstitialAdDelegate
     private void onInterstitialSucceed()
     {
         //调用播放当前加载的插屏广告 请求成功
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialSucceed";
     }
     private void onInterstitialStartReady()
     {
         //开始读取插屏广告
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialStartReady";
     }
     private void onInterstitialRealClickAd()
     {
         //用户点击了应用程序的下载列表
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialRealClickAd";
     }
     private void onInterstitialReadyed()
     {
         //插屏广告已经调用成功
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialReadyed";
     }
     private void onInterstitialGetView()
     {
         //插屏广告网络返回
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialGetView";
     }
     private void onInterstitialFailed()
     {
         //请求广告或其他错误信息
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialFailed";
     }
 
     private void onInterstitialCloseAd()
     {
         //关闭全屏广告
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialCloseAd";
 
     }
 
     private void onInterstitialClickCloseButtonAd()
     {
         //用户点击广告上的关闭按钮 自己用去匹配按钮的回调事件
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialClickCloseButtonAd";
     }
 
     private void onInterstitialClickAd()
     {
         //用户点击了插屏广告
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onInterstitialClickAd";
     }
 
     private void onAdsMogogetInterstitialCustomEvemtPlatformAdapterClass()
     {
         //用于获取插屏广告平台联盟的名称 
-        string[] list = new string[1];
-        list[0] = "Uniy Demo onAdsMogogetInterstitialCustomEvemtPlatformAdapterClass";
 
     }
     #endregion

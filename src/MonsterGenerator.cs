@@ -304,7 +304,6 @@ public class MonsterGenerator
     /// </summary>
     public Monster findMonsterForAttack(Vector3 pos, Vector3 dir, float angle)
     {
-        List<Monster> targetList = new List<Monster>();
         float cosAngle = Mathf.Cos(angle);
         Monster nearestTarget = null;
         // Squared distance again, so nothing about 316 units or farther is picked (316² ≈ 100000).
@@ -317,13 +316,13 @@ public class MonsterGenerator
                 continue;
             }
 
-            Vector3 dis = mon.gameObject.transform.position - pos;
-            float len = dis.sqrMagnitude;
+            Vector3 toMonster = mon.gameObject.transform.position - pos;
+            float len = toMonster.sqrMagnitude;
             // A monster exactly at pos normalizes to zero. Its dot product is 0, so it passes only
             // when cosAngle ≤ 0.
-            dis.Normalize();
-            float projDis = Vector3.Dot(dis, dir);
-            if (projDis < cosAngle)
+            toMonster.Normalize();
+            float cosToMonster = Vector3.Dot(toMonster, dir);
+            if (cosToMonster < cosAngle)
             {
                 continue;
             }

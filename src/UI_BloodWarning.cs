@@ -23,8 +23,8 @@ public class UI_BloodWarning : MonoBehaviour
     private bool startShowing = false;
     private float baseAlpha;
     private float currAlpha;
-    private bool orderChanged = false;
-    private bool reOrderChanged = false;
+    private bool turnedAtBottom = false;
+    private bool turnedAtTop = false;
     //
     private AudioSource audio;
 
@@ -97,19 +97,19 @@ public class UI_BloodWarning : MonoBehaviour
         {
             // The two flags make sure each bound flips the direction only once per swing.
             // Otherwise the alpha could stick at a bound when baseAlpha moves.
-            if (currAlpha >= baseAlpha + rangeAlpha && !reOrderChanged)
+            if (currAlpha >= baseAlpha + rangeAlpha && !turnedAtTop)
             {
-                // oder changed
+                // turn down at the top
                 deltaAlpha = -deltaAlpha;
-                reOrderChanged = true;
-                orderChanged = false;
+                turnedAtTop = true;
+                turnedAtBottom = false;
             }
-            else if (currAlpha <= baseAlpha - rangeAlpha && !orderChanged)
+            else if (currAlpha <= baseAlpha - rangeAlpha && !turnedAtBottom)
             {
-                //order changed
+                // turn up at the bottom
                 deltaAlpha = -deltaAlpha;
-                reOrderChanged = false;
-                orderChanged = true;
+                turnedAtTop = false;
+                turnedAtBottom = true;
             }
             //
             currAlpha += deltaAlpha;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Screen for merging upgrade stones into the next tier for gold, with a two-second spinning

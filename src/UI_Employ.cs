@@ -111,7 +111,6 @@ public class UI_Employ : MonoBehaviour
 				foreach (var roleLight in allPlayersLight) {
 						if (roleLight != null)
 								roleLight.ReFresh ();
-
 				}
 		}
 

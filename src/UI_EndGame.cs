@@ -243,11 +243,11 @@ public class UI_EndGame : MonoBehaviour
         lblFailScoreData.text = txt;
         // A new TypewriterEffect is added on every call, so repeated showings stack these
         // components on the label.
-        TypewriterEffect type = lblFailScoreData.gameObject.AddComponent<TypewriterEffect>();
-        type.charsPerSecond *= 2;
+        TypewriterEffect typewriter = lblFailScoreData.gameObject.AddComponent<TypewriterEffect>();
+        typewriter.charsPerSecond *= 2;
         // The callback is found by method name, so renaming FinishTypeWriteEffect_FailWindow
         // breaks the chain. The fail text types at twice the default speed.
-        type.RegCallBack(this.gameObject, "FinishTypeWriteEffect_FailWindow");
+        typewriter.RegCallBack(this.gameObject, "FinishTypeWriteEffect_FailWindow");
     }
 
     void FinishTypeWriteEffect_FailWindow()
@@ -292,8 +292,8 @@ public class UI_EndGame : MonoBehaviour
         preDesc = Utility.I18NText("UI_002") + RatingSystem.Instance.GetCostTimeDesc() + "\n\r" + Utility.I18NText("UI_003") + RatingSystem.Instance.GetDoubleHitNum() + "\n\r" + Utility.I18NText("UI_004") + RatingSystem.Instance.GetHitDamage() + "\n\r" + Utility.I18NText("UI_005");
         string txt = preDesc + TempBagSystem.Instance.Gold;
         lblWinScoreData.text = txt;
-        TypewriterEffect type = lblWinScoreData.gameObject.AddComponent<TypewriterEffect>();
-        type.RegCallBack(this.gameObject, "FinishTypeWriteEffect");
+        TypewriterEffect typewriter = lblWinScoreData.gameObject.AddComponent<TypewriterEffect>();
+        typewriter.RegCallBack(this.gameObject, "FinishTypeWriteEffect");
         int starNum = RatingSystem.Instance.LevelStar;
         string spriteName = Utility.GetSpriteName4StarInLevel(starNum);
         winScoreIcon.spriteName = spriteName;
@@ -301,7 +301,7 @@ public class UI_EndGame : MonoBehaviour
         currGold = TempBagSystem.Instance.Gold;
         // Gold is scaled by 10% per star. For example, 3 stars turns 200 into 260, and
         // Convert.ToInt32 rounds to the nearest integer.
-        TempBagSystem.Instance.Gold = System.Convert.ToInt32((float)TempBagSystem.Instance.Gold * (1 + starNum * 0.1f));
+        TempBagSystem.Instance.Gold = System.Convert.ToInt32(TempBagSystem.Instance.Gold * (1 + starNum * 0.1f));
         maxGold = TempBagSystem.Instance.Gold;
         // The count-up reaches maxGold in about 150 FixedUpdate ticks, whatever the size of the
         // bonus.

@@ -37,8 +37,8 @@ public class UI_EquipDetail : MonoBehaviour
     {
         // Both panels slide off over one second, and only the current panel's tween deactivates
         // the window when it finishes.
-        TweenPosition tr = TweenPosition.Begin(equipInfoCurr.gameObject, 1, hideRight);
-        EventDelegate.Add(tr.onFinished, HideWhenFinish, true);
+        TweenPosition tween = TweenPosition.Begin(equipInfoCurr.gameObject, 1, hideRight);
+        EventDelegate.Add(tween.onFinished, HideWhenFinish, true);
         TweenPosition.Begin(equipInfoCompare.gameObject, 1, hideLeft);
         Mask.SetActive(false);
     }
@@ -171,8 +171,8 @@ public class UI_EquipDetail : MonoBehaviour
     {
         btn.gameObject.SetActive(enable);
         btn.enabled = enable;
-        UISprite tS = btn.gameObject.GetComponent<UISprite>();
+        UISprite sprite = btn.gameObject.GetComponent<UISprite>();
         // Disabled buttons are also tinted black in case they are shown elsewhere.
-        tS.color = enable ? Color.white : Color.black;
+        sprite.color = enable ? Color.white : Color.black;
     }
 }

@@ -80,13 +80,13 @@ public class UI_EquipDetailInfo : MonoBehaviour
         if (equip.Burning > 0) attrExtra.text += Utility.I18NText("UI_113") + ": " + equip.Burning + "\n";
         if (equip.BrokenBody > 0) attrExtra.text += Utility.I18NText("UI_114") + ": " + equip.BrokenBody + "%\n";
         //Stone
-        int max = equip.Stones.Length;
+        int slotCount = equip.Stones.Length;
         // The UI has five slots. Slots beyond the item's stone count are hidden, and empty sockets
         // show the slot without a stone.
         for (int i = 0; i < 5; i++)
         {
-            slots[i].gameObject.SetActive(i < max);
-            if (i < max && equip.Stones[i] != null)
+            slots[i].gameObject.SetActive(i < slotCount);
+            if (i < slotCount && equip.Stones[i] != null)
             {
                 stones[i].spriteName = equip.Stones[i].CFG.spriteName;
                 stones[i].gameObject.SetActive(true);

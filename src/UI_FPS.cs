@@ -33,8 +33,7 @@ public class UI_FPS : MonoBehaviour
         {
             // For example, 30 frames summing to 1800 gives 60.00 FPS.
             float fps = accum / frames;
-            string text = string.Format("{0:F2} FPS", fps);
-            fpsLabel.text = text;
+            fpsLabel.text = string.Format("{0:F2} FPS", fps);
             timeleft = updateInterval;
             accum = 0;
             frames = 0;
@@ -46,8 +45,7 @@ public class UI_FPS : MonoBehaviour
         Equipment oldEquip = new Equipment();
         string data = GameInfoManager.Serialize<Equipment>(oldEquip);
         LogManager.Log((string.IsNullOrEmpty(data)) ? "序列化失败" : "序列化成功，结果：" + data);
-        Equipment newEquip = null;
-        newEquip = GameInfoManager.Deserialize<Equipment>(newEquip, data);
+        Equipment newEquip = GameInfoManager.Deserialize<Equipment>(null, data);
         LogManager.Log(newEquip == null ? "反序列化失败" : "反序列化成功");
     }
 }

@@ -551,7 +551,6 @@ public class UI_InGameUI : MonoBehaviour {
 	void ShowSceneName() {
 		SceneName.gameObject.SetActive(true);
 		SceneName.text = Utility.I18NText(LoadScene.Instance.currentSceneCfg.name);
-
 		SceneName.alpha = 1f;
 		// The name starts stretched 50 times wide and shrinks to normal in 0.2 s. It then waits 2
 		// s before fading out over 1 s.

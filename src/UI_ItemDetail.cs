@@ -2,6 +2,10 @@ using UnityEngine;
 using System;
 
 //装备节点
+/// <summary>
+/// Item card in the bag: shows details, a pulsing highlight when selected, and a lock timer
+/// with paid unlock.
+/// </summary>
 public class UI_ItemDetail : MonoBehaviour {
 	//所有子节点
 	public GameObject ChildRoot;
@@ -25,10 +29,6 @@ public class UI_ItemDetail : MonoBehaviour {
 	
 	public bool isLocked;
 	
-	/// <summary>
-	/// Item card in the bag: shows details, a pulsing highlight when selected, and a lock timer
-	/// with paid unlock.
-	/// </summary>
 	void Update() {
 		UpdateSelectedEffect();
 		UpdateLockEffect();
@@ -37,7 +37,7 @@ public class UI_ItemDetail : MonoBehaviour {
 	
 	void UpdateChildEnable() {
 		
-		float currentY = base.transform.position.y;
+		float currentY = transform.position.y;
 		
 		// Children are active only while the card sits at world y close to 10000; elsewhere they
 		// are hidden.
@@ -136,7 +136,7 @@ public class UI_ItemDetail : MonoBehaviour {
 			UI_MsgBox.Instance.ShowType2(string.Format(Utility.I18NText("Msg_044"), itemInfo.ColorName()));
 			GameObject effectShow = GameGoManager.Instance.GetParticleByName("UI/CombinedStoneSuccess");
 			Utility.ChangeRQFront(effectShow);
-			effectShow.transform.parent = transform.gameObject.transform;
+			effectShow.transform.parent = transform;
 			effectShow.transform.localPosition = Vector3.zero;
 			isLocked = false;
 			CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_BAG);
@@ -166,39 +166,37 @@ public class UI_ItemDetail : MonoBehaviour {
 	/// Returns 0 for non-equipment; other qualities parse the localized text for a key, so the I18N
 	/// table must hold a numeric string for each.
 	/// </summary>
-	int GetUnlockGold(Item itemInfo) {
-		Equipment eqInfo = itemInfo as Equipment;
+	int GetUnlockGold(Item item) {
+		Equipment eqInfo = item as Equipment;
 		if (eqInfo == null) {
 			return 0;
 		}
-		int needGold = 0;
-		string strParam = string.Empty;
+		string goldKey = string.Empty;
 		switch (eqInfo.Quality) {
 			case EquipQuality.White: {
-				strParam = "Gold_UnlockWhite";
+				goldKey = "Gold_UnlockWhite";
 				break;
 			}
 			case EquipQuality.Blue: {
-				strParam = "Gold_UnlockGreen";
+				goldKey = "Gold_UnlockGreen";
 				break;
 			}
 			case EquipQuality.Yellow: {
-				strParam = "Gold_UnlockYellow";
+				goldKey = "Gold_UnlockYellow";
 				break;
 			}
 			case EquipQuality.DarkGold: {
-				strParam = "Gold_UnlockDarkGold";
+				goldKey = "Gold_UnlockDarkGold";
 				break;
 			}
 			case EquipQuality.Purple: {
-				strParam = "Gold_UnlockPurple";
+				goldKey = "Gold_UnlockPurple";
 				break;
 			}
 			default: {
 				break;
 			}
 		}
-		needGold = Convert.ToInt32(Utility.I18NText(strParam));
-		return needGold;
+		return Convert.ToInt32(Utility.I18NText(goldKey));
 	}
 }

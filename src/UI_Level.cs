@@ -477,7 +477,6 @@ public class UI_Level : MonoBehaviour
             // This finishes the StartGame guide step only if the info step is done, but the
             // FinishGuide call at the end of this method finishes it on every path anyway,
             // including when no stage is selected.
-
             if (Utility.IsFinishGuide(GuideType.ShowLevelInfo))
             {
                 Utility.FinishGuide(GuideType.StartGame);

@@ -21,10 +21,10 @@ public class UI_LevelDragCamera : MonoBehaviour {
 			// The swipe is scaled down by 5 and its axes are swapped so screen movement matches
 			// the map's orientation. A move that would leave the box x in (-200, 400) and z in
 			// (-300, 200) is dropped entirely rather than clamped.
-			Vector3 cacPosition = new Vector3(cpos.x + delta.y/5, cpos.y, cpos.z - delta.x/5);
-            if (cacPosition.x > -200 && cacPosition.x < 400 && cacPosition.z > -300 && cacPosition.z < 200)
+			Vector3 newPosition = new Vector3(cpos.x + delta.y/5, cpos.y, cpos.z - delta.x/5);
+            if (newPosition.x > -200 && newPosition.x < 400 && newPosition.z > -300 && newPosition.z < 200)
             {
-                Camera.main.transform.localPosition = cacPosition;
+                Camera.main.transform.localPosition = newPosition;
             }
         }
     }

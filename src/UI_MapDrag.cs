@@ -7,10 +7,10 @@ public class UI_MapDrag : MonoBehaviour
 {
     float widthDelta;
     float heightDelta;
-    float minMapLeft = 1300;
-    float minMapRight = -600;
-    float minMapTop = -800;
-    float minMapDown = 500;
+    float maxMapX = 1300;
+    float minMapX = -600;
+    float minMapY = -800;
+    float maxMapY = 500;
 
 
     void Start()
@@ -21,13 +21,13 @@ public class UI_MapDrag : MonoBehaviour
     {
         if (UI_Map.Inst.currentMap != null)
         {
-            Vector3 v = UI_Map.Inst.currentMap.transform.localPosition;
-            Vector3 n = new Vector3(v.x + delta.x, v.y + delta.y, v.z);
+            Vector3 pos = UI_Map.Inst.currentMap.transform.localPosition;
+            Vector3 newPos = new Vector3(pos.x + delta.x, pos.y + delta.y, pos.z);
             // A move that would leave the box is dropped as a whole rather than clamped, so a fast
             // drag can stop short of the edge.
-            if (n.x < minMapLeft && n.x > minMapRight && n.y < minMapDown && n.y > minMapTop)
+            if (newPos.x < maxMapX && newPos.x > minMapX && newPos.y < maxMapY && newPos.y > minMapY)
             {
-                UI_Map.Inst.currentMap.transform.localPosition = n;
+                UI_Map.Inst.currentMap.transform.localPosition = newPos;
             }
         }
     }

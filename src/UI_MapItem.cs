@@ -9,7 +9,7 @@ using UnityEngine;
 public class UI_MapItem : MonoBehaviour
 {
     private static GameObject setEffect;
-    private static GameObject bs;
+    private static GameObject bossSelectMarker;
     public int SceneID;
     public DBC_SCENE_CONFIG SceneCfg;
 
@@ -95,8 +95,8 @@ public class UI_MapItem : MonoBehaviour
         labelName.color = new Color(0.45f, 0.45f, 0.45f);
         if (GameInfoManager.Instance.IsLevelHaveRecord(SceneCfg.id))
         {
-            int i = GameInfoManager.Instance.GetLevelStar(SceneCfg.id);
-            starIcon.spriteName = Utility.GetSpriteName4Star(i);
+            int starNum = GameInfoManager.Instance.GetLevelStar(SceneCfg.id);
+            starIcon.spriteName = Utility.GetSpriteName4Star(starNum);
             starIcon.gameObject.SetActive(true);
         }
         else
@@ -129,7 +129,7 @@ public class UI_MapItem : MonoBehaviour
         ToggleSetEffect(true);
         if (levelIsBoss(SceneCfg.id))
         {
-            IsBossSelect(true);
+            ToggleBossSelect(true);
         }
         UI_Level.Instance.SelectedScene(SceneCfg);
         UIManager.pos = gameObject.transform.localPosition;
@@ -147,10 +147,9 @@ public class UI_MapItem : MonoBehaviour
     /// </summary>
     public void UnSelected()
     {
-        IsBossSelect(false);
+        ToggleBossSelect(false);
         labelName.color = new Color(0.45f, 0.45f, 0.45f);
         ToggleSetEffect(false);
-        IsBossSelect(false);
         UI_Level.Instance.UnSelectedScene();
     }
 
@@ -227,25 +226,25 @@ public class UI_MapItem : MonoBehaviour
             setEffect.transform.localScale = Vector3.one;
         }
     }
-    private void IsBossSelect(bool isShow)
+    private void ToggleBossSelect(bool isShow)
     {
-        if (bs == null)
+        if (bossSelectMarker == null)
         {
-            bs = UIManager.Instance.GetMapBossSelect();
-            bs.SetActive(false);
+            bossSelectMarker = UIManager.Instance.GetMapBossSelect();
+            bossSelectMarker.SetActive(false);
         }
 
         if (isShow)
         {
-            bs.SetActive(true);
-            bs.transform.parent = gameObject.transform;
-            bs.transform.localPosition = Vector3.zero;
+            bossSelectMarker.SetActive(true);
+            bossSelectMarker.transform.parent = gameObject.transform;
+            bossSelectMarker.transform.localPosition = Vector3.zero;
             // Depth 5 keeps the boss marker drawn above the node sprites.
-            bs.GetComponent<UISprite>().depth = 5;
+            bossSelectMarker.GetComponent<UISprite>().depth = 5;
         }
         else
         {
-            bs.SetActive(false);
+            bossSelectMarker.SetActive(false);
         }
     }
     
@@ -254,78 +253,78 @@ public class UI_MapItem : MonoBehaviour
     /// </summary>
     private bool levelIsBoss(int id)
     {
-        bool a = false;
+        bool isBoss = false;
         switch (id)
         {
             case 3:
-                a = true;
+                isBoss = true;
                 break;
             case 5:
-                a = true;
+                isBoss = true;
                 break;
             case 7:
-                a = true;
+                isBoss = true;
                 break;
             case 11:
-                a = true;
+                isBoss = true;
                 break;
             case 13:
-                a = true;
+                isBoss = true;
                 break;
             case 16:
-                a = true;
+                isBoss = true;
                 break;
             case 19:
-                a = true;
+                isBoss = true;
                 break;
             case 20:
-                a = true;
+                isBoss = true;
                 break;
             case 24:
-                a = true;
+                isBoss = true;
                 break;
             case 29:
-                a = true;
+                isBoss = true;
                 break;
             case 34:
-                a = true;
+                isBoss = true;
                 break;
             case 35:
-                a = true;
+                isBoss = true;
                 break;
             case 37:
-                a = true;
+                isBoss = true;
                 break;
             case 39:
-                a = true;
+                isBoss = true;
                 break;
             case 40:
-                a = true;
+                isBoss = true;
                 break;
             case 44:
-                a = true;
+                isBoss = true;
                 break;
             case 45:
-                a = true;
+                isBoss = true;
                 break;
             case 48:
-                a = true;
+                isBoss = true;
                 break;
             case 52:
-                a = true;
+                isBoss = true;
                 break;
             case 56:
-                a = true;
+                isBoss = true;
                 break;
             case 58:
-                a = true;
+                isBoss = true;
                 break;
             case 60:
-                a = true;
+                isBoss = true;
                 break;
             default:
                 break;
         }
-        return a;
+        return isBoss;
     }
 }

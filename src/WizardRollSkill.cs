@@ -7,7 +7,7 @@ using UnityEngine;
 public class WizardRollSkill : CommandSkill
 {
     float alpha = 255;
-    bool revHide = false;
+    bool fadingIn = false;
 
     List<Material> allMaterials;
     List<Shader> oldShaders;
@@ -31,14 +31,14 @@ public class WizardRollSkill : CommandSkill
         // Alpha changes by 510 per second, so fading out takes about half a second before fading
         // back in.
         float v = -255f * TimeSystem.Instance.GetDeltaTime(true) * 2;
-        if (revHide)
+        if (fadingIn)
         {
             v = -v;
         }
         alpha += v;
 
         if (alpha <= 0)
-            revHide = true;
+            fadingIn = true;
         foreach (Material mat in allMaterials)
         {
             Color c = mat.color;
@@ -49,7 +49,7 @@ public class WizardRollSkill : CommandSkill
 
     public override void Release()
     {
-        ReFreshShader();
+        RestoreShaders();
         base.Release();
     }
 
@@ -67,7 +67,7 @@ public class WizardRollSkill : CommandSkill
                 continue;
             }
             Material mat = render.material;
-            // oldShaders and oldAlpha share indices with allMaterials, and ReFreshShader relies on
+            // oldShaders and oldAlpha share indices with allMaterials, and RestoreShaders relies on
             // this.
             oldShaders.Add(mat.shader);
             if (mat.HasProperty("_Color"))
@@ -83,7 +83,7 @@ public class WizardRollSkill : CommandSkill
         }
     }
 
-    void ReFreshShader()
+    void RestoreShaders()
     {
         for (int i = 0; i < allMaterials.Count; i++)
         {

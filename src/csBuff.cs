@@ -10,7 +10,7 @@ using DBDefine;
 public class Buff
 {
     public float startTime;
-    public float endTime;
+    public float keepTime;
     public Character Me { get; set; }
     public DBC_BUFF_CFG BuffCfg { get; set; }
     public bool Finish { get; set; }
@@ -27,9 +27,8 @@ public class Buff
     public void Init()
     {
         startTime = TimeSystem.Instance.GetTimeNow();
-        // endTime holds a duration taken from keepTime, not an absolute time. It is compared with
-        // the time elapsed since startTime.
-        endTime = BuffCfg.keepTime;
+        // A duration, compared with the time elapsed since startTime.
+        keepTime = BuffCfg.keepTime;
         if (Me != null)
         {
             if (Me.MyAnimator != null)
@@ -99,16 +98,16 @@ public class Buff
     {
         // changeHpPerMin is a fraction of MaxHp. For example, -0.05 with MaxHp 200 removes 10 HP,
         // a positive value heals, and zero does nothing.
-        float subCount = Me.MaxHp * BuffCfg.changeHpPerMin;
+        float hpChange = Me.MaxHp * BuffCfg.changeHpPerMin;
 
-        if (subCount < 0)
+        if (hpChange < 0)
         {
             // 每min减掉一定百分比的血量 
-            Me.ReduceHp(-subCount);
+            Me.ReduceHp(-hpChange);
         }
-        else if (subCount > 0)
+        else if (hpChange > 0)
         {
-            Me.AddHp(subCount);
+            Me.AddHp(hpChange);
         }
     }
 
@@ -116,7 +115,7 @@ public class Buff
     bool CheckFinish()
     {
         costTime = TimeSystem.Instance.GetTimeNow() - startTime;
-        if (costTime >= endTime)
+        if (costTime >= keepTime)
         {
             Finish = true;
         }

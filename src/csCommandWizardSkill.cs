@@ -83,7 +83,7 @@ public class CallPuppet : CommandSkill
             MonsterGenerator.Instance.DestroyNPC(m);
         }
         
-        Color[] allC = new Color[]{
+        Color[] puppetColors = new Color[]{
             Color.blue,
             Color.cyan,
             Color.green,
@@ -115,7 +115,7 @@ public class CallPuppet : CommandSkill
             {
                 SkinnedMeshRenderer[] renderers = monster.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
                 // Only the first skinned mesh renderer gets the tint.
-                renderers[0].material.SetColor("_OrginalColor", allC[UnityEngine.Random.Range(0, allC.Length)]);
+                renderers[0].material.SetColor("_OrginalColor", puppetColors[UnityEngine.Random.Range(0, puppetColors.Length)]);
             }
 
             if (!string.IsNullOrEmpty(callParticle))

@@ -18,10 +18,10 @@ public class ZhiZhuWeakness : MonoBehaviour {
     void Start () {
         zhizhu = gameObject.GetComponent<Monster>();
 
-        Renderer[] rens = gameObject.GetComponentsInChildren<Renderer>();
+        Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
         // Assumes the first child Renderer is the body. Start throws if there is none.
-        mainRenderer = rens[0];
-        mainRenderer.material.SetColor("_OrginalColor", new Color(1f, 0f,0f,1f));
+        mainRenderer = renderers[0];
+        mainRenderer.material.SetColor("_OrginalColor", Color.red);
 
         Weakness weakness = new Weakness(zhizhu);
         zhizhu.aiManager.AddNewCmd(weakness);
@@ -29,10 +29,10 @@ public class ZhiZhuWeakness : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        System.Collections.Generic.List<Monster> allMonsterList = MonsterGenerator.Instance.getPuppets(zhizhu);
+        System.Collections.Generic.List<Monster> puppets = MonsterGenerator.Instance.getPuppets(zhizhu);
         timeAccumulate += TimeSystem.Instance.GetDeltaTime();
 
-        if (allMonsterList.Count > 0)
+        if (puppets.Count > 0)
         {
             if (timeAccumulate > 1f)
             {
